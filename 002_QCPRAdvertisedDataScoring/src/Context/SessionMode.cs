@@ -1,0 +1,13 @@
+namespace QCPR.AdvertisedData.Scoring.Context
+{
+    /// <summary>
+    /// RetroSpective mode is checked by ReductionHelper.IsRetrospective.
+    /// </summary>
+    public enum SessionMode
+    {
+        Training = 0,
+        Test = 1,
+        Race = 2,
+        RetroSpective = 3
+    }
+}

@@ -1,0 +1,11 @@
+namespace QCPRClassroom.Controls.ClassroomLayout
+{
+    /// <summary>
+    /// Direction in which the classroom grid lays out manikins.
+    /// </summary>
+    public enum GridOrientation
+    {
+        Horizontal,
+        Vertical
+    }
+}

@@ -1,0 +1,17 @@
+using Zalrevel.PCL.Common;
+using QCPRClassroom.Styles.DebriefStyle;
+
+namespace QCPRClassroom.Controls.Icons
+{
+    /// <summary>
+    /// Label preset to the green ok icon, so callers need set neither color nor glyph.
+    /// </summary>
+    public class IconOk : IconLabel
+    {
+        public IconOk()
+        {
+            TextColor = Colors.HelenGreenIcon;
+            SetFontIcon(Icon.Ok);
+        }
+    }
+}

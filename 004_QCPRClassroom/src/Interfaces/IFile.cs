@@ -1,0 +1,10 @@
+namespace QCPRClassroom.Interfaces
+{
+    /// <summary>
+    /// Items written by IStorageManager must carry their file name.
+    /// </summary>
+    public interface IFile
+    {
+        string FileName { get; set; }
+    }
+}

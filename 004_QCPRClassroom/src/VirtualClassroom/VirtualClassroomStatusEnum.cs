@@ -1,0 +1,14 @@
+namespace QCPRClassroom.VirtualClassroom
+{
+    /// <summary>
+    /// Stage of a virtual classroom as the server reports it.
+    /// </summary>
+    public enum VirtualClassroomStatusEnum
+    {
+        Welcome,
+        Lobby,
+        Warmup,
+        Training,
+        Result
+    }
+}
