@@ -3,12 +3,32 @@ using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Prism;
+using Prism.Ioc;
 using Prism.Unity;
 using QCPRClassroom.Constants;
 using QCPRClassroom.Helpers;
 using QCPRClassroom.Interfaces;
+using QCPRClassroom.Race;
+using QCPRClassroom.Resolvers;
+using QCPRClassroom.Services;
 using QCPRClassroom.Settings;
 using QCPRClassroom.Utils;
+using QCPRClassroom.ViewModels;
+using QCPRClassroom.ViewModels.DigitalManikinLearner;
+using QCPRClassroom.ViewModels.LearnerSection;
+using QCPRClassroom.ViewModels.Race;
+using QCPRClassroom.ViewModels.Results;
+using QCPRClassroom.Views;
+using QCPRClassroom.Views.ClassSummary;
+using QCPRClassroom.Views.DigitalManikinLearner;
+using QCPRClassroom.Views.Help;
+using QCPRClassroom.Views.LearnerSection;
+using QCPRClassroom.Views.Main;
+using QCPRClassroom.Views.Race;
+using QCPRClassroom.Views.Results;
+using QCPRClassroom.Views.SessionSummary;
+using QCPRClassroom.Views.UploadedCoursesStatus;
+using QCPRClassroom.CameraAlgorithm;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -68,6 +88,67 @@ namespace QCPRClassroom
 			// Runs after the try block, so the list control is set up even when startup navigation
 			// throws.
 			DLToolkit.Forms.Controls.FlowListView.Init();
+		}
+
+		/// <summary>Registers the pages with their view models, and the app's services, each one instance per app.</summary>
+		/// <param name="containerRegistry">The container registry.</param>
+		protected override void RegisterTypes(IContainerRegistry containerRegistry)
+		{
+			containerRegistry.RegisterForNavigation<NavigationPage>();
+			containerRegistry.RegisterForNavigation<SplashScreenPage, SplashScreenPageViewModel>();
+			containerRegistry.RegisterForNavigation<LearnerInstructorPage, LearnerInstructorPageViewModel>();
+			containerRegistry.RegisterForNavigation<OnboardingSelectNumberOfManikinsPage, OnboardingSelectNumberOfManikinsPageViewModel>();
+			containerRegistry.RegisterForNavigation<OnboardingChangeTrainingProviderPage, OnboardingChangeTrainingProviderPageViewModel>();
+			containerRegistry.RegisterForNavigation<OnboardingClassroomSetupPage, OnboardingClassroomSetupPageViewModel>();
+			containerRegistry.RegisterForNavigation<OnboardingRenameManikinPage, OnboardingRenameManikinPageViewModel>();
+			containerRegistry.RegisterForNavigation<OnboardingFirmwareUpdatePage, OnboardingFirmwareUpdatePageViewModel>();
+			containerRegistry.RegisterForNavigation<OnboardingIntroductionFirstPage, OnboardingIntroductionFirstPageViewModel>();
+			containerRegistry.RegisterForNavigation<OnboardingIntroductionSecondPage, OnboardingIntroductionSecondPageViewModel>();
+			containerRegistry.RegisterForNavigation<MainPage, MainPageViewModel>();
+			containerRegistry.RegisterForNavigation<ResultsPage, ResultsPageViewModel>();
+			containerRegistry.RegisterForNavigation<EndSessionPage, EndSessionViewModel>();
+			containerRegistry.RegisterForNavigation<TestResultSummaryPage, TestResultSummaryPageViewModel>();
+			containerRegistry.RegisterForNavigation<ClassSummaryIndividualScorePage, ClassSummaryIndividualScoreViewModel>();
+			containerRegistry.RegisterForNavigation<EndClassPage, EndClassViewModel>();
+			containerRegistry.RegisterForNavigation<ClassSummaryPage, ClassSummaryPageViewModel>();
+			containerRegistry.RegisterForNavigation<UploadedCoursesStatusPage, UploadedCoursesStatusPageViewModel>();
+			containerRegistry.RegisterForNavigation<HelpPage, HelpPageViewModel>();
+			containerRegistry.RegisterForNavigation<SettingsPage, SettingsPageViewModel>();
+			containerRegistry.RegisterForNavigation<SettingsClassromSetupPage, SettingsClassromSetupPageViewModel>();
+			containerRegistry.RegisterForNavigation<SettingsChangeTrainingProviderPage, SettingsChangeTrainingProviderPageViewModel>();
+			containerRegistry.RegisterForNavigation<SettingsFeedbackThresholdPage, SettingsFeedbackThresholdPageViewModel>();
+			containerRegistry.RegisterForNavigation<SettingsUpdateManikinFirmwarePage, SettingsUpdateManikinFirmwarePageViewModel>();
+			containerRegistry.RegisterForNavigation<SettingsUpdateManikinNumberPage, SettingsUpdateManikinNumberPageViewModel>();
+			containerRegistry.RegisterForNavigation<SettingsLearnerPerManikinPage, SettingsLearnerPerManikinPageViewModel>();
+			containerRegistry.RegisterForNavigation<SettingsDebugPage, SettingsDebugPageViewModel>();
+			containerRegistry.RegisterForNavigation<LearnerMainPage, LearnerMainPageViewModel>();
+			containerRegistry.RegisterForNavigation<LearnerNickNamePage, LearnerNickNameViewModel>();
+			containerRegistry.RegisterForNavigation<LearnerSelectManikinPage, LearnerSelectManikinPageViewModel>();
+			containerRegistry.RegisterForNavigation<LearnerManikinPage, LearnerManikinPageViewModel>();
+			containerRegistry.RegisterForNavigation<DigitalLearnerPage, DigitalLearnerPageViewModel>();
+			containerRegistry.RegisterForNavigation<DigitalLearnerResultPage, DigitalLearnerResultViewModel>();
+			containerRegistry.RegisterForNavigation<RaceHeatPage, RaceHeatPageViewModel>();
+
+			containerRegistry.RegisterSingleton<ISettingsService, SettingsService>();
+			containerRegistry.RegisterSingleton<IAnalyticsService, AnalyticsService>();
+			containerRegistry.RegisterSingleton<IPopupService, PopupService>();
+			containerRegistry.RegisterSingleton<IGeolocationService, GeolocationService>();
+			containerRegistry.RegisterSingleton<IPermissionService, PermissionService>();
+			containerRegistry.RegisterSingleton<ILearnerService, LearnerService>();
+			containerRegistry.RegisterSingleton<IOrganizationService, OrganizationService>();
+			containerRegistry.RegisterSingleton<IApiService, ApiService>();
+			containerRegistry.RegisterSingleton<IDigitalManikinService, DigitalManikinService>();
+			containerRegistry.RegisterSingleton<IRestRequestUrlResolver, RestRequestUrlResolver>();
+			containerRegistry.RegisterSingleton<IDataManagerResolver, DataManagerResolver>();
+			containerRegistry.RegisterSingleton<IExternalOpener, ExternalOpener>();
+			containerRegistry.RegisterSingleton<IStorageManager, StorageManager>();
+			containerRegistry.RegisterSingleton<IDataUploader, DataUploader>();
+			containerRegistry.RegisterSingleton<PrivacyPolicyService>();
+			containerRegistry.RegisterSingleton<SelectedGroupService>();
+			containerRegistry.RegisterSingleton<FrequencyFinder>();
+			containerRegistry.RegisterSingleton<RaceNativeFormsHelper>();
+			containerRegistry.RegisterSingleton<RaceNativeFormsHelperDataResolver>();
+			containerRegistry.RegisterSingleton<RaceNativeFormsHelperNavigationStackResolver>();
 		}
 
 		/// <summary>Prints font sizes</summary>

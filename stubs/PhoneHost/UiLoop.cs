@@ -1,0 +1,144 @@
+// Stand-in for the phone's UI thread: one thread with a queue for BeginInvokeOnMainThread, awaits and timers.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+
+namespace PhoneHost
+{
+	/// <summary>The single UI thread of the stand-in phone.</summary>
+	public sealed class UiLoop : SynchronizationContext
+	{
+		private readonly object _lock = new object();
+		private readonly Queue<Action> _queue = new Queue<Action>();
+		private readonly List<(TimeSpan Due, TimeSpan Interval, Func<bool> Callback)> _timers = new List<(TimeSpan, TimeSpan, Func<bool>)>();
+		private readonly Stopwatch _clock = Stopwatch.StartNew();
+		private readonly Thread _thread;
+		private TimeSpan _lastWork;
+
+		/// <summary>Starts the UI thread.</summary>
+		public UiLoop()
+		{
+			_thread = new Thread(Run) { IsBackground = true, Name = "UI" };
+			_thread.Start();
+		}
+
+		/// <summary>Gets whether the caller is not on the UI thread.</summary>
+		public bool IsInvokeRequired => Thread.CurrentThread != _thread;
+
+		/// <summary>Gets the last exception that escaped a queued action.</summary>
+		public Exception LastError { get; private set; }
+
+		/// <summary>Queues an action on the UI thread.</summary>
+		public void BeginInvoke(Action action)
+		{
+			lock (_lock)
+			{
+				_queue.Enqueue(action);
+				Monitor.Pulse(_lock);
+			}
+		}
+
+		/// <inheritdoc />
+		public override void Post(SendOrPostCallback d, object state) => BeginInvoke(() => d(state));
+
+		/// <inheritdoc />
+		public override void Send(SendOrPostCallback d, object state) => Invoke(() => d(state));
+
+		/// <summary>Runs a timer on the UI thread until its callback returns false.</summary>
+		public void StartTimer(TimeSpan interval, Func<bool> callback)
+		{
+			lock (_lock)
+			{
+				_timers.Add((_clock.Elapsed + interval, interval, callback));
+				Monitor.Pulse(_lock);
+			}
+		}
+
+		/// <summary>Runs an action on the UI thread and waits for it.</summary>
+		public void Invoke(Action action)
+		{
+			if (!IsInvokeRequired)
+			{
+				action();
+				return;
+			}
+			Exception error = null;
+			using (var done = new ManualResetEventSlim())
+			{
+				BeginInvoke(() =>
+				{
+					try { action(); }
+					catch (Exception e) { error = e; }
+					finally { done.Set(); }
+				});
+				done.Wait();
+			}
+			if (error != null)
+				throw error;
+		}
+
+		/// <summary>Waits until queued work has stopped arriving for a short while (timers don't count).</summary>
+		public void WaitIdle(int quietMilliseconds = 150, int maxMilliseconds = 5000)
+		{
+			var start = _clock.Elapsed;
+			while ((_clock.Elapsed - start).TotalMilliseconds < maxMilliseconds)
+			{
+				lock (_lock)
+				{
+					if (_queue.Count == 0 && (_clock.Elapsed - _lastWork).TotalMilliseconds >= quietMilliseconds)
+						return;
+				}
+				Thread.Sleep(20);
+			}
+		}
+
+		private void Run()
+		{
+			SetSynchronizationContext(this);
+			while (true)
+			{
+				Action next = null;
+				lock (_lock)
+				{
+					if (_queue.Count > 0)
+					{
+						next = _queue.Dequeue();
+						_lastWork = _clock.Elapsed;
+					}
+					else
+					{
+						var now = _clock.Elapsed;
+						var index = _timers.FindIndex(t => t.Due <= now);
+						if (index >= 0)
+						{
+							var timer = _timers[index];
+							_timers.RemoveAt(index);
+							next = () =>
+							{
+								if (timer.Callback())
+									StartTimer(timer.Interval, timer.Callback);
+							};
+						}
+						else
+						{
+							var wait = _timers.Count == 0 ? TimeSpan.FromMilliseconds(200) : TimeSpan.FromTicks(Math.Max(0, Math.Min(_timers.ConvertAll(t => (t.Due - now).Ticks).Min(), TimeSpan.TicksPerSecond)));
+							Monitor.Wait(_lock, wait);
+							continue;
+						}
+					}
+				}
+				try
+				{
+					next();
+				}
+				catch (Exception e)
+				{
+					LastError = e;
+					Console.WriteLine("UI THREAD ERROR " + e);
+				}
+			}
+		}
+	}
+}
