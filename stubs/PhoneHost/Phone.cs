@@ -58,6 +58,8 @@ namespace PhoneHost
 		public UiLoop Loop { get; }
 		/// <summary>Gets the platform services.</summary>
 		public PlatformServices Platform { get; private set; }
+		/// <summary>Gets the Bluetooth LE radio with the simulated manikins.</summary>
+		public Radio Radio { get; } = new Radio();
 		/// <summary>Gets the app.</summary>
 		public QCPRClassroom.App App { get; private set; }
 
@@ -102,6 +104,7 @@ namespace PhoneHost
 				case "pick": Loop.Invoke(() => Pick((Picker)Find(words[1]).Element, words.Length > 2 ? words[2] : "")); break;
 				case "back": Loop.Invoke(Back); break;
 				case "answer": Loop.Invoke(() => Answer(rest)); break;
+				case "manikin": Radio.Command(command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 				case "link": Loop.Invoke(() => App.SendOnAppLinkRequestReceived(new Uri(rest))); break;
 				default: throw new ArgumentException("unknown command " + words[0]);
 			}

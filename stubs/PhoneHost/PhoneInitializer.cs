@@ -29,6 +29,7 @@ namespace PhoneHost
 			Register<IStatusBarStyle>(containerRegistry, new StatusBar());
 			Register<IBluetoothService>(containerRegistry, new BluetoothSwitch());
 			Register<IDeviceService>(containerRegistry, new DeviceService());
+			Register<IAdapterLocator>(containerRegistry, _phone.Radio);
 		}
 
 		private static void Register<T>(IContainerRegistry containerRegistry, T service) where T : class

@@ -1,0 +1,264 @@
+// Stand-in for the phone's Bluetooth LE radio and the manikins around it: each simulated manikin advertises the
+// packets that the scoring library reads, derived from what its rescuer does.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using QCPRClassroom.Interfaces;
+using Zalrevel.PCL.Bluetooth.BLE;
+
+namespace PhoneHost
+{
+	/// <summary>The radio: one adapter the app scans with, and the manikins in range.</summary>
+	public sealed class Radio : IAdapterLocator
+	{
+		private readonly Timer _timer;
+		private readonly SimulatedAdapter _adapter;
+
+		/// <summary>Starts the radio; manikins advertise a new sample every second.</summary>
+		public Radio()
+		{
+			_adapter = new SimulatedAdapter(this);
+			_timer = new Timer(_ => Tick(), null, 100, 100);
+		}
+
+		/// <summary>Gets the manikins by number.</summary>
+		public Dictionary<string, SimulatedManikin> Manikins { get; } = new Dictionary<string, SimulatedManikin>();
+
+		/// <summary>Gets the adapters the app scans with.</summary>
+		internal List<SimulatedAdapter> Adapters { get; } = new List<SimulatedAdapter>();
+
+		/// <inheritdoc />
+		public IAdapter Current() => _adapter;
+
+		/// <summary>Gets or switches on a manikin with a two-digit number.</summary>
+		public SimulatedManikin Manikin(string number)
+		{
+			lock (Manikins)
+			{
+				if (!Manikins.TryGetValue(number, out var manikin))
+					Manikins[number] = manikin = new SimulatedManikin(this, number);
+				return manikin;
+			}
+		}
+
+		/// <summary>Runs a device command: manikin NN cpr RATE DEPTH_MM | vent N | stop | off | on.</summary>
+		public void Command(string[] words)
+		{
+			var manikin = Manikin(words[1]);
+			switch (words[2])
+			{
+				case "cpr": manikin.Rescue(int.Parse(words[3]), int.Parse(words[4])); break;
+				case "vent": manikin.Ventilate(int.Parse(words[3])); break;
+				case "stop": manikin.Rescue(0, 0); break;
+				case "off": manikin.IsOn = false; break;
+				case "on": manikin.IsOn = true; break;
+				default: throw new ArgumentException("unknown manikin command " + words[2]);
+			}
+		}
+
+		private void Tick()
+		{
+			List<SimulatedManikin> manikins;
+			lock (Manikins)
+				manikins = Manikins.Values.Where(m => m.IsOn).ToList();
+			foreach (var manikin in manikins)
+			{
+				var record = manikin.NextAdvertisement();
+				foreach (var adapter in Adapters.ToList().Where(a => a.IsScanning))
+					adapter.Discovered(manikin, record);
+			}
+		}
+	}
+
+	/// <summary>The app's view of the radio: scanning and connections.</summary>
+	internal sealed class SimulatedAdapter : IAdapter
+	{
+		private readonly Radio _radio;
+
+		public SimulatedAdapter(Radio radio)
+		{
+			_radio = radio;
+			lock (radio.Adapters)
+				radio.Adapters.Add(this);
+		}
+
+		public event EventHandler<DeviceDiscoveredEventArgs> DeviceDiscovered;
+		public event EventHandler<DeviceConnectionEventArgs> DeviceDisconnected;
+		public event EventHandler<AdapterState> StateChanged { add { } remove { } }
+
+		public AdapterState State => AdapterState.PoweredOn;
+		public bool IsScanning { get; private set; }
+
+		public Task StartScanningForDevices(bool lowLatency = true)
+		{
+			IsScanning = true;
+			return Task.CompletedTask;
+		}
+
+		public void StopScanningForDevices() => IsScanning = false;
+
+		public Task ConnectToDeviceAsync(IDevice device) => Task.CompletedTask;
+
+		public void Dispose()
+		{
+			IsScanning = false;
+			lock (_radio.Adapters)
+				_radio.Adapters.Remove(this);
+		}
+
+		internal void Discovered(SimulatedManikin manikin, byte[] record)
+			=> DeviceDiscovered?.Invoke(this, new DeviceDiscoveredEventArgs(new Advertisement(this, manikin, record)));
+
+		internal void Disconnected(IDevice device) => DeviceDisconnected?.Invoke(this, new DeviceConnectionEventArgs(device));
+	}
+
+	/// <summary>One received advertisement of a manikin, as the app sees the device.</summary>
+	internal sealed class Advertisement : IDevice
+	{
+		private readonly SimulatedAdapter _adapter;
+
+		public Advertisement(SimulatedAdapter adapter, SimulatedManikin manikin, byte[] record)
+		{
+			_adapter = adapter;
+			Manikin = manikin;
+			ManufacturerData = ManufacturerData.Parse(record);
+			Rssi = manikin.Rssi;
+		}
+
+		public SimulatedManikin Manikin { get; }
+		public Guid ID => Manikin.ID;
+		public IAdapter Adapter => _adapter;
+		public ManufacturerData ManufacturerData { get; }
+		public int Rssi { get; }
+		public string DisplayName => ManufacturerData.DeviceName;
+		public string Address => Manikin.ID.ToString("N").Substring(0, 12);
+		public IList<IService> Services { get; } = new List<IService>();
+		public void Disconnect() => _adapter.Disconnected(this);
+		public Task<IDevice> GetDeviceOnNewAdapterAsync() => Task.FromResult<IDevice>(new Advertisement(new SimulatedAdapter(Manikin.Radio), Manikin, ManufacturerData.ScanRecord));
+	}
+
+	/// <summary>A manikin with a sensor: counts its rescuer's compressions and ventilations and advertises them.</summary>
+	public sealed class SimulatedManikin
+	{
+		private const byte DeviceInfo = 0x0C, Scoring = 0x0A, Statistics = 0x0B;
+		private const byte InProgress = 14, InActive = 15;
+		private readonly object _lock = new object();
+		private int _timestamp, _rate, _depth, _ventilations, _advertisement;
+		private double _compressions, _deepCompressions;
+
+		internal SimulatedManikin(Radio radio, string number)
+		{
+			Radio = radio;
+			Name = number;
+		}
+
+		/// <summary>Gets the radio.</summary>
+		internal Radio Radio { get; }
+		/// <summary>Gets the identity of the manikin's radio.</summary>
+		public Guid ID { get; } = Guid.NewGuid();
+		/// <summary>Gets or sets the advertised name, the manikin's number.</summary>
+		public string Name { get; set; }
+		/// <summary>Gets or sets whether it advertises.</summary>
+		public bool IsOn { get; set; } = true;
+		/// <summary>Gets or sets the signal strength at the phone.</summary>
+		public int Rssi { get; set; } = -60;
+		/// <summary>Gets or sets the firmware version bytes.</summary>
+		public byte[] Firmware { get; set; } = { 1, 4, 2, 165 };
+		/// <summary>Gets or sets the battery level in percent.</summary>
+		public byte Battery { get; set; } = 80;
+
+		/// <summary>The rescuer compresses at a rate per minute and a depth in millimetres (0 stops).</summary>
+		public void Rescue(int rate, int depth)
+		{
+			lock (_lock)
+			{
+				_rate = rate;
+				_depth = depth;
+			}
+		}
+
+		/// <summary>The rescuer gives ventilations.</summary>
+		public void Ventilate(int count)
+		{
+			lock (_lock)
+				_ventilations += count;
+		}
+
+		/// <summary>Every tenth of a second: a new sample every second, each packet of it repeated three times.</summary>
+		internal byte[] NextAdvertisement()
+		{
+			lock (_lock)
+			{
+				int slot = _advertisement++ % 10;
+				if (slot == 0)
+				{
+					_timestamp += 1000;
+					_compressions += _rate / 60.0;
+					if (_depth >= 50)
+						_deepCompressions += _rate / 60.0;
+				}
+				var packet = slot < 3 ? DeviceInfo : slot < 6 ? Scoring : slot < 9 ? Statistics : DeviceInfo;
+				return Record(Packet(packet));
+			}
+		}
+
+		private byte[] Packet(byte type)
+		{
+			var body = new byte[11];
+			switch (type)
+			{
+				case DeviceInfo:
+					Array.Copy(Firmware, body, 4);
+					body[4] = _rate > 0 ? InProgress : InActive;
+					body[5] = Battery;
+					break;
+				case Scoring:
+					Put(body, 0, (int)_compressions);
+					Put(body, 2, (int)_deepCompressions);
+					body[6] = (byte)Math.Min(_rate, 254);
+					body[7] = (byte)Math.Min(_depth, 254);
+					body[8] = _rate > 0 ? (byte)0 : (byte)100;
+					Put(body, 9, _ventilations);
+					break;
+				case Statistics:
+					// The manikin rates its rescuer: reductions of the score (0 to 100) for each fault.
+					body[0] = (byte)Math.Max(0, 100 - Reduction(50 - _depth, 2) - Reduction(100 - _rate, 1) - Reduction(_rate - 120, 1));
+					body[2] = (byte)(_rate > 0 ? Reduction(50 - _depth, 2) : 0);
+					body[3] = (byte)(_rate > 0 ? Reduction(100 - _rate, 1) : 0);
+					body[4] = (byte)Reduction(_rate - 120, 1);
+					body[6] = 100;
+					Put(body, 8, _ventilations);
+					break;
+			}
+			var packet = new byte[20];
+			packet[4] = type;
+			BitConverter.GetBytes(_timestamp).CopyTo(packet, 5);
+			body.CopyTo(packet, 9);
+			return packet;
+		}
+
+		private static int Reduction(int shortfall, int weight) => Math.Max(0, Math.Min(100, shortfall * weight));
+
+		private static void Put(byte[] body, int index, int value)
+		{
+			body[index] = (byte)value;
+			body[index + 1] = (byte)(value >> 8);
+		}
+
+		/// <summary>The raw advertisement: flags, the name, and the maker's block holding the packet, device type and mode.</summary>
+		private byte[] Record(byte[] packet)
+		{
+			var name = Encoding.UTF8.GetBytes(Name);
+			var record = new List<byte> { 2, 0x01, 0x06, (byte)(name.Length + 1), 0x09 };
+			record.AddRange(name);
+			record.AddRange(new byte[] { 21, 0xFF, 0xCA, 0x01 });
+			record.AddRange(packet.Skip(4));
+			record.Add((byte)BleConstants.DeviceType.QcprFeedback);
+			record.Add((byte)BleConstants.QcprOperatingMode.Operational);
+			return record.ToArray();
+		}
+	}
+}
