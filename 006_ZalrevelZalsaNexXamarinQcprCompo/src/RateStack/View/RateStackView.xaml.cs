@@ -46,7 +46,7 @@ namespace Zalrevel.ZalsaNex.XamarinQcpr.Components.RateStack.View
         {
             InitializeComponent();
 
-            _controller = new RateStackController(view:this);
+            _controller = new RateStackController(rateStackView:this);
 
             SizeChanged += OnSizeChanged;
             BaseGridView.SetComponentRatio(StackWidthHeightRatio);

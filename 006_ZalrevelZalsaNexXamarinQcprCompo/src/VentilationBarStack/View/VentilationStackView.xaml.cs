@@ -40,7 +40,7 @@ namespace Zalrevel.ZalsaNex.XamarinQcpr.Components.VentilationBarStack.View
 
             if (((VentilationStackView) bindable).Limits == null)
             {
-                Logging.Logging.Error("RateStackView", "Limits can not be null, please create new Limits()");
+                Common.Logging.Logging.Error("RateStackView", "Limits can not be null, please create new Limits()");
                 return;
             }
             

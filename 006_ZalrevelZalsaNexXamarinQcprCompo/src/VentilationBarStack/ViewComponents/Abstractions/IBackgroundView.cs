@@ -1,0 +1,9 @@
+namespace Zalrevel.ZalsaNex.XamarinQcpr.Components.VentilationBarStack.ViewComponents.Abstractions
+{
+    /// <summary>
+    /// The ventilation background with its target band.
+    /// </summary>
+    public interface IBackgroundView : IBaseSKCanvasView
+    {
+    }
+}
