@@ -26,7 +26,6 @@ namespace FeedbackStacks
         {
             var platform = new ExamplePlatform();
             Device.PlatformServices = platform;
-            Device.SetIdiom(TargetIdiom.Phone);
             Ticker.SetDefault(platform._ticker);
             return platform;
         }
