@@ -23,6 +23,21 @@ namespace QCPR.AdvertisedData.Scoring.Context
         /// are first average together (into a group average) and this group average
         /// is the subject for the rest of the logic
         /// </summary>
-        ActivityAndBreaksBetween
+        ActivityAndBreaksBetween,
+
+        /// <summary>
+        /// Recordings keep no pauses, and the flow fraction of a recording is not averaged again.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// Pauses between activity periods count toward the averages of a recording.
+        /// </summary>
+        SimpleAverage,
+
+        /// <summary>
+        /// As SimpleAverage; the strategy of the CommunityResponders profile.
+        /// </summary>
+        WeightedOnTrainingTime
     }
 }

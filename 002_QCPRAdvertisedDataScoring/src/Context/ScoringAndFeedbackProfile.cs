@@ -5,6 +5,6 @@ namespace QCPR.AdvertisedData.Scoring.Context
     /// </summary>
     public enum ScoringAndFeedbackProfile
     {
-        Neutral, Research, CommunityResponders
+        Neutral, Research, CommunityResponders, CourseDelivery
     }
 }

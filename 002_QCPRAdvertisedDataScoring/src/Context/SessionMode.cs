@@ -8,6 +8,10 @@ namespace QCPR.AdvertisedData.Scoring.Context
         Training = 0,
         Test = 1,
         Race = 2,
-        RetroSpective = 3
+        RetroSpective = 3,
+        /// <summary>
+        /// The app's name for a test held in class; it is the Test mode.
+        /// </summary>
+        Class = Test
     }
 }

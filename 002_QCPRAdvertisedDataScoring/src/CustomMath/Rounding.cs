@@ -4,7 +4,10 @@ namespace QCPR.AdvertisedData.Scoring.CustomMath
 {
     public static class Rounding
     {
-        public static int RoundToInt(float value) => (int)Math.Round((double)value, 0);
+        /// <summary>
+        /// Also an extension, as the app writes score.RoundToInt().
+        /// </summary>
+        public static int RoundToInt(this float value) => (int)Math.Round((double)value, 0);
         public static int RoundToInt(double value) => (int) Math.Round(value, 0);
         public static float RoundToTwoDigits(double d) => (float)Math.Round(d, 2);
 

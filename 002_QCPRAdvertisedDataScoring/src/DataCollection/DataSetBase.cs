@@ -35,9 +35,10 @@ namespace QCPR.AdvertisedData.Scoring.DataCollection
         public static DataSetType DeserializeDataSetType(byte[] scanRecord)
         {
             // Byte 4 holds the packet type; a value with no matching enum name maps to Unknown.
+            // TryParse alone accepts any number, so IsDefined is what turns, say, 5 into Unknown.
             var bytes = ByteParserHelper.GetU8(scanRecord, 4);
 
-            return Enum.TryParse(bytes.ToString(), out DataSetType dataSetType)
+            return Enum.TryParse(bytes.ToString(), out DataSetType dataSetType) && Enum.IsDefined(typeof(DataSetType), dataSetType)
                 ? dataSetType
                 : DataSetType.Unknown;
         }

@@ -66,6 +66,10 @@ namespace QCPR.AdvertisedData.Scoring.DataCollection
 
         public DataStatus ProcessScanRecord(DataSetType dataSetType, int currentTimeStamp, byte[] scanRecord)
         {
+            // An unknown packet is dropped before its timestamp is taken, or a stray value in its
+            // bytes 5-8 would make the manikin's next packets look like a restart.
+            if (dataSetType == DataSetType.Unknown)
+                return DataStatus.Unknown;
             _currentDataSetType = dataSetType;
             _currentScanRecord = scanRecord;
             // A timestamp lower than the last one is treated as a sensor restart; LastTimestamp is
@@ -81,10 +85,14 @@ namespace QCPR.AdvertisedData.Scoring.DataCollection
                 AddScanRecord();
 
                 // This is reported only on the change into InActive, so the sample is not
-                // completed for that packet.
+                // completed for that packet. The state is taken as seen at once, so the scoring and
+                // statistics packets of the same set don't report the change again.
                 if (SensorState == SensorState.InActive
                     && _previousSensorState != SensorState.InActive)
+                {
+                    _previousSensorState = SensorState;
                     return DataStatus.SensorBecameInactive;  // Cpr long break, sensor turned off
+                }
 
                 // A sample is complete only when all three packet types carry the same timestamp.
                 if (CheckIfAllTimeStampsMatch())

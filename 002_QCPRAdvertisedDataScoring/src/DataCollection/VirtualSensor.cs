@@ -1,8 +1,6 @@
 using QCPR.AdvertisedData.Scoring.BusinessLogic;
-using QCPR.AdvertisedData.Scoring.Bluetooth;
 using QCPR.AdvertisedData.Scoring.Context;
 using QCPR.AdvertisedData.Scoring.CustomMath;
-using QCPR.AdvertisedData.Scoring.DataCollection.Parsing;
 using QCPR.AdvertisedData.Scoring.Feedback;
 using QCPR.AdvertisedData.Scoring.MissingDependencies;
 using QCPR.AdvertisedData.Scoring.Records;

@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SELDETO.AdvertisedData.Scoring.Context;
-using SELDETO.AdvertisedData.Scoring.DataCollection;
-using SELDETO.AdvertisedData.Scoring.Feedback;
-using SELDETO.AdvertisedData.Scoring.MissingDependencies;
-using SELDETO.AdvertisedData.Scoring.Records;
-using SELDETO.AdvertisedData.Scoring.Records.Dtos;
-using SELDETO.AdvertisedData.Scoring.Records.Mapping;
-using SELDETO.AdvertisedData.Scoring.Scoring;
+using QCPR.AdvertisedData.Scoring.Context;
+using QCPR.AdvertisedData.Scoring.DataCollection;
+using QCPR.AdvertisedData.Scoring.Feedback;
+using QCPR.AdvertisedData.Scoring.MissingDependencies;
+using QCPR.AdvertisedData.Scoring.Records;
+using QCPR.AdvertisedData.Scoring.Records.Dtos;
+using QCPR.AdvertisedData.Scoring.Records.Mapping;
+using QCPR.AdvertisedData.Scoring.Scoring;
 
-namespace SELDETO.AdvertisedData.Scoring
+namespace QCPR.AdvertisedData.Scoring
 {
     /// <summary>
     /// Manage the data flow from sensors, perform calculations, and share feedback data.  

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SELDETO.AdvertisedData.Scoring.Context;
-using SELDETO.AdvertisedData.Scoring.DataCollection;
-using SELDETO.AdvertisedData.Scoring.Feedback;
-using SELDETO.AdvertisedData.Scoring.Records.Dtos;
+using QCPR.AdvertisedData.Scoring.Context;
+using QCPR.AdvertisedData.Scoring.DataCollection;
+using QCPR.AdvertisedData.Scoring.Feedback;
+using QCPR.AdvertisedData.Scoring.Records.Dtos;
 
-namespace SELDETO.AdvertisedData.Scoring
+namespace QCPR.AdvertisedData.Scoring
 {
     /// <summary>
     /// Use this code as an example of how to use the SELDETO.AdvertisedData.Scoring package.

@@ -4,13 +4,13 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using SELDETO.AdvertisedData.Scoring.Context;
-using SELDETO.AdvertisedData.Scoring.Feedback;
-using SELDETO.AdvertisedData.Scoring.MissingDependencies;
-using SELDETO.AdvertisedData.Scoring.Records;
+using QCPR.AdvertisedData.Scoring.Context;
+using QCPR.AdvertisedData.Scoring.Feedback;
+using QCPR.AdvertisedData.Scoring.MissingDependencies;
+using QCPR.AdvertisedData.Scoring.Records;
 using Timer = System.Timers.Timer;
 
-namespace SELDETO.AdvertisedData.Scoring.DataCollection
+namespace QCPR.AdvertisedData.Scoring.DataCollection
 {
     /// <summary>
     /// Collects per-manikin readings into virtual sensors keyed by Bluetooth id and turns them into
@@ -426,6 +426,8 @@ namespace SELDETO.AdvertisedData.Scoring.DataCollection
             _racePlayerIds = playerIds;
             ScoringSessionType = raceSessionType;
             CurrentSessionMode = raceSessionMode;
+            // The contexts follow the new mode, so the race is scored and filed as a race.
+            UpdateScoringContexts();
             // Every race sensor gets one shared context built for LittleAnne, whatever its own
             // manikin type.
             var raceScoringContext = ScoringContextFactory.CreateScoringContextForType(_config, ScoringContextTypeResolver.ResolveLiveScoringContextType(raceSessionMode), raceSessionType, SettingsScoreThreshold, ManikinType.LittleAnne);
