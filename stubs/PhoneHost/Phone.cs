@@ -43,7 +43,7 @@ namespace PhoneHost
 	{
 		private readonly List<object> _dialogs = new List<object>();
 		private Page _shown;
-		private Screen _screen = new Screen();
+		private Screen _screen;
 
 		/// <summary>Creates the phone.</summary>
 		public Phone(PhoneOptions options)
@@ -60,6 +60,8 @@ namespace PhoneHost
 		public PlatformServices Platform { get; private set; }
 		/// <summary>Gets the Bluetooth LE radio with the simulated manikins.</summary>
 		public Radio Radio { get; } = new Radio();
+		/// <summary>Gets the front camera.</summary>
+		public Camera Camera { get; } = new Camera();
 		/// <summary>Gets the app.</summary>
 		public QCPRClassroom.App App { get; private set; }
 
@@ -104,6 +106,7 @@ namespace PhoneHost
 				case "pick": Loop.Invoke(() => Pick((Picker)Find(words[1]).Element, words.Length > 2 ? words[2] : "")); break;
 				case "back": Loop.Invoke(Back); break;
 				case "answer": Loop.Invoke(() => Answer(rest)); break;
+				case "camera": Camera.Rate = int.Parse(rest); break;
 				case "manikin": Radio.Command(command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 				case "link": Loop.Invoke(() => App.SendOnAppLinkRequestReceived(new Uri(rest))); break;
 				default: throw new ArgumentException("unknown command " + words[0]);
@@ -125,7 +128,7 @@ namespace PhoneHost
 					_shown = top;
 					top?.SendAppearing();
 				}
-				_screen = new Screen();
+				_screen = new Screen(Camera);
 				if (top != null)
 				{
 					top.IsPlatformEnabled = true;

@@ -25,6 +25,10 @@ namespace PhoneHost
 	public sealed class Screen
 	{
 		private readonly StringBuilder _text = new StringBuilder();
+		private readonly Camera _camera;
+
+		/// <summary>Creates a screen that renders camera views with the phone's camera.</summary>
+		public Screen(Camera camera) => _camera = camera;
 
 		/// <summary>The numbered targets, in screen order.</summary>
 		public List<Target> Targets { get; } = new List<Target>();
@@ -50,6 +54,8 @@ namespace PhoneHost
 				if (!visual.IsVisible)
 					return;
 			}
+			if (element is QCPRClassroom.Camera.CameraView cameraView)
+				_camera.Attach(cameraView);
 			string own = Describe(element);
 			bool tappable = element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()
 				|| element is Button || element is ImageButton || element is Entry || element is Editor
