@@ -1,6 +1,6 @@
 using QCPR.Race;
 using QCPRClassroom.Language;
-using QCPRClassroom.Styles.DebriefStyle;
+using static QCPRClassroom.Styles.DebriefStyle;
 using Xamarin.Forms;
 
 namespace QCPRClassroom.Race

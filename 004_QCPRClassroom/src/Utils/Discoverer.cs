@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Zalrevel.PCL.Bluetooth.BLE;
 using Zalrevel.PCL.Common.Helpers;
-using QCPRClassroom.Exceptions;
 using QCPRClassroom.Interfaces;
 using QCPRClassroom.Models;
 using Xamarin.Forms;

@@ -4,7 +4,7 @@ using Prism.Navigation;
 using Prism.Services;
 using QCPR.AdvertisedData.Scoring.Records.Dtos;
 using QCPRClassroom.Constants;
-using QCPRClassroom.Controls.Buttons.GroupIndividualToggleButtons;
+using static QCPRClassroom.Controls.Buttons.GroupIndividualToggleButtons;
 using QCPRClassroom.Controls.ClassroomGrid;
 using QCPRClassroom.Controls.Sessions.Debrief.ViewComponents;
 using QCPRClassroom.Interfaces;

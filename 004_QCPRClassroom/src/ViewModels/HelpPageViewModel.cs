@@ -9,7 +9,7 @@ namespace QCPRClassroom.ViewModels
     using QCPRClassroom.Models;
     using QCPRClassroom.Language;
     using QCPRClassroom.Constants;
-    using QCPRClassroom.Styles.StyleGuide;
+    using static QCPRClassroom.Styles.StyleGuide;
 
     /// <summary>
     /// Backs the help screen: one row per live-feedback picture, each paired with its localized

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using QCPRClassroom.Common.Extensions;
 using QCPRClassroom.Constants;
 using QCPRClassroom.Controls.PopUp;
 using QCPRClassroom.Controls.PopUps;
@@ -12,7 +11,6 @@ using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
 using Xamarin.Forms;
-using QCPRClassroom.Styles.StyleGuide;
 
 namespace QCPRClassroom.ViewModels
 {

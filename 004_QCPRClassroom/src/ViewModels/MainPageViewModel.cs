@@ -6,7 +6,6 @@ using QCPRClassroom.Constants;
 using QCPRClassroom.Interfaces;
 using QCPRClassroom.Language;
 using QCPRClassroom.Models;
-using QCPRClassroom.Models.NavigationParamKeys;
 using QCPRClassroom.Resolvers;
 using QCPRClassroom.Services;
 using QCPRClassroom.Settings;
@@ -972,7 +971,7 @@ namespace QCPRClassroom.ViewModels
             navParams.Add("FeedbackCellData", FeedbackCells);
             navParams.Add("ClassroomDataManager", _newDataManager);
 
-            return NavigationService.NavigateAsync(nameof(Pages.RaceHeatPage), navParams, useModalNavigation: false);
+            return NavigationService.NavigateAsync(NavigationConstants.RaceHeatPage, navParams, useModalNavigation: false);
         }
 
         private void StartSimulatorAsync()

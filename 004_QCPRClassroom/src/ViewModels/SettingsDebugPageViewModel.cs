@@ -1,14 +1,10 @@
 using Prism.Commands;
 using Prism.Navigation;
-using QCPRClassroom.CameraAlgorithm.ManikinRecognition;
 using QCPRClassroom.Constants;
 using QCPRClassroom.Interfaces;
 using QCPRClassroom.Language;
-using QCPRClassroom.LearnerDatabase;
-using QCPRClassroom.LocalPersistency;
 using QCPRClassroom.Models;
 using QCPRClassroom.Services;
-using QCPRClassroom.Services.BluetoothService.Manikin;
 using QCPRClassroom.Settings;
 using QCPRClassroom.VirtualClassroom;
 using System;
@@ -18,7 +14,6 @@ using Zalrevel.PCL.Common.Helpers;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 using Prism.Services;
-using QCPRClassroom.Resources;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -4,9 +4,7 @@ using QCPRClassroom.Enums;
 using QCPRClassroom.Interfaces;
 using FFImageLoading.Forms.Args;
 using QCPRClassroom.Controls;
-using CameraAlgorithm.Helpers;
 using QCPRClassroom.Helpers;
-using QCPRClassroom.Services.App;
 using QCPRClassroom.ViewModels;
 using Xamarin.Essentials;
 

@@ -1,6 +1,5 @@
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using XamarinQcpr.Data;
 using QCPRClassroom.Controls;
 using QCPRClassroom.Constants;
 using QCPRClassroom.Enums;

@@ -1,5 +1,5 @@
 using Zalrevel.PCL.Common;
-using QCPRClassroom.Styles.DebriefStyle;
+using static QCPRClassroom.Styles.DebriefStyle;
 
 namespace QCPRClassroom.Controls.Icons
 {

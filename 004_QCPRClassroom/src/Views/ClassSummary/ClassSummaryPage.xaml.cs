@@ -1,9 +1,5 @@
 using QCPR.AdvertisedData.Scoring.Records;
 using QCPR.AdvertisedData.Scoring.Feedback;
-using QCPR.iOS.Classroom.Controls.Debrief.Buttons;
-using QCPR.iOS.Classroom.Enum;
-using QCPR.iOS.ViewModels;
-using QCPR.iOS.Views.Main;
 using System;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;

@@ -1,7 +1,5 @@
-using Prism.Events;
 using QCPRClassroom.CameraAlgorithm;
 using QCPRClassroom.Controls.DigitalManikin;
-using QCPRClassroom.Events;
 using QCPRClassroom.Interfaces;
 using QCPRClassroom.ViewModels.DigitalManikinLearner;
 using System;

@@ -3,14 +3,11 @@ namespace QCPRClassroom.Views.Main
 	using System;
 	using System.Linq;
 	using System.Threading.Tasks;
-	using QCPR.Models.DataModels;
-	using QCPR.PCL.Forms.ViewModels;
 	using QCPRClassroom.Accessability;
 	using QCPRClassroom.Controls;
 	using QCPRClassroom.Enums;
 	using QCPRClassroom.Interfaces;
 	using QCPRClassroom.Language;
-	using QCPRClassroom.Managers;
 	using QCPRClassroom.ViewModels;
 	using QCPRClassroom.ViewModels.MainPage;
 	using Xamarin.Essentials;
