@@ -11,6 +11,10 @@ namespace QCPRClassroom.Enums
         Reconnect,
         Reconnecting,
         Reconnected,
-        Disconnected
+        Disconnected,
+        // Other names the view models use: OnLine and good mean Connected, Idle means None.
+        OnLine = Connected,
+        good = Connected,
+        Idle = None
     }
 }

@@ -14,5 +14,18 @@ namespace QCPRClassroom.Enums
         Landscape = LandscapeLeft | LandscapeRight,
         All = Portrait | LandscapeLeft | LandscapeRight | PortraitUpsideDown,
         AllButUpsideDown = Portrait | LandscapeLeft | LandscapeRight,
+        // Other names the pages use for the same values.
+        PortraitOnly = Portrait,
+        Vertical = Portrait,
+        PortraitUp = Portrait,
+        Horizontal = Landscape,
+        LandscapeOnly = Landscape,
+        BothLandscape = Landscape,
+        Both = AllButUpsideDown,
+        PortraitAndLandscape = AllButUpsideDown,
+        BothProtrait = AllButUpsideDown,
+        AllOrientations = All,
+        AllowAll = All,
+        FullScreen = All,
     }
 }

@@ -12,7 +12,7 @@ namespace QCPRClassroom.Interfaces
         /// Enables Bluetooth if off or calls callback eventhandler if already on.
         /// </summary>
         /// <param name="callback">Contains boolean wether Bluetooth was already disabled</param>
-        void EnableBluetooth(Action<bool> callback);
+        void EnableBluetooth(Action<bool> callback = null);
 
         /// <summary>
         /// Indicates if bluetooth is enabled.

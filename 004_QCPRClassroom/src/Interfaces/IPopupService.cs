@@ -10,7 +10,7 @@ namespace QCPRClassroom.Interfaces
     public interface IPopupService
     {
         Task<bool> ShowPopupAsync(PopupViewModel viewModel);
-        Task<bool> ShowPopupAsync(string yesText, string noText, string content, string title, bool showNoButton);
+        Task<bool> ShowPopupAsync(string yesText, string noText, string content, string title = null, bool showNoButton = true);
 
         Task<bool> ShowPrivacyPolicyPopupAsync(string yesText, string content, string title, bool showNoButton);
         Task<bool> ShowPrivacyPolicyPopupAsync(PrivacyPolicyPopupViewModel viewModel);

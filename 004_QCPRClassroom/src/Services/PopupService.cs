@@ -16,7 +16,7 @@ namespace QCPRClassroom.Services
             return ShowPopupAsync(viewModel, false);
         }
 
-        public Task<bool> ShowPopupAsync(string yesText, string noText, string content, string title, bool showNoButton)
+        public Task<bool> ShowPopupAsync(string yesText, string noText, string content, string title = null, bool showNoButton = true)
         {
             var popupViewModel = new PopupViewModel()
             {

@@ -87,7 +87,7 @@ namespace QCPRClassroom.ViewModels
             {
                 IsBusy = true;
                 await _geoLocationService.GetLocationAsync();
-                ApiUrlProperty = await restRequestUrlResolver.GetBackendUrl();
+                ApiUrlProperty = await restRequestUrlResolver.GetBackendUrl(string.Empty);
                 if (_geoLocationService.LastKnownLocation is not null)
                 {
                     LatitudeProperty = _geoLocationService.LastKnownLocation.Latitude.ToString();

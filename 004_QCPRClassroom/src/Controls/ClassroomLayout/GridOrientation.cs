@@ -6,6 +6,9 @@ namespace QCPRClassroom.Controls.ClassroomLayout
     public enum GridOrientation
     {
         Horizontal,
-        Vertical
+        Vertical,
+        // Other names the view models use for the same values.
+        Landscape = Horizontal,
+        Portrait = Vertical
     }
 }
