@@ -19,6 +19,21 @@ namespace SharedAppWeb.Enums
         VentilationVolumeGood = 10,
         PreVentsTooFewScoreReduction = 11,
         PreVentsTooManyScoreReduction = 12,
-        UnKnown = 13
+        UnKnown = 13,
+        // Names the app's mapper sends, added after the existing numbers.
+        None = 14,
+        CompressionsPerSetTooBig = 15,
+        CompressionRateTooHigh = 16,
+        Inactivity = 17,
+        CompressionRateTooLow = 18,
+        CompressionsDepthTooHigh = 19,
+        CompressionsDepthTooLow = 20,
+        IncompleteRecoil = 21,
+        LittleCompressions = 22,
+        LowVentilationVolume = 23,
+        MediumVentilationVolume = 24,
+        VentilationsPerSetTooBig = 25,
+        VentilationsWithTooMuchVolume = 26,
+        WaitingForDevice = 27
     }
 }
