@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace QCPRClassroom.Controls
 {
-	[XamlFilePath("Controls/SettingsUpdateManikinNumberPage2Control.xaml")]
 	public partial class SettingsUpdateManikinNumberPage2Control : ContentView
 	{
 		/// <summary>

@@ -59,7 +59,7 @@ namespace QCPRClassroom.Controls
 				}
 				else if (IsVisible)
 				{
-					FadeTo(1, ANIMATION_TIME);
+					this.FadeTo(1, ANIMATION_TIME);
 					AnimateAndFade();
 				}
 				else
@@ -81,7 +81,7 @@ namespace QCPRClassroom.Controls
 		async Task AnimateAndFade()
 		{
 			// Zero duration sets full opacity at once, unlike the timed fade.
-			await FadeTo(1, 0);
+			await this.FadeTo(1, 0);
 
 			await AnimateAsync();
 		}

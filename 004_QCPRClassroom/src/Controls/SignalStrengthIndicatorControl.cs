@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Zalrevel.Accessibility;
 using Zalrevel.PCL.Common;
-using Helpers = Zalrevel.PCL.Common.Helpers;
+using Zalrevel.PCL.Common.Helpers;
 using QCPRClassroom.Styles;
 using Xamarin.Forms;
 
@@ -34,7 +34,7 @@ namespace QCPRClassroom.Controls
         }
         private static void RssiPropertyChanged(BindableObject bindableObject, object oldValue, object newValue)
         {
-            Helpers.Log.Debug($"Rssi changed from {oldValue} to {newValue}", nameof(RssiPropertyChanged));
+            Log.Debug($"Rssi changed from {oldValue} to {newValue}", nameof(RssiPropertyChanged));
 
             var signalStrengthIndicatorControl = (SignalStrengthIndicatorControl)bindableObject;
 

@@ -8,7 +8,7 @@ namespace QCPRClassroom.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OnboardingIntroductionFirstPage : PageBase
     {
-        public OnboardingIntroductionFirstPage() : base(HasBackMetroBar: false)
+        public OnboardingIntroductionFirstPage() : base(useSafeArea: false)
         {
             InitializeComponent();
             // Phones are fixed to landscape; other idioms may rotate freely.

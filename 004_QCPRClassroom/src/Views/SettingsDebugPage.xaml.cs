@@ -7,7 +7,6 @@ using QCPRClassroom.Controls.Sessions.Debrief.ViewComponents;
 
 namespace QCPRClassroom.Views
 {
-	[XamlFilePath("Views/SettingsDebugPage.xaml")]
 	public partial class SettingsDebugPage : PageBase
 	{
 		private SettingsDebugPageViewModel _settingsDebugPageViewModel;

@@ -12,6 +12,9 @@ namespace QCPRClassroom.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SettingsPage : PageBase
     {
+        /// <summary>
+        /// View model is wired by Prism through the XAML.
+        /// </summary>
         public SettingsPage()
         {
             InitializeComponent();

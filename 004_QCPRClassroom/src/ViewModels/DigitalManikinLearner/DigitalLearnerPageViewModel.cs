@@ -95,7 +95,7 @@ namespace QCPRClassroom.ViewModels.DigitalManikinLearner
             _learnerService = learnerService;
             SetLearnerLocation();
             SessionTypeLabelResolved = AccessabilityHelper.SessionTypeToHelpText(SessionType.ChangeSessionType, false);
-            _learnerService.SetDeviceType(GetDeviceTypeApiData(DeviceType.VirtualManikin));
+            _learnerService.SetDeviceType(GetDeviceTypeApiData(QCPRClassroom.Enums.DeviceType.VirtualManikin));
             CompressionRateLimits = new Limits
             {
                 LowerLimit = 100,

@@ -130,7 +130,7 @@ namespace QCPRClassroom.ViewModels.LearnerSection
                 {
                     try
                     {
-                        await _learnerService.SetDeviceType(GetDeviceTypeApiData(DeviceType.LittleAnne));
+                        await _learnerService.SetDeviceType(GetDeviceTypeApiData(QCPRClassroom.Enums.DeviceType.LittleAnne));
                     }
                     catch (Exception ex)
                     {
@@ -524,8 +524,8 @@ namespace QCPRClassroom.ViewModels.LearnerSection
         protected override ObservableBLEAdapter GetObservableBleAdapter() =>
             new ObservableBLEAdapter(
                 adapter: _adapter,
-                onDeviceDiscoveredFilter: ObservableBLEAdapter.FilterDisregardingManikinNumber,
-                onDeviceDiscovered: HandlePackage);
+                filter: ObservableBLEAdapter.FilterDisregardingManikinNumber,
+                newPackageForDevice: HandlePackage);
 
         private void HandlePackage(DeviceDiscoveredEventArgs obj)
         {

@@ -18,7 +18,6 @@ using QCPRClassroom.ViewModels;
 
 namespace QCPRClassroom.Views.ClassSummary
 {
-    [XamlFilePath("Views/ClassSummary/ClassSummaryPage.xaml")]
     public partial class ClassSummaryPage : PageBase
     {
         public readonly bool IsTablet = Device.Idiom == TargetIdiom.Tablet;
@@ -118,10 +117,12 @@ namespace QCPRClassroom.Views.ClassSummary
             for (var i = 0; i <= progressPercent; ++i)
             {
                 // The loop resumes after Task.Delay, possibly off the UI thread, so label updates
-                // are marshalled back to the main thread.
+                // are marshalled back to the main thread. The loop variable is shared by all
+                // iterations, so each update gets its own copy.
+                var value = i;
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    percentLabel.Text = $"{i} %";
+                    percentLabel.Text = $"{value} %";
                 });
 
                 await Task.Delay((int) stepDuration);

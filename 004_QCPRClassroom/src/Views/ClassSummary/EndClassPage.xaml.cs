@@ -12,7 +12,6 @@ using QCPRClassroom.Controls.Sessions.Debrief.ViewComponents;
 
 namespace QCPRClassroom.Views.ClassSummary
 {
-    [XamlFilePath("Views/ClassSummary/EndClassPage.xaml")]
     public partial class EndClassPage : PageBase
     {
         private ScoringDataSetDto _classroomDataSet;
@@ -106,9 +105,10 @@ namespace QCPRClassroom.Views.ClassSummary
             // after animationDuration.
             for (var i = 0; i <= percent; i++)
             {
-                // The closure captures the loop variable, which C# creates fresh on each
-                // iteration, so every posted update shows its own value.
-                Device.BeginInvokeOnMainThread(() => { percentLabel.Text = $"{i} %"; });
+                // C# shares one loop variable across all iterations of a for loop, so it is
+                // copied first; every posted update then shows its own value.
+                var value = i;
+                Device.BeginInvokeOnMainThread(() => { percentLabel.Text = $"{value} %"; });
 
                 await Task.Delay((int) stepDuration);
             }

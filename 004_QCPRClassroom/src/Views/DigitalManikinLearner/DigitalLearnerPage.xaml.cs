@@ -8,7 +8,7 @@ using Xamarin.Forms.Xaml;
 
 namespace QCPRClassroom.Views.DigitalManikinLearner
 {
-    [XamlFilePath("Views/DigitalManikinLearner/DigitalLearnerPage.xaml")]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DigitalLearnerPage : PageBase
     {
         private readonly FrequencyFinder _frequencyFinder;

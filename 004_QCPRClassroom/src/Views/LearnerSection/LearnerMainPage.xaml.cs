@@ -14,7 +14,6 @@ namespace QCPRClassroom.Views.LearnerSection
 {
 // ReSharper disable once UnusedMember.Global
 // ReSharper disable once RedundantExtendsListEntry
-    [XamlFilePath("Views/LearnerSection/LearnerMainPage.xaml")]
     public partial class LearnerMainPage : PageBase
     {
         private LearnerMainPageViewModel _learnerMainPageViewModel;
@@ -51,13 +50,13 @@ namespace QCPRClassroom.Views.LearnerSection
                     // Only the last character is dropped on a non-digit, which assumes one typed
                     // character per change; a pasted mixed string keeps its earlier non-digits.
                     var isValid = e.NewTextValue.ToCharArray().All(x => char.IsDigit(x));
-                    ((Entry) sender).Text = isValid ? e.NewTextValue : e.NewTextValue.Remove(e.NewTextValue.Length - 1);
+                    ((Xamarin.Forms.Entry) sender).Text = isValid ? e.NewTextValue : e.NewTextValue.Remove(e.NewTextValue.Length - 1);
                 }
                 // Runs even when the text was just cleaned above, so a null NewTextValue would
                 // throw here and land in the catch below.
                 if (e.NewTextValue.Length > 6)
                 {
-                    ((Entry) sender).Text = e.OldTextValue;
+                    ((Xamarin.Forms.Entry) sender).Text = e.OldTextValue;
                     return;
                 }
 

@@ -118,13 +118,13 @@ namespace QCPRClassroom.Views.SessionSummary
         private void OnSwipedRight(object sender, SwipedEventArgs e)
         {
             bottomMenuBar.SelectedBulletIndex = 0;
-            classroomGrid.ShowCellFeedback(isSelfFeedback: true);
+            classroomGrid.ShowCellFeedback(showStars: true);
         }
 
         private void OnSwipedLeft(object sender, SwipedEventArgs e)
         {
             bottomMenuBar.SelectedBulletIndex = 1;
-            classroomGrid.ShowCellFeedback(isSelfFeedback: false);
+            classroomGrid.ShowCellFeedback(showStars: false);
         }
 
         private void InitializeBottomMenuBar()
@@ -146,10 +146,10 @@ namespace QCPRClassroom.Views.SessionSummary
             // Bullet 1 shows the non-self feedback. Every other index falls back to self feedback.
             if (bottomMenuBar.SelectedBulletIndex == 1)
             {
-                classroomGrid.ShowCellFeedback(isSelfFeedback: false);
+                classroomGrid.ShowCellFeedback(showStars: false);
                 return;
             }
-            classroomGrid.ShowCellFeedback(isSelfFeedback: true);
+            classroomGrid.ShowCellFeedback(showStars: true);
         }
 
         private void GroupIndividualToggle_ActiveModeChanged(object sender, GroupIndividualToggleButtons.Mode newMode)

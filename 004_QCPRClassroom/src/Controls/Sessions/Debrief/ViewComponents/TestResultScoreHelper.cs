@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using QCPRClassroom.Settings;
+using QCPR.Common;
 using QCPR.AdvertisedData.Scoring.Records.Dtos;
-using Settings = QCPRClassroom.Settings.Settings;
 
 namespace QCPRClassroom.Controls.Sessions.Debrief.ViewComponents
 {
@@ -21,7 +20,7 @@ namespace QCPRClassroom.Controls.Sessions.Debrief.ViewComponents
 			 
 		   // CcStudent apps need 84; every other app type passes at 75.
 		   var percentageBasedOnTheTest =
-			   Settings.OriginatesFromCourseDeliveryPlatformAppType == AppType.CcStudent ? 84 : 75;
+			   Settings.Settings.OriginatesFromCourseDeliveryPlatformAppType == AppType.CcStudent ? 84 : 75;
 		   return assignedQcprScoreBasedOnTestResults >= percentageBasedOnTheTest;
 		 }
 

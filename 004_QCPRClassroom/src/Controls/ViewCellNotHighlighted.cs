@@ -1,4 +1,3 @@
-using QCPRClassroom.Controls;
 using Xamarin.Forms;
 
 namespace QCPRClassroom.Controls
