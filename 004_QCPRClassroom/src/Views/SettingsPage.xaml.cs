@@ -41,20 +41,21 @@ namespace QCPRClassroom.Views
             AppVersionLabel.Margin = Xamarin.Essentials.DeviceDisplay.MainDisplayInfo.Orientation == Xamarin.Essentials.DisplayOrientation.Portrait ? new Thickness(0) : new Thickness(0,0,0,10);
         }
 
+        // The see-through row button that is pressed gets the highlight, not the page.
         private void button_Pressed(object sender, EventArgs e)
         {
-            this.BackgroundColor = Color.FromHex("#313E4E");
-            this.Opacity = 0.7;
+            ((Button)sender).BackgroundColor = Color.FromHex("#313E4E");
+            ((Button)sender).Opacity = 0.7;
         }
         private void button_Released(object sender, EventArgs e)
         {
-            this.BackgroundColor = Color.Transparent;
-            this.Opacity = 0;
+            ((Button)sender).BackgroundColor = Color.Transparent;
+            ((Button)sender).Opacity = 0;
         }
         private void button_Unfocused(object sender, FocusEventArgs e)
         {
-            this.BackgroundColor = Color.Transparent;
-            this.Opacity = 0;
+            ((Button)sender).BackgroundColor = Color.Transparent;
+            ((Button)sender).Opacity = 0;
         }
     }
 }
