@@ -4,7 +4,6 @@ using Prism.Services;
 using QCPRClassroom.Constants;
 using QCPRClassroom.Interfaces;
 using QCPRClassroom.Language;
-using QCPRTranslation.AppResources;
 using System.Threading.Tasks;
 using static QCPRClassroom.Settings.Settings;
 
