@@ -1,6 +1,5 @@
 using Zalrevel.ZalsaNex.XamarinQcpr.Components.Common;
 using Zalrevel.ZalsaNex.XamarinQcpr.Components.Common.Abstractions;
-using Zalrevel.ZalsaNex.XamarinQcpr.Components.Common.Enums;
 using System;
 using System.Reactive.Linq;
 using System.Windows.Input;

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
-using QCPR.AdvertisedData.Scoring.Realtime;
+using Zalrevel.PCL.Common.Helpers;
 using QCPRClassroom.Constants;
 using QCPRClassroom.Interfaces;
 using QCPRClassroom.Language;
