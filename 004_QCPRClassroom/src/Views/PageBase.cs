@@ -1,12 +1,11 @@
 using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using QCPRClassroom.Enums;
 using QCPRClassroom.Interfaces;
 using FFImageLoading.Forms.Args;
 using QCPRClassroom.Controls;
-using CameraAlgorithm.Helpers;
 using QCPRClassroom.Helpers;
-using QCPRClassroom.Services.App;
 using QCPRClassroom.ViewModels;
 using Xamarin.Essentials;
 

@@ -1,6 +1,5 @@
 using Zalrevel.ZalsaNex.XamarinQcpr.Components.Common;
 using Zalrevel.ZalsaNex.XamarinQcpr.Components.Common.Abstractions;
-using Zalrevel.ZalsaNex.XamarinQcpr.Components.Common.Enums;
 using System;
 using System.Reactive.Linq;
 using System.Windows.Input;
@@ -95,7 +94,7 @@ namespace QCPRClassroom.ViewModels.DigitalManikinLearner
             _learnerService = learnerService;
             SetLearnerLocation();
             SessionTypeLabelResolved = AccessabilityHelper.SessionTypeToHelpText(SessionType.ChangeSessionType, false);
-            _learnerService.SetDeviceType(GetDeviceTypeApiData(DeviceType.VirtualManikin));
+            _learnerService.SetDeviceType(GetDeviceTypeApiData(QCPRClassroom.Enums.DeviceType.VirtualManikin));
             CompressionRateLimits = new Limits
             {
                 LowerLimit = 100,

@@ -1,7 +1,5 @@
-using Prism.Events;
 using QCPRClassroom.CameraAlgorithm;
 using QCPRClassroom.Controls.DigitalManikin;
-using QCPRClassroom.Events;
 using QCPRClassroom.Interfaces;
 using QCPRClassroom.ViewModels.DigitalManikinLearner;
 using System;
@@ -10,7 +8,7 @@ using Xamarin.Forms.Xaml;
 
 namespace QCPRClassroom.Views.DigitalManikinLearner
 {
-    [XamlFilePath("Views/DigitalManikinLearner/DigitalLearnerPage.xaml")]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DigitalLearnerPage : PageBase
     {
         private readonly FrequencyFinder _frequencyFinder;
