@@ -1,5 +1,4 @@
 using Zalrevel.Accessibility;
-using Zalrevel.Accessibility.AccessibilityDescriptions;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -6,7 +6,6 @@ using Zalrevel.PCL.Bluetooth.BLE;
 using Zalrevel.PCL.Common.Helpers;
 using QCPR;
 using QCPR.Bluetooth;
-using QCPR.PCL.Common;
 using QCPRClassroom.ViewModels;
 using Xamarin.Forms;
 

@@ -2,7 +2,6 @@ using Prism.Navigation;
 using QCPRClassroom.Interfaces;
 using Prism.Services;
 using Zalrevel.Accessibility.Services;
-using QCPR.PCL.Classes;
 using System.Globalization;
 using QCPRClassroom.Constants;
 

@@ -5,7 +5,6 @@ namespace QCPRClassroom.ViewModels
     using Controls.Sessions.Debrief.InSessionTest;
     using Interfaces;
     using Prism.Commands;
-    using Prism.Common;
     using Prism.Navigation;
     using Prism.Services;
     using QCPR.AdvertisedData.Scoring.Records.Dtos;

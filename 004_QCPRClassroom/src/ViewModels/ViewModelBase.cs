@@ -10,7 +10,6 @@ using QCPRClassroom.Language;
 
 using QCPR.PCL.Forms.Common;
 
-using QCPR.PCL.Forms.Common.Behaviours;
 using Xamarin.Forms;
 
 using Zalrevel.PCL.Common.Helpers;

@@ -1,14 +1,11 @@
 using System;
 using Prism.Commands;
-using Prism.Common;
 using QCPRClassroom.Enums;
 using QCPRClassroom.ViewModels;
-using QCPR.PCL.Models.WorkSessionModels.WorkSessionsWithQcprModels;
 using Xamarin.Forms.Xaml;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using QCPRClassroom.Controls.Buttons;
-using QCPR.PCL.Enums;
 
 namespace QCPRClassroom.Views
 {

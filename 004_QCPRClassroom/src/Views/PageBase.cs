@@ -3,9 +3,9 @@ using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using QCPRClassroom.Enums;
 using QCPRClassroom.Interfaces;
-using FFImageLoading.Forms.Args;
 using QCPRClassroom.Controls;
 using QCPRClassroom.Helpers;
+using QCPRClassroom.Services.App;
 using QCPRClassroom.ViewModels;
 using Xamarin.Essentials;
 

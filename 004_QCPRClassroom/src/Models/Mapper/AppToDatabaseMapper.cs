@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using QCPR.PCL.Entities.ClassroomData;
 using QCPRClassroom.Interfaces;
 using SharedAppWeb.Enums;
 using System;

@@ -1,6 +1,5 @@
 using Prism.AppModel;
 using Prism.Commands;
-using Prism.Common;
 using Prism.Navigation;
 using Prism.Services;
 using QCPRClassroom.Enums;
@@ -26,7 +25,6 @@ using System.Windows.Input;
 using Command = Xamarin.Forms.Command;
 using Device = Xamarin.Forms.Device;
 using QCPRClassroom.Constants;
-using MetricsSummary = Zalrevel.PCL.Common.Models.MetricsSummary;
 using QCPRClassroom.Settings;
 
 namespace QCPRClassroom.ViewModels.LearnerSection

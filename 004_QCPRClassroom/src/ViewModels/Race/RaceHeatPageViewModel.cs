@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Input;
 using Zalrevel.PCL.Bluetooth.BLE;
-using Plugin.Settings.Abstractions.Extensions;
 using Prism.Services;
 using QCPR.AdvertisedData.Scoring;
 using QCPR.AdvertisedData.Scoring.Context;

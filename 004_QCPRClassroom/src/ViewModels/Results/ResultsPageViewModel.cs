@@ -13,7 +13,6 @@ using QCPRClassroom.Models.LearnerMessages;
 using QCPRClassroom.Models.SignalrData;
 using QCPRClassroom.Utils;
 using Prism.Commands;
-using Prism.Common;
 using Prism.Navigation;
 using Prism.Services;
 using Xamarin.Forms;

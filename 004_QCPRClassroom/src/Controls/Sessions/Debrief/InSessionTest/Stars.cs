@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using Zalrevel.Accessibility;
-using Zalrevel.PCL.Common.Icon;
+using static Zalrevel.PCL.Common.Icon;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
