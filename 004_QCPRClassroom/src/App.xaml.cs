@@ -1,10 +1,11 @@
-using Zalrevel.PCL.Common.Helpers;
+﻿using Zalrevel.PCL.Common.Helpers;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Prism;
 using Prism.Ioc;
 using Prism.Unity;
+using QCPR.Common;
 using QCPRClassroom.Constants;
 using QCPRClassroom.Helpers;
 using QCPRClassroom.Interfaces;
@@ -128,6 +129,8 @@ namespace QCPRClassroom
 			containerRegistry.RegisterForNavigation<DigitalLearnerPage, DigitalLearnerPageViewModel>();
 			containerRegistry.RegisterForNavigation<DigitalLearnerResultPage, DigitalLearnerResultViewModel>();
 			containerRegistry.RegisterForNavigation<RaceHeatPage, RaceHeatPageViewModel>();
+			containerRegistry.RegisterForNavigation<QCPR.Race.RacePage, RacePageViewModelExtended>();
+			containerRegistry.RegisterForNavigation<QCPR.Race.RaceResultPage, RaceResultPageViewModelExtended>();
 
 			containerRegistry.RegisterSingleton<ISettingsService, SettingsService>();
 			containerRegistry.RegisterSingleton<IAnalyticsService, AnalyticsService>();
@@ -241,7 +244,7 @@ namespace QCPRClassroom
 			// settings read below.
 			_ = new QueryStringManager(uri);
 
-			if (Settings.Settings.OriginatesFromCourseDeliveryPlatformAppType == ApplicationType.HeartSaver)
+			if (Settings.Settings.OriginatesFromCourseDeliveryPlatformAppType == AppType.ClassroomHs)
 			{
 				Analytics.TrackEvent("HeartSaver", new Dictionary<string, string> { { "IsComeFromHeartSaver", "true" } });
 			}

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 
 namespace QCPR.AdvertisedData.Scoring.Feedback
 {
@@ -106,5 +106,12 @@ namespace QCPR.AdvertisedData.Scoring.Feedback
         VentilationsPerSetTooBig,
         VentilationsWithTooMuchVolume,
         WaitingForDevice,
+        OptimalRelease,
+        OptimalCompressionCombined,
+        HighRateOfCompression,
+        LowRateOfCompression,
+        OptimalCompressionDepth,
+        OptimalVentilation,
+        OptimalHandPosition,
     }
 }

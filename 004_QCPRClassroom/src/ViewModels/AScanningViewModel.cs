@@ -75,7 +75,7 @@ namespace QCPRClassroom.ViewModels
             {
                 if (SetProperty(ref _sessionType, value))
                 {
-                    SessionTypeLabelResolved = _sessionType.SessionTypeToHelpText(true);
+                    SessionTypeLabelResolved = AccessabilityHelper.SessionTypeToHelpText(_sessionType, true);
                     SessionTypeSetEvent?.Invoke(this, EventArgs.Empty);
                     // Throws if no manager has been created yet, so ClearAndStart should run
                     // before SessionType is set.

@@ -225,7 +225,7 @@ namespace QCPR.AdvertisedData.Scoring
         /// <param name="sessionCells">The list of your user interface cells with concrete implementation of IFeedBackCellData</param>
         /// <param name="latestFirmwareVersion">Your latest firmware version.  Used to compare if any of the sensors/manikins connected has outdated firmware.</param>
         /// <param name="addDebugData">Add debug data to the cell view models to make it easier to debug why a sensor does not show in the correct color or if none is found, why not </param>
-        public void SetLiveFeedback<T>(IList<T> sessionCells, Version latestFirmwareVersion, bool addDebugData) where T : class, IFeedbackCellData
+        public void SetLiveFeedback<T>(IList<T> sessionCells, Version latestFirmwareVersion = null, bool addDebugData = false) where T : class, IFeedbackCellData
         {
              _subSessionsDataCollector.UpdateCellViewModels(sessionCells, latestFirmwareVersion, addDebugData);
         }
