@@ -74,6 +74,8 @@ namespace PhoneHost
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = culture;
 			Loop.Invoke(() =>
 			{
+				foreach (var popup in PopupNavigation.Instance.PopupStack.ToList())
+					PopupNavigation.Instance.RemovePageAsync(popup);
 				CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = culture;
 				Platform = new PlatformServices(Loop, Options.Platform);
 				Device.PlatformServices = Platform;
@@ -88,6 +90,14 @@ namespace PhoneHost
 				App.SendStart();
 			});
 			return Show();
+		}
+
+		/// <summary>Switches the phone off: the UI thread, the radio and the camera stop.</summary>
+		public void Stop()
+		{
+			Camera.Stop();
+			Radio.Stop();
+			Loop.Stop();
 		}
 
 		/// <summary>Runs one typed command and returns the screen after it.</summary>
@@ -117,24 +127,34 @@ namespace PhoneHost
 		/// <summary>Waits for the app to settle and prints the top page.</summary>
 		public string Show()
 		{
-			Loop.WaitIdle();
-			string text = null;
-			Loop.Invoke(() =>
+			// As a renderer does, a page that comes on top appears, and what it starts runs before the screen is printed.
+			for (int i = 0; i < 10; i++)
 			{
-				var top = TopPage();
-				if (top != _shown)
+				Loop.WaitIdle();
+				bool changed = false;
+				Loop.Invoke(() =>
 				{
+					var top = TopPage();
+					if (top == _shown)
+						return;
+					changed = true;
 					_shown?.SendDisappearing();
 					_shown = top;
 					top?.SendAppearing();
-				}
+				});
+				if (!changed)
+					break;
+			}
+			string text = null;
+			Loop.Invoke(() =>
+			{
 				_screen = new Screen(Camera);
-				if (top != null)
+				if (_shown != null)
 				{
-					top.IsPlatformEnabled = true;
-					_screen.Print(top);
+					_shown.IsPlatformEnabled = true;
+					_screen.Print(_shown);
 					var size = Device.Info.ScaledScreenSize;
-					top.Layout(new Rectangle(0, 0, size.Width, size.Height));
+					_shown.Layout(new Rectangle(0, 0, size.Width, size.Height));
 				}
 				foreach (var dialog in _dialogs)
 				{
@@ -145,7 +165,6 @@ namespace PhoneHost
 				}
 				text = _screen.ToString();
 			});
-			Loop.WaitIdle();
 			return text;
 		}
 

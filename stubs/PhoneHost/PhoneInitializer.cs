@@ -7,6 +7,7 @@ using Prism.Ioc;
 using Prism.Services;
 using QCPRClassroom.Interfaces;
 using Xamarin.Forms;
+using Zalrevel.Accessibility.Services;
 using AdapterState = Zalrevel.PCL.Bluetooth.BLE.AdapterState;
 
 namespace PhoneHost
@@ -30,6 +31,7 @@ namespace PhoneHost
 			Register<IBluetoothService>(containerRegistry, new BluetoothSwitch());
 			Register<IDeviceService>(containerRegistry, new DeviceService());
 			Register<IAdapterLocator>(containerRegistry, _phone.Radio);
+			containerRegistry.RegisterInstance(DependencyService.Get<IAccessibilityService>());
 		}
 
 		private static void Register<T>(IContainerRegistry containerRegistry, T service) where T : class

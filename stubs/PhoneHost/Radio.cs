@@ -33,6 +33,9 @@ namespace PhoneHost
 		/// <inheritdoc />
 		public IAdapter Current() => _adapter;
 
+		/// <summary>Switches the radio off.</summary>
+		public void Stop() => _timer.Dispose();
+
 		/// <summary>Gets or switches on a manikin with a two-digit number.</summary>
 		public SimulatedManikin Manikin(string number)
 		{

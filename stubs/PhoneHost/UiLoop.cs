@@ -16,6 +16,7 @@ namespace PhoneHost
 		private readonly Stopwatch _clock = Stopwatch.StartNew();
 		private readonly Thread _thread;
 		private TimeSpan _lastWork;
+		private bool _stopped;
 
 		/// <summary>Starts the UI thread.</summary>
 		public UiLoop()
@@ -94,14 +95,26 @@ namespace PhoneHost
 			}
 		}
 
+		/// <summary>Ends the UI thread; queued work is dropped.</summary>
+		public void Stop()
+		{
+			lock (_lock)
+			{
+				_stopped = true;
+				Monitor.Pulse(_lock);
+			}
+		}
+
 		private void Run()
 		{
 			SetSynchronizationContext(this);
-			while (true)
+			while (!_stopped)
 			{
 				Action next = null;
 				lock (_lock)
 				{
+					if (_stopped)
+						return;
 					if (_queue.Count > 0)
 					{
 						next = _queue.Dequeue();
