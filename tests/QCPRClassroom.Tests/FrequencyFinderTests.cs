@@ -13,8 +13,8 @@ namespace QCPRClassroom.Tests
     public class FrequencyFinderTests
     {
         /// <summary>
-        /// A bright bar anchored to the bottom edge whose top moves up and down at the given rate
-        /// (compressions per minute) changes the total brightness of the scene; rate 0 is a still scene.
+        /// Frames of the phone's camera stand-in at 15 a second: a scene whose total brightness rises and
+        /// falls at the given rate (compressions per minute); rate 0 is a still scene.
         /// </summary>
         private static List<int> Run(int ratePerMinute, double seconds)
         {
@@ -24,12 +24,7 @@ namespace QCPRClassroom.Tests
             var clock = Stopwatch.StartNew();
             for (int frame = 0; clock.Elapsed.TotalSeconds < seconds; frame++)
             {
-                double t = clock.Elapsed.TotalSeconds;
-                int top = 240 + (int)(60 * Math.Sin(2 * Math.PI * ratePerMinute / 60.0 * t));
-                var image = new byte[640 * 480];
-                for (int y = 0; y < 480; y++)
-                    for (int x = 0; x < 640; x++)
-                        image[y * 640 + x] = (byte)(y >= top && x >= 160 && x < 480 ? 235 : 16);
+                var image = PhoneHost.Camera.Frame(ratePerMinute, clock.Elapsed.TotalSeconds);
                 finder.ImageAquired(image);
                 var next = TimeSpan.FromSeconds((frame + 1) / 15.0) - clock.Elapsed;
                 if (next > TimeSpan.Zero) Thread.Sleep(next);
