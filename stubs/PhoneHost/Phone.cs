@@ -70,6 +70,10 @@ namespace PhoneHost
 		{
 			Directory.CreateDirectory(Options.SettingsFolder);
 			Environment.SetEnvironmentVariable("QCPR_SETTINGS_DIR", Options.SettingsFolder);
+			// The phone's documents folder (SpecialFolder.MyDocuments, where the app keeps class results) is in its settings folder.
+			var documents = Directory.CreateDirectory(Path.Combine(Options.SettingsFolder, "Documents")).FullName;
+			File.WriteAllText(Path.Combine(Options.SettingsFolder, "user-dirs.dirs"), "XDG_DOCUMENTS_DIR=\"" + documents + "\"\n");
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.GetFullPath(Options.SettingsFolder));
 			var culture = new CultureInfo(Options.Locale);
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = culture;
 			Loop.Invoke(() =>
@@ -82,6 +86,9 @@ namespace PhoneHost
 				Device.Info = new PhoneDeviceInfo(false);
 				Device.SetIdiom(TargetIdiom.Tablet);
 				DependencyService.Register<ISystemResourcesProvider, SystemResources>();
+				// Xamarin.Forms.Xaml's loader of style sheets, which DependencyService finds only if that assembly was loaded when it first looked.
+				var resourcesLoader = System.Type.GetType("Xamarin.Forms.Xaml.ResourcesLoader, Xamarin.Forms.Xaml", true);
+				typeof(DependencyService).GetMethod(nameof(DependencyService.RegisterSingleton)).MakeGenericMethod(resourcesLoader.GetInterfaces()[0]).Invoke(null, new[] { Activator.CreateInstance(resourcesLoader, true) });
 				DependencyService.RegisterSingleton<IDeserializer>(new PropertiesStorage(Options.SettingsFolder));
 				MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => _dialogs.Add(alert));
 				MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, sheet) => _dialogs.Add(sheet));

@@ -47,7 +47,7 @@ namespace PhoneHost
 			}
 		}
 
-		/// <summary>Runs a device command: manikin NN cpr RATE DEPTH_MM | vent N | stop | off | on.</summary>
+		/// <summary>Runs a device command: manikin NN cpr RATE DEPTH_MM | vent N | stop | off | on | battery PERCENT | firmware A.B.C.D.</summary>
 		public void Command(string[] words)
 		{
 			var manikin = Manikin(words[1]);
@@ -58,6 +58,8 @@ namespace PhoneHost
 				case "stop": manikin.Rescue(0, 0); break;
 				case "off": manikin.IsOn = false; break;
 				case "on": manikin.IsOn = true; break;
+				case "battery": manikin.Battery = byte.Parse(words[3]); break;
+				case "firmware": manikin.Firmware = Version.Parse(words[3]).ToString(4).Split('.').Select(byte.Parse).ToArray(); break;
 				default: throw new ArgumentException("unknown manikin command " + words[2]);
 			}
 		}
@@ -149,7 +151,7 @@ namespace PhoneHost
 		private const byte DeviceInfo = 0x0C, Scoring = 0x0A, Statistics = 0x0B;
 		private const byte InProgress = 14, InActive = 15;
 		private readonly object _lock = new object();
-		private int _timestamp, _rate, _depth, _ventilations, _advertisement;
+		private int _timestamp, _rate, _depth, _ventilations, _advertisement, _lastVentilation = -1000000000;
 		private double _compressions, _deepCompressions;
 
 		internal SimulatedManikin(Radio radio, string number)
@@ -187,7 +189,10 @@ namespace PhoneHost
 		public void Ventilate(int count)
 		{
 			lock (_lock)
+			{
 				_ventilations += count;
+				_lastVentilation = _timestamp;
+			}
 		}
 
 		/// <summary>Every tenth of a second: a new sample every second, each packet of it repeated three times.</summary>
@@ -215,7 +220,8 @@ namespace PhoneHost
 			{
 				case DeviceInfo:
 					Array.Copy(Firmware, body, 4);
-					body[4] = _rate > 0 ? InProgress : InActive;
+					// The rescuer is at work while compressing or within five seconds of a ventilation.
+					body[4] = _rate > 0 || _timestamp - _lastVentilation <= 5000 ? InProgress : InActive;
 					body[5] = Battery;
 					break;
 				case Scoring:

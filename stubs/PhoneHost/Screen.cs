@@ -116,6 +116,8 @@ namespace PhoneHost
 					return "checkbox " + (check.IsChecked ? "on" : "off");
 				case RadioButton radio:
 					return (radio.IsChecked ? "(o) " : "( ) ") + radio.Content;
+				case Image image:
+					return image.Source is FileImageSource file && !string.IsNullOrEmpty(file.File) ? "image: " + file.File : null;
 				case Picker picker:
 					return "picker: " + (picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "(" + picker.Title + ")") + " {" + string.Join(", ", picker.Items) + "}";
 				default:

@@ -11,7 +11,7 @@ namespace PhoneHost
 	public sealed class UiLoop : SynchronizationContext
 	{
 		private readonly object _lock = new object();
-		private readonly Queue<Action> _queue = new Queue<Action>();
+		private readonly Queue<(Action Action, bool FromTimer)> _queue = new Queue<(Action, bool)>();
 		private readonly List<(TimeSpan Due, TimeSpan Interval, Func<bool> Callback)> _timers = new List<(TimeSpan, TimeSpan, Func<bool>)>();
 		private readonly Stopwatch _clock = Stopwatch.StartNew();
 		private readonly Thread _thread;
@@ -31,12 +31,13 @@ namespace PhoneHost
 		/// <summary>Gets the last exception that escaped a queued action.</summary>
 		public Exception LastError { get; private set; }
 
-		/// <summary>Queues an action on the UI thread.</summary>
+		/// <summary>Queues an action on the UI thread; work queued from a System.Timers.Timer tick counts as a timer.</summary>
 		public void BeginInvoke(Action action)
 		{
+			bool fromTimer = new StackTrace(false).GetFrames().Any(f => f.GetMethod()?.DeclaringType == typeof(System.Timers.Timer));
 			lock (_lock)
 			{
-				_queue.Enqueue(action);
+				_queue.Enqueue((action, fromTimer));
 				Monitor.Pulse(_lock);
 			}
 		}
@@ -88,7 +89,7 @@ namespace PhoneHost
 			{
 				lock (_lock)
 				{
-					if (_queue.Count == 0 && (_clock.Elapsed - _lastWork).TotalMilliseconds >= quietMilliseconds)
+					if (_queue.All(q => q.FromTimer) && (_clock.Elapsed - _lastWork).TotalMilliseconds >= quietMilliseconds)
 						return;
 				}
 				Thread.Sleep(20);
@@ -117,8 +118,10 @@ namespace PhoneHost
 						return;
 					if (_queue.Count > 0)
 					{
-						next = _queue.Dequeue();
-						_lastWork = _clock.Elapsed;
+						var queued = _queue.Dequeue();
+						next = queued.Action;
+						if (!queued.FromTimer)
+							_lastWork = _clock.Elapsed;
 					}
 					else
 					{

@@ -13,7 +13,7 @@ namespace QCPR.AdvertisedData.Scoring.Context
         // Session types the summaries are processed as (ScoringConfig.ProcessSummariesAs)
         Manikin = 5,
         ManikinAndSession = 6,
-        // Names the app uses; like any type other than CompressionsOnly and VentilationsOnly, they score both
+        // Names the app uses; they score both, except CompressionSession and VentilationSession, which score as CompressionsOnly and VentilationsOnly
         Live = 7,
         ActiveDrill = 8,
         EffectiveVentilationPractice = 9,

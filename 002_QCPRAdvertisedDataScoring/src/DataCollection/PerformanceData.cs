@@ -47,7 +47,9 @@ namespace QCPR.AdvertisedData.Scoring.DataCollection
 
             switch (sessionType)
             {
+                case SessionType.CompressionSession:
                 case SessionType.CompressionsOnly: return anyCompressions;
+                case SessionType.VentilationSession:
                 case SessionType.VentilationsOnly: return anyVentilations;
                 default: return anyCompressions || anyVentilations;
             }
@@ -64,7 +66,9 @@ namespace QCPR.AdvertisedData.Scoring.DataCollection
 
             switch (sessionType)
             {
+                case SessionType.CompressionSession:
                 case SessionType.CompressionsOnly: return anyCompressions;
+                case SessionType.VentilationSession:
                 case SessionType.VentilationsOnly: return anyVentilations;
                 default: return anyCompressions || anyVentilations;
             }

@@ -209,6 +209,8 @@ namespace QCPRClassroom.ViewModels
                 // Start time is shown as day.month.year hours:minutes, for example "05.03.2021
                 // 14:07".
                 DateTime = _classroomDataSet.SessionSummary.SessionStart.ToString("dd.MM.yyyy HH:mm");
+                // DateTime is a plain property, set after the page is bound.
+                NotifyPropertyChanged(nameof(DateTime));
                 NumberOfLearners = $"{Localization.Learners}: {_classroomDataSet.Learners}";
                 TimeSpan timeSpan = _classroomDataSet.SessionSummary.SessionEnd - _classroomDataSet.SessionSummary.SessionStart;
 

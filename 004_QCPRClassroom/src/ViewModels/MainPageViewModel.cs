@@ -644,6 +644,7 @@ namespace QCPRClassroom.ViewModels
                 if (finalParameters == "ContinueSession" && SelectedGroupService.IsGroupingEnabled)
                 {
                     _selectedGroupService.ToggleSelectedGroup();
+                    UpdateCountOfSessions();
                 }
 
                 if (finalParameters == "RetrySession")
@@ -679,6 +680,7 @@ namespace QCPRClassroom.ViewModels
 
             NotifyPropertyChanged(nameof(SelectedGroupService));
             NotifyPropertyChanged(nameof(SelectedGroup));
+            NotifyPropertyChanged(nameof(GroupText));
             if (SelectedGroupService.IsGroupingEnabled)
             {
                 EnsureGroupSelectedDialogHasBeenShown();

@@ -121,6 +121,8 @@ namespace QCPRClassroom.Controls.ClassroomGrid.Cells
             {
                 switch (hint)
                 {
+                    // The scoring library's names for the same flaws.
+                    case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.IncompleteRelease:
                     case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.DidNotReleaseFully:
                         return Device.RuntimePlatform == "iOS" ? $"{path}not releasing.png" : IsTestActive ? "active_not_releasing.png" : "inactive_not_releasing.png";
                     case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.Good:
@@ -135,10 +137,13 @@ namespace QCPRClassroom.Controls.ClassroomGrid.Cells
                                 return Device.RuntimePlatform == "iOS" ? $"{path}" + (IsTestActive ? "good cpr.png" : "cpr.png") : IsTestActive ? "active_good_cpr.png" : "inactive_cpr.png";
                         }
                     }
+                    case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.TooHighRate:
                     case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.Faster:
                         return Device.RuntimePlatform == "iOS" ? $"{path}too fast.png" : IsTestActive ? "active_too_fast.png" : "inactive_too_fast.png";
+                    case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.TooLowRate:
                     case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.Slower:
                         return Device.RuntimePlatform == "iOS" ? $"{path}too slow.png" : IsTestActive ? "active_too_slow.png" : "inactive_too_slow.png";
+                    case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.CompressDeeper:
                     case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.Deeper:
                         return Device.RuntimePlatform == "iOS" ? $"{path}not deep enough.png" : IsTestActive ? "active_not_deep_enough.png" : "inactive_not_deep_enough.png";
                     // A turned-off sensor always takes the inactive image, whatever the test

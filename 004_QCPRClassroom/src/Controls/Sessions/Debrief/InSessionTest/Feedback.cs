@@ -30,6 +30,12 @@ namespace QCPRClassroom.Controls.Sessions.Debrief.InSessionTest
              { HintOfImprovement.Session_VentilationsPerSetNotTwoVersus30, ImageSource.FromFile("ScoreView/score_tips_ventilations_per_set_not_2_versus_30.png") },
              { HintOfImprovement.UnknownButLikelyLeakingAir, ImageSource.FromFile("ScoreView/score_tips_flow_fraction_circular.png") },
              { HintOfImprovement.Unknown, ImageSource.FromFile("ScoreView/score_tips_unknown_DEBUG_ONLY.png") },
+             // The scoring library's names for the flaws a test can report.
+             { HintOfImprovement.CompressDeeper, ImageSource.FromFile("LiveCell/Depth2.png") },
+             { HintOfImprovement.IncompleteRelease, ImageSource.FromFile("LiveCell/Leaning2.png") },
+             { HintOfImprovement.TooHighRate, ImageSource.FromFile("LiveCell/TooFast2.png") },
+             { HintOfImprovement.TooLowRate, ImageSource.FromFile("LiveCell/TooSlow2.png") },
+             { HintOfImprovement.VentilationVolume, ImageSource.FromFile("LiveCell/VentilationTooMuch.png") },
         };
 
         /// <summary>
