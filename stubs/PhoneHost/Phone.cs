@@ -124,6 +124,7 @@ namespace PhoneHost
 				case "back": Loop.Invoke(Back); break;
 				case "answer": Loop.Invoke(() => Answer(rest)); break;
 				case "camera": Camera.Rate = int.Parse(rest); break;
+				case "swipe": Loop.Invoke(() => Gestures.Swipe(_shown, rest)); break;
 				case "manikin": Radio.Command(command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 				case "link": Loop.Invoke(() => App.SendOnAppLinkRequestReceived(new Uri(rest))); break;
 				default: throw new ArgumentException("unknown command " + words[0]);

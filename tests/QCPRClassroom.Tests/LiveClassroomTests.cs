@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using PhoneHost;
+using QCPR.AdvertisedData.Scoring.Context;
 using QCPRClassroom.Controls.Sessions.Debrief.InSessionTest;
+using QCPRClassroom.Resolvers;
+using QCPRClassroom.ViewModels;
 using Xamarin.Forms;
 using Xunit;
 
@@ -70,6 +74,10 @@ namespace QCPRClassroom.Tests
             Assert.StartsWith("== EndSessionPage", screen);
             Assert.Matches(@"01\s+(★\s+){3}100%\s+02\s+(★\s+){3}80%", screen);
             Assert.Equal(new[] { "3 of 3 stars ", "1 of 3 stars " }, StarsShown(phone));
+            // Swiped to the feedback: a learner below 100 % shows the hint instead of score and stars.
+            screen = phone.Send("swipe left");
+            Assert.Matches(@"100%\s+image: LiveCell/TooSlow2.png\s+02\s+\[", screen);
+            Assert.Contains("80%", phone.Send("swipe right"));
 
             screen = phone.Send("tap Retry");
             Assert.StartsWith("== MainPage", screen);
@@ -134,9 +142,49 @@ namespace QCPRClassroom.Tests
             phone.Stop();
         }
 
-        /// <summary>The app on its main page, reached as a new instructor would: onboarding skipped.</summary>
-        private static Phone StartOnMainPage(params string[] settings)
+        [Fact]
+        public void GridNamesTheFlawEachManikinReports()
         {
+            var phone = StartOnMainPage();
+            phone.Send("manikin 01 cpr 130 55");
+            phone.Send("manikin 02 cpr 110 40");
+            var screen = Until(phone, s => Cell(s, "01").Contains("too fast") && Cell(s, "02").Contains("not deep enough"));
+            Assert.Contains("image: LiveCell/inactive/too fast.png", Cell(screen, "01"));
+            Assert.Contains("image: LiveCell/inactive/not deep enough.png", Cell(screen, "02"));
+            // The race tab at the side: swiped in, it opens the race.
+            Assert.Contains("Race", screen);
+            Assert.StartsWith("== RaceHeatPage", phone.Send("swipe left"));
+            phone.Stop();
+        }
+
+        /// <summary>The main page's session types: compressions only, ventilations only, and 30:2 weighing both.</summary>
+        [Theory]
+        [InlineData(SessionType.CompressionSession, 30, 0, 100f)]
+        [InlineData(SessionType.CpRSession, 30, 0, 75f)]
+        [InlineData(SessionType.VentilationSession, 0, 2, 100f)]
+        [InlineData(SessionType.VentilationSession, 30, 0, null)]
+        public void SessionTypesScoreTheSkillsTheyName(SessionType type, int compressions, int ventilations, float? score)
+        {
+            var c = new Classroom();
+            c.DataManager.ChooseLiveFeedback(type, 75);
+            c.DataManager.StartTest(type);
+            c.A.Compressions += compressions;
+            c.A.DeepCompressions += compressions;
+            c.A.Ventilations += ventilations;
+            c.Advertise(2000, c.A);
+            c.DataManager.StopTest(null);
+
+            var test = c.DataManager.LatestRecordingDto;
+            Assert.Equal(score != null, test.AnyActivity);
+            if (score != null)
+                Assert.Equal(score.Value, test.IndividualResults.Single(r => r.ManikinName == "01").CprScore, 3);
+        }
+
+        /// <summary>The app on its main page, reached as a new instructor would: onboarding skipped.</summary>
+        private static Phone StartOnMainPage()
+        {
+            // The scanning pages share a static data manager, which outlives an app in this process: each class starts with a new one.
+            typeof(AScanningViewModel).GetField("_newDataManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new DataManagerResolver().GetNew());
             var phone = TestPhone.StartPastNotice(out _);
             phone.Send("tap GoToInstructor");
             phone.Send("tap Skip");

@@ -30,6 +30,13 @@ namespace QCPR.iOS.Classroom.Models.Feedback
 
                 HintOfImprovement.ProlongPausesBetweenCompressionSets  => "ScoreView/score_tips_flow_fraction_circular.png",
 
+                // The scoring library's names for the same flaws.
+                HintOfImprovement.CompressDeeper => "LiveCell/Depth2.png",
+                HintOfImprovement.IncompleteRelease => "LiveCell/Leaning2.png",
+                HintOfImprovement.TooHighRate => "LiveCell/TooFast2.png",
+                HintOfImprovement.TooLowRate => "LiveCell/TooSlow2.png",
+                HintOfImprovement.VentilationVolume => "LiveCell/VentilationTooMuch.png",
+
                 // All "good" feedback images
                 HintOfImprovement.None => GetGoodImage(sessionType),
 
