@@ -63,7 +63,7 @@ namespace PhoneHost
 			if (tappable)
 			{
 				if (own == null)
-					own = FirstText(element) ?? element.AutomationId ?? element.GetType().Name;
+					own = FirstText(element) ?? element.AutomationId ?? FirstName(element) ?? element.GetType().Name;
 				Add(element, null, 0, own, depth);
 			}
 			else if (own != null)
@@ -105,7 +105,8 @@ namespace PhoneHost
 						text = Regex.Replace(Regex.Replace(text, "<br ?/?>|</p>|</div>", "\n"), "<[^>]+>", "");
 					return string.IsNullOrWhiteSpace(text) ? null : text.Trim();
 				case Button button:
-					return (string.IsNullOrEmpty(button.Text) ? button.AutomationId ?? "button" : button.Text) + (button.IsEnabled ? "" : " (disabled)");
+					return (string.IsNullOrEmpty(button.Text) ? button.AutomationId ?? "button" : button.Text) + (button.IsEnabled ? "" : " (disabled)")
+						+ (Zalrevel.Accessibility.Effects.DynamicSelectedTrait.GetIsSelected(button) ? " (selected)" : "");
 				case Entry entry:
 					return "entry: " + (string.IsNullOrEmpty(entry.Text) ? "(" + entry.Placeholder + ")" : entry.Text);
 				case Editor editor:
@@ -126,6 +127,17 @@ namespace PhoneHost
 		}
 
 		private static string FirstText(Element element) => Texts(element).FirstOrDefault();
+
+		/// <summary>The screen reader's name of a view without text, or of the first view in it that has one.</summary>
+		private static string FirstName(Element element)
+		{
+			if (element is VisualElement visual && !visual.IsVisible)
+				return null;
+			var name = AutomationProperties.GetName(element);
+			if (!string.IsNullOrEmpty(name))
+				return name;
+			return ((IElementController)element).LogicalChildren.Select(FirstName).FirstOrDefault(n => n != null);
+		}
 
 		private static IEnumerable<string> Texts(Element element)
 		{

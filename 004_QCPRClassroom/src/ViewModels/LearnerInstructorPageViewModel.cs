@@ -96,6 +96,9 @@ namespace QCPRClassroom.ViewModels
                                                                                       // whether the locale country code counts as China.
                                                                                       if (_settingsService.ShowOnBoarding)
                                                                                       {
+                                                                                          // The manikin count is reset to 0 before the first step is built, so its
+                                                                                          // picker starts empty.
+                                                                                          _settingsService.NumberOfManikins = 0;
                                                                                           if (_geoLocationService.IsLocatedInChinaBasedOnCountryCode(_geoLocationService.GetCountryCodeFromLocale()))
                                                                                           {
                                                                                               await NavigationService.NavigateAsync(NavigationConstants.OnboardingChangeTrainingProviderPage);
@@ -104,10 +107,6 @@ namespace QCPRClassroom.ViewModels
                                                                                           {
                                                                                               await NavigationService.NavigateAsync(NavigationConstants.OnboardingSelectNumberOfManikinsPage);
                                                                                           }
-                                                                                      
-                                                                                          // The manikin count is reset to 0 only after the
-                                                                                          // onboarding navigation has been awaited.
-                                                                                          _settingsService.NumberOfManikins = 0;
                                                                                       }
                                                                                       else
                                                                                       {

@@ -22,10 +22,12 @@ namespace QCPRClassroom.Controls.ClassroomLayout
 
         /// <summary>
         /// The default of Vertical only applies until the constructor overwrites it from the saved
-        /// setting.
+        /// setting. Two-way, so a tap reaches the view model that saves it; a change from either
+        /// side also updates the spoken labels.
         /// </summary>
         public static readonly BindableProperty OrientationProperty =
-            BindableProperty.Create(nameof(Orientation), typeof(GridOrientation), typeof(OrientationPicker), defaultValue:GridOrientation.Vertical);
+            BindableProperty.Create(nameof(Orientation), typeof(GridOrientation), typeof(OrientationPicker), defaultValue:GridOrientation.Vertical, defaultBindingMode: BindingMode.TwoWay,
+                propertyChanged: (bindable, oldValue, newValue) => ((OrientationPicker)bindable).SelectOrientation((GridOrientation)newValue));
         
         /// <summary>
         /// Read-only so the template can bind the command while outside code cannot replace it.

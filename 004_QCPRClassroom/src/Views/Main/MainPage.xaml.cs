@@ -79,6 +79,9 @@ namespace QCPRClassroom.Views.Main
 				this._mainPageViewModel.CellsUpdated -= this.MainPageViewModel_CellsUpdated;
 				this._mainPageViewModel.CellsUpdated += this.MainPageViewModel_CellsUpdated;
 
+				this._mainPageViewModel.FeedbackCellDataUpdated -= this.MainPageViewModel_FeedbackCellDataUpdated;
+				this._mainPageViewModel.FeedbackCellDataUpdated += this.MainPageViewModel_FeedbackCellDataUpdated;
+
 				this._mainPageViewModel.ApplyGridSettings -= this.MainPageViewModel_ApplyGridSettings;
 				this._mainPageViewModel.ApplyGridSettings += this.MainPageViewModel_ApplyGridSettings;
 
@@ -146,6 +149,7 @@ namespace QCPRClassroom.Views.Main
 			if (this._mainPageViewModel != null)
 			{
 				this._mainPageViewModel.CellsUpdated -= this.MainPageViewModel_CellsUpdated;
+				this._mainPageViewModel.FeedbackCellDataUpdated -= this.MainPageViewModel_FeedbackCellDataUpdated;
 				this._mainPageViewModel.ApplyGridSettings -= this.MainPageViewModel_ApplyGridSettings;
 				this._mainPageViewModel.ManikinWithOldFirmwareConnected -= this.MainPageViewModel_ManikinWithOldFirmwareConnectedAsync;
 			}
@@ -178,6 +182,20 @@ namespace QCPRClassroom.Views.Main
 							this.classroomGrid.ResetCell(cell, this._mainPageViewModel.SessionType, int.Parse(cell.Name));
 						}
 					}
+				}
+			});
+		}
+
+		/// <summary>
+		/// The debug simulator's cells (see RunSimulator) go into the grid as the scanned cells do.
+		/// </summary>
+		private void MainPageViewModel_FeedbackCellDataUpdated(object sender, FeedbackCellDataUpdatedArgs e)
+		{
+			Device.BeginInvokeOnMainThread(() =>
+			{
+				foreach (var cell in e.FeedbackCellData)
+				{
+					this.classroomGrid.AddOrUpdateView(cell, e.SessionType, this._mainPageViewModel.IsSessionRunning, Settings.DebugSettings.IsDebugMode, int.Parse(cell.Name));
 				}
 			});
 		}
