@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -43,6 +44,7 @@ namespace PhoneHost
 	{
 		private readonly List<object> _dialogs = new List<object>();
 		private Page _shown;
+		private Page _page;
 		private Screen _screen;
 
 		/// <summary>Creates the phone.</summary>
@@ -70,6 +72,8 @@ namespace PhoneHost
 		{
 			Directory.CreateDirectory(Options.SettingsFolder);
 			Environment.SetEnvironmentVariable("QCPR_SETTINGS_DIR", Options.SettingsFolder);
+			// The app's own files (Environment.SpecialFolder.MyDocuments / Personal) are kept there too.
+			Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Path.GetFullPath(Options.SettingsFolder));
 			var culture = new CultureInfo(Options.Locale);
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = culture;
 			Loop.Invoke(() =>
@@ -119,6 +123,7 @@ namespace PhoneHost
 				case "camera": Camera.Rate = int.Parse(rest); break;
 				case "manikin": Radio.Command(command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 				case "link": Loop.Invoke(() => App.SendOnAppLinkRequestReceived(new Uri(rest))); break;
+				case "network": Xamarin.Essentials.Connectivity.NetworkAccess = rest == "off" ? Xamarin.Essentials.NetworkAccess.None : Xamarin.Essentials.NetworkAccess.Internet; break;
 				default: throw new ArgumentException("unknown command " + words[0]);
 			}
 			return Show();
@@ -135,12 +140,23 @@ namespace PhoneHost
 				Loop.Invoke(() =>
 				{
 					var top = TopPage();
-					if (top == _shown)
+					// A popup lies over the page in a window of its own: the page under it neither disappears nor appears again.
+					var page = TopPage(false);
+					if (top == _shown && page == _page)
 						return;
 					changed = true;
-					_shown?.SendDisappearing();
-					_shown = top;
-					top?.SendAppearing();
+					if (page != _page)
+					{
+						_page?.SendDisappearing();
+						_page = page;
+						page?.SendAppearing();
+					}
+					if (top != _shown)
+					{
+						(_shown as PopupPage)?.SendDisappearing();
+						_shown = top;
+						(top as PopupPage)?.SendAppearing();
+					}
 				});
 				if (!changed)
 					break;
@@ -168,10 +184,10 @@ namespace PhoneHost
 			return text;
 		}
 
-		/// <summary>The page on top: popup, then modal, then the navigation page's top.</summary>
-		private Page TopPage()
+		/// <summary>The page on top: popup (unless <paramref name="popups"/> is false), then modal, then the navigation page's top.</summary>
+		private Page TopPage(bool popups = true)
 		{
-			if (PopupNavigation.Instance.PopupStack.Count > 0)
+			if (popups && PopupNavigation.Instance.PopupStack.Count > 0)
 				return PopupNavigation.Instance.PopupStack.Last();
 			var main = Application.Current?.MainPage;
 			if (main == null)
