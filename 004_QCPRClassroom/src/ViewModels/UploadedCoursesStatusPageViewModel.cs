@@ -48,7 +48,7 @@ namespace QCPRClassroom.ViewModels
             var dataFile= await _storageManager.LoadFileAsync<StoredDataSetsFile>("StoredClassroomDatas", global::System.Environment.SpecialFolder.Personal);
             // When there is no data, or the list is null or empty, the list stays empty and the
             // status shows as updated.
-            if (dataFile.ClassroomDataSets != null && dataFile.ClassroomDataSets.Count > 0)
+            if (dataFile?.ClassroomDataSets != null && dataFile.ClassroomDataSets.Count > 0)
             {
                 foreach (var set in dataFile.ClassroomDataSets)
                 {
