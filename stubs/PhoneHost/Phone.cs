@@ -99,6 +99,8 @@ namespace PhoneHost
 		/// <summary>Switches the phone off: the UI thread, the radio and the camera stop.</summary>
 		public void Stop()
 		{
+			// The page on screen goes away first, so what it started (scanning, timers) stops with the phone.
+			Loop.Invoke(() => _page?.SendDisappearing());
 			Camera.Stop();
 			Radio.Stop();
 			Loop.Stop();

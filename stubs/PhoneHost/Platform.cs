@@ -37,7 +37,7 @@ namespace PhoneHost
 		public List<Uri> OpenedUris { get; } = new List<Uri>();
 
 		/// <inheritdoc />
-		public void BeginInvokeOnMainThread(Action action) => _loop.BeginInvoke(action);
+		public void BeginInvokeOnMainThread(Action action) => (UiLoop.Own ?? _loop).BeginInvoke(action);
 		/// <inheritdoc />
 		public Ticker CreateTicker() => new LoopTicker(_loop);
 		/// <inheritdoc />
@@ -82,7 +82,7 @@ namespace PhoneHost
 		}
 
 		/// <inheritdoc />
-		public void StartTimer(TimeSpan interval, Func<bool> callback) => _loop.StartTimer(interval, callback);
+		public void StartTimer(TimeSpan interval, Func<bool> callback) => (UiLoop.Own ?? _loop).StartTimer(interval, callback);
 		/// <inheritdoc />
 		public void QuitApplication() => Console.WriteLine("QUIT");
 

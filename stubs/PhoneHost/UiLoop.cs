@@ -10,6 +10,7 @@ namespace PhoneHost
 	/// <summary>The single UI thread of the stand-in phone.</summary>
 	public sealed class UiLoop : SynchronizationContext
 	{
+		private static readonly AsyncLocal<UiLoop> _own = new AsyncLocal<UiLoop>();
 		private readonly object _lock = new object();
 		private readonly Queue<Action> _queue = new Queue<Action>();
 		private readonly List<(TimeSpan Due, TimeSpan Interval, Func<bool> Callback)> _timers = new List<(TimeSpan, TimeSpan, Func<bool>)>();
@@ -25,6 +26,9 @@ namespace PhoneHost
 			_thread.Start();
 		}
 
+		/// <summary>Gets the UI thread whose work started what runs now (its timers and tasks too), if any: an app's calls go back to its own phone.</summary>
+		public static UiLoop Own => _own.Value;
+
 		/// <summary>Gets whether the caller is not on the UI thread.</summary>
 		public bool IsInvokeRequired => Thread.CurrentThread != _thread;
 
@@ -36,6 +40,9 @@ namespace PhoneHost
 		{
 			lock (_lock)
 			{
+				// A phone that is switched off takes no more work.
+				if (_stopped)
+					return;
 				_queue.Enqueue(action);
 				Monitor.Pulse(_lock);
 			}
@@ -108,6 +115,7 @@ namespace PhoneHost
 		private void Run()
 		{
 			SetSynchronizationContext(this);
+			_own.Value = this;
 			while (!_stopped)
 			{
 				Action next = null;
