@@ -911,6 +911,8 @@ namespace QCPRClassroom.ViewModels
             {
                 // Cleared first so the UI leaves running state even if the steps below throw.
                 IsSessionRunning = false;
+                // The duration is hidden now; its tick starts again with the next session.
+                _timer.Stop();
                 MessagingCenter.Send(this, "SessionEnded");
                 _newDataManager.StopTest(SelectedGroup);
                 var session = _newDataManager.LatestRecordingDto;
