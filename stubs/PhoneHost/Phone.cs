@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -43,6 +44,7 @@ namespace PhoneHost
 	{
 		private readonly List<object> _dialogs = new List<object>();
 		private Page _shown;
+		private Page _page;
 		private Screen _screen;
 
 		/// <summary>Creates the phone.</summary>
@@ -71,9 +73,7 @@ namespace PhoneHost
 			Directory.CreateDirectory(Options.SettingsFolder);
 			Environment.SetEnvironmentVariable("QCPR_SETTINGS_DIR", Options.SettingsFolder);
 			// The phone's documents folder (SpecialFolder.MyDocuments, where the app keeps class results) is in its settings folder.
-			var documents = Directory.CreateDirectory(Path.Combine(Options.SettingsFolder, "Documents")).FullName;
-			File.WriteAllText(Path.Combine(Options.SettingsFolder, "user-dirs.dirs"), "XDG_DOCUMENTS_DIR=\"" + documents + "\"\n");
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.GetFullPath(Options.SettingsFolder));
+			Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Directory.CreateDirectory(Path.Combine(Options.SettingsFolder, "Documents")).FullName);
 			var culture = new CultureInfo(Options.Locale);
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = culture;
 			Loop.Invoke(() =>
@@ -103,6 +103,8 @@ namespace PhoneHost
 		/// <summary>Switches the phone off: the UI thread, the radio and the camera stop.</summary>
 		public void Stop()
 		{
+			// The page on screen goes away first, so what it started (scanning, timers) stops with the phone.
+			Loop.Invoke(() => _page?.SendDisappearing());
 			Camera.Stop();
 			Radio.Stop();
 			Loop.Stop();
@@ -128,6 +130,7 @@ namespace PhoneHost
 				case "swipe": Loop.Invoke(() => Gestures.Swipe(_shown, rest)); break;
 				case "manikin": Radio.Command(command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 				case "link": Loop.Invoke(() => App.SendOnAppLinkRequestReceived(new Uri(rest))); break;
+				case "network": Xamarin.Essentials.Connectivity.NetworkAccess = rest == "off" ? Xamarin.Essentials.NetworkAccess.None : Xamarin.Essentials.NetworkAccess.Internet; break;
 				default: throw new ArgumentException("unknown command " + words[0]);
 			}
 			return Show();
@@ -144,12 +147,23 @@ namespace PhoneHost
 				Loop.Invoke(() =>
 				{
 					var top = TopPage();
-					if (top == _shown)
+					// A popup lies over the page in a window of its own: the page under it neither disappears nor appears again.
+					var page = TopPage(false);
+					if (top == _shown && page == _page)
 						return;
 					changed = true;
-					_shown?.SendDisappearing();
-					_shown = top;
-					top?.SendAppearing();
+					if (page != _page)
+					{
+						_page?.SendDisappearing();
+						_page = page;
+						page?.SendAppearing();
+					}
+					if (top != _shown)
+					{
+						(_shown as PopupPage)?.SendDisappearing();
+						_shown = top;
+						(top as PopupPage)?.SendAppearing();
+					}
 				});
 				if (!changed)
 					break;
@@ -183,22 +197,24 @@ namespace PhoneHost
 		/// </summary>
 		private void PageRemoved(Element removed)
 		{
-			for (Element element = _shown; element != null; element = element.Parent)
+			for (Element element = _page; element != null; element = element.Parent)
 			{
 				if (element == removed)
 				{
-					var page = _shown;
-					_shown = null;
+					var page = _page;
+					_page = null;
+					if (_shown == page)
+						_shown = null;
 					page.SendDisappearing();
 					return;
 				}
 			}
 		}
 
-		/// <summary>The page on top: popup, then modal, then the navigation page's top.</summary>
-		private Page TopPage()
+		/// <summary>The page on top: popup (unless <paramref name="popups"/> is false), then modal, then the navigation page's top.</summary>
+		private Page TopPage(bool popups = true)
 		{
-			if (PopupNavigation.Instance.PopupStack.Count > 0)
+			if (popups && PopupNavigation.Instance.PopupStack.Count > 0)
 				return PopupNavigation.Instance.PopupStack.Last();
 			var main = Application.Current?.MainPage;
 			if (main == null)
