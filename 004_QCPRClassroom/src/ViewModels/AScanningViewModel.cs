@@ -77,8 +77,10 @@ namespace QCPRClassroom.ViewModels
                 {
                     SessionTypeLabelResolved = AccessabilityHelper.SessionTypeToHelpText(_sessionType, true);
                     SessionTypeSetEvent?.Invoke(this, EventArgs.Empty);
-                    // Throws if no manager has been created yet, so ClearAndStart should run
-                    // before SessionType is set.
+                    // Before the first manager exists (the constructor sets the type) there is
+                    // nothing to refresh; OnNavigatedTo creates it and chooses the feedback then.
+                    if (_newDataManager == null)
+                        return;
                     _newDataManager.ChooseLiveFeedback(SessionType, QCPRClassroom.Settings.Settings.ScoreThreshold);
                     NotifyUpdateCells();
                 }
