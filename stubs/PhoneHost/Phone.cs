@@ -43,6 +43,7 @@ namespace PhoneHost
 	{
 		private readonly List<object> _dialogs = new List<object>();
 		private Page _shown;
+		private readonly HashSet<NavigationPage> _hooked = new HashSet<NavigationPage>();
 		private Screen _screen;
 
 		/// <summary>Creates the phone.</summary>
@@ -132,16 +133,7 @@ namespace PhoneHost
 			{
 				Loop.WaitIdle();
 				bool changed = false;
-				Loop.Invoke(() =>
-				{
-					var top = TopPage();
-					if (top == _shown)
-						return;
-					changed = true;
-					_shown?.SendDisappearing();
-					_shown = top;
-					top?.SendAppearing();
-				});
+				Loop.Invoke(() => changed = Transition());
 				if (!changed)
 					break;
 			}
@@ -166,6 +158,26 @@ namespace PhoneHost
 				text = _screen.ToString();
 			});
 			return text;
+		}
+
+		/// <summary>The page that came on top appears, the one it covers disappears; true when they changed.</summary>
+		private bool Transition()
+		{
+			var top = TopPage();
+			if (top == _shown)
+				return false;
+			_shown?.SendDisappearing();
+			_shown = top;
+			top?.SendAppearing();
+			// As a renderer does, a push or pop on a navigation page that is shown makes the pages
+			// disappear and appear before the navigation completes.
+			if (top?.Parent is NavigationPage navigation && _hooked.Add(navigation))
+			{
+				navigation.Pushed += (sender, e) => Transition();
+				navigation.Popped += (sender, e) => Transition();
+				navigation.PoppedToRoot += (sender, e) => Transition();
+			}
+			return true;
 		}
 
 		/// <summary>The page on top: popup, then modal, then the navigation page's top.</summary>
