@@ -28,14 +28,14 @@ namespace QCPRClassroom.Race
 	{
 		private bool _scanning;
 		private bool _playersAdded;
-		private readonly DataManager _classroomDataManager;
+		private DataManager _classroomDataManager => _dataHelper.ClassroomDataManager;
 		public event EventHandler<RaceNativeFormsHelperNavigationArgs> OnNavigation;
 		public Action<string, int> ScoreRecieved { get; set; }
 
-		private readonly IList<RacePlayer> _players;
+		private IList<RacePlayer> _players => _dataHelper.Players;
 		public Func<RacePlayer, bool> AddPlayer { get; set; }
 
-		private readonly List<ClassroomFeedbackCell> _sessions;
+		private List<ClassroomFeedbackCell> _sessions => _dataHelper.Sessions;
 		private readonly RaceNativeFormsHelperDataResolver _dataHelper;
 		private readonly Timer _backgroundTimer;
 		private readonly IAdapter _adapter;
@@ -48,11 +48,8 @@ namespace QCPRClassroom.Race
 			_raceNativeFormsHelperNavigationStackResolver = raceNativeFormsHelperNavigationStackResolver;
 			_settingsService = settingsService;
 			_adapter = dependencyService.Get<IAdapterLocator>().Current();
-			// Snapshots the resolver's state at construction, so the heat page must fill it before
-			// this helper is created.
-			_sessions = raceNativeFormsHelperDataResolver.Sessions;
-			_classroomDataManager = raceNativeFormsHelperDataResolver.ClassroomDataManager;
-			_players = raceNativeFormsHelperDataResolver.Players;
+			// The resolver's state is read live: this helper is one instance for every race, and
+			// the heat page fills the resolver before each one.
 			_dataHelper = raceNativeFormsHelperDataResolver;
 			_backgroundTimer = new Timer(1000);
 		}
