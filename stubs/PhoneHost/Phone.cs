@@ -45,6 +45,7 @@ namespace PhoneHost
 		private readonly List<object> _dialogs = new List<object>();
 		private Page _shown;
 		private Page _page;
+		private readonly HashSet<NavigationPage> _hooked = new HashSet<NavigationPage>();
 		private Screen _screen;
 
 		/// <summary>Creates the phone.</summary>
@@ -144,27 +145,7 @@ namespace PhoneHost
 			{
 				Loop.WaitIdle();
 				bool changed = false;
-				Loop.Invoke(() =>
-				{
-					var top = TopPage();
-					// A popup lies over the page in a window of its own: the page under it neither disappears nor appears again.
-					var page = TopPage(false);
-					if (top == _shown && page == _page)
-						return;
-					changed = true;
-					if (page != _page)
-					{
-						_page?.SendDisappearing();
-						_page = page;
-						page?.SendAppearing();
-					}
-					if (top != _shown)
-					{
-						(_shown as PopupPage)?.SendDisappearing();
-						_shown = top;
-						(top as PopupPage)?.SendAppearing();
-					}
-				});
+				Loop.Invoke(() => changed = Transition());
 				if (!changed)
 					break;
 			}
@@ -189,6 +170,37 @@ namespace PhoneHost
 				text = _screen.ToString();
 			});
 			return text;
+		}
+
+		/// <summary>The page that came on top appears, the one it covers disappears; true when they changed.</summary>
+		private bool Transition()
+		{
+			var top = TopPage();
+			// A popup lies over the page in a window of its own: the page under it neither disappears nor appears again.
+			var page = TopPage(false);
+			if (top == _shown && page == _page)
+				return false;
+			if (page != _page)
+			{
+				_page?.SendDisappearing();
+				_page = page;
+				page?.SendAppearing();
+			}
+			if (top != _shown)
+			{
+				(_shown as PopupPage)?.SendDisappearing();
+				_shown = top;
+				(top as PopupPage)?.SendAppearing();
+			}
+			// As a renderer does, a push or pop on a navigation page that is shown makes the pages
+			// disappear and appear before the navigation completes.
+			if (page?.Parent is NavigationPage navigation && _hooked.Add(navigation))
+			{
+				navigation.Pushed += (sender, e) => Transition();
+				navigation.Popped += (sender, e) => Transition();
+				navigation.PoppedToRoot += (sender, e) => Transition();
+			}
+			return true;
 		}
 
 		/// <summary>
