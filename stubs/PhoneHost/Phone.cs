@@ -86,6 +86,7 @@ namespace PhoneHost
 				MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => _dialogs.Add(alert));
 				MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, sheet) => _dialogs.Add(sheet));
 				App = new QCPRClassroom.App(new PhoneInitializer(this));
+				App.DescendantRemoved += (sender, e) => PageRemoved(e.Element);
 				Application.Current = App;
 				App.SendStart();
 			});
@@ -166,6 +167,24 @@ namespace PhoneHost
 				text = _screen.ToString();
 			});
 			return text;
+		}
+
+		/// <summary>
+		/// As a renderer does, a shown page taken off the screen (popped, or its main page replaced) disappears
+		/// then, before navigation goes on to destroy it.
+		/// </summary>
+		private void PageRemoved(Element removed)
+		{
+			for (Element element = _shown; element != null; element = element.Parent)
+			{
+				if (element == removed)
+				{
+					var page = _shown;
+					_shown = null;
+					page.SendDisappearing();
+					return;
+				}
+			}
 		}
 
 		/// <summary>The page on top: popup, then modal, then the navigation page's top.</summary>

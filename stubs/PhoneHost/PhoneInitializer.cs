@@ -31,6 +31,7 @@ namespace PhoneHost
 			Register<IBluetoothService>(containerRegistry, new BluetoothSwitch());
 			Register<IDeviceService>(containerRegistry, new DeviceService());
 			Register<IAdapterLocator>(containerRegistry, _phone.Radio);
+			Register<QCPR.Bluetooth.IDfuProvider>(containerRegistry, new DfuProvider());
 			containerRegistry.RegisterInstance(DependencyService.Get<IAccessibilityService>());
 		}
 

@@ -58,6 +58,7 @@ namespace PhoneHost
 				case "stop": manikin.Rescue(0, 0); break;
 				case "off": manikin.IsOn = false; break;
 				case "on": manikin.IsOn = true; break;
+				case "rssi": manikin.Rssi = int.Parse(words[3]); break;
 				default: throw new ArgumentException("unknown manikin command " + words[2]);
 			}
 		}
