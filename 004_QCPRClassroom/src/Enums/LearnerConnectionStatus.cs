@@ -12,9 +12,10 @@ namespace QCPRClassroom.Enums
         Reconnecting,
         Reconnected,
         Disconnected,
-        // Other names the view models use: OnLine and good mean Connected, Idle means None.
+        // Other names the view models use: OnLine means Connected; good and Idle mean None, the
+        // quiet state the connection banner returns to two seconds after Connected.
         OnLine = Connected,
-        good = Connected,
+        good = None,
         Idle = None
     }
 }

@@ -94,6 +94,8 @@ namespace QCPRClassroom.Models.Feedback
             {
                 switch (hintOfImprovement)
                 {
+                    // The scoring library's own hints (the manikin's packets) read as the same advice.
+                    case HintOfImprovement.CompressDeeper:
                     case HintOfImprovement.CompressionDepth_NotDeepEnough:
                         return Localization.CompressDeeper;
                     case HintOfImprovement.CompressionFraction_TooFewOrFewMissed:
@@ -102,18 +104,24 @@ namespace QCPRClassroom.Models.Feedback
                         return Localization.StartPracticing;
                     case HintOfImprovement.CompressionDepth_TooDeep:
                         return Localization.StartPracticing;
+                    case HintOfImprovement.TooHighRate:
                     case HintOfImprovement.CompressionRate_TooFast:
                         return Localization.CompressSlower;
+                    case HintOfImprovement.TooLowRate:
                     case HintOfImprovement.CompressionRate_TooSlow:
                         return Localization.CompressFaster;
+                    case HintOfImprovement.IncompleteRelease:
                     case HintOfImprovement.CompressionRelease_NotDeepEnough:
                         return Localization.ReleaseCompressionFully;
+                    case HintOfImprovement.Good:
                     case HintOfImprovement.Hints_None_GoodJob:
                         return Localization.Good;
                     case HintOfImprovement.VentilationFraction_TooFewOrFewMissed:
                         return Localization.StartPracticing;
+                    case HintOfImprovement.VentilationVolume:
                     case HintOfImprovement.VentilationDepth_NotDeepEnough:
                         return Localization.TooMuchAir;
+                    case HintOfImprovement.HandPosition:
                     case HintOfImprovement.CompressionHandPosition_Incorrect:
                         return Localization.HandPosition;
                 }

@@ -364,8 +364,11 @@ namespace QCPRClassroom.ViewModels.Results
             {
                 switch ((HintOfImprovement)hint)
                 {
+                    // The scoring library's own hints, by the advice they give.
+                    case HintOfImprovement.TooLowRate:
                     case HintOfImprovement.RATE_TOO_FAST:
                         return Device.RuntimePlatform == Device.iOS ? "ZalsaNex/Active/Rate_too_slow.png" : "zalsanex_active_rate_too_slow.png";
+                    case HintOfImprovement.TooHighRate:
                     case HintOfImprovement.RATE_TOO_SLOW:
                         return Device.RuntimePlatform == Device.iOS ? "ZalsaNex/Active/Rate_too_fast.png" : "zalsanex_active_rate_too_fast.png";
                     case HintOfImprovement.TWO_VENTILATIONS_AND_30_COMPRESSIONS:
@@ -373,12 +376,16 @@ namespace QCPRClassroom.ViewModels.Results
                         return Device.RuntimePlatform == Device.iOS ? "ZalsaNex/Active/Cpr_cycles.png" : "zalsanex_active_cpr_cycles.png";
                     case HintOfImprovement.THIRTY_COMPRESSIONS_TWO_VENTILATIONS_EXCESSIVE_INTERACTION_TIME:
                         return Device.RuntimePlatform == Device.iOS ? "ZalsaNex/Active/Cpr_cycles.png" : "zalsanex_active_cpr_cycles.png";
+                    case HintOfImprovement.CompressDeeper:
                     case HintOfImprovement.DEPTH:
                         return Device.RuntimePlatform == Device.iOS ? "ZalsaNex/Active/Depth.png" : "zalsanex_active_depth.png";
+                    case HintOfImprovement.IncompleteRelease:
                     case HintOfImprovement.RESIDUAL_LEANING:
                         return Device.RuntimePlatform == Device.iOS ? "ZalsaNex/Active/Release.png" : "zalsanex_active_release.png";
+                    case HintOfImprovement.VentilationVolume:
                     case HintOfImprovement.TIDAL_VOLUME_EXCESSIVE:
                         return Device.RuntimePlatform == Device.iOS ? "ZalsaNex/Active/ventilation.png" : "zalsanex_active_ventilation.png";
+                    case HintOfImprovement.HandPosition:
                     case HintOfImprovement.HAND_PLACEMENT:
                         return Device.RuntimePlatform == Device.iOS ? "ZalsaNex/Active/hand_placement.png" : "zalsanex_active_hand_placement.png";
                   
@@ -397,20 +404,27 @@ namespace QCPRClassroom.ViewModels.Results
             {
                 switch ((HintOfImprovement)hint)
                 {
+                    // The scoring library's own hints, by the advice they give.
+                    case HintOfImprovement.TooLowRate:
                     case HintOfImprovement.RATE_TOO_FAST:
                         return Localization.CompressFaster;
+                    case HintOfImprovement.TooHighRate:
                     case HintOfImprovement.RATE_TOO_SLOW:
                         return Localization.CompressSlower;
                     case HintOfImprovement.TWO_VENTILATIONS_AND_30_COMPRESSIONS:
                         return Localization.TwoVentilationsPerCycle;
                     case HintOfImprovement.THIRTY_COMPRESSIONS_INSUFFICIENT_VENTILATIONS:
                         return Localization.ThirtyCompressionsPerCycle;
+                    case HintOfImprovement.CompressDeeper:
                     case HintOfImprovement.DEPTH:
                         return Localization.CompressDeeper;
+                    case HintOfImprovement.IncompleteRelease:
                     case HintOfImprovement.RESIDUAL_LEANING:
                         return Localization.ReleaseCompressionFully;
+                    case HintOfImprovement.VentilationVolume:
                     case HintOfImprovement.TIDAL_VOLUME_EXCESSIVE:
                         return Localization.TooMuchAir;
+                    case HintOfImprovement.HandPosition:
                     case HintOfImprovement.HAND_PLACEMENT:
                         return Localization.HandPosition;
                     case HintOfImprovement.THIRTY_COMPRESSIONS_TWO_VENTILATIONS_EXCESSIVE_INTERACTION_TIME:

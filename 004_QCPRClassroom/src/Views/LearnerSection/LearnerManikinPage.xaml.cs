@@ -193,10 +193,12 @@ namespace QCPRClassroom.Views.LearnerSection
                 var feedbackView = FeedbackView;
                 if (feedbackView != null)
                 {
-                    // Only a perfect-performance hint counts as good; every other hint turns on
-                    // the orange border trigger while a session runs with the sensor on.
+                    // Only a perfect-performance hint (the scoring library's Good) counts as good;
+                    // every other hint turns on the orange border trigger while a session runs with
+                    // the sensor on.
                     _learnerManikinPageViewModel.IsGoodState = feedbackCellData.HintOfImprovement ==
-                                                               HintOfImprovement.PerformanceIsCardiopulmonarilyPerfect;
+                                                               HintOfImprovement.PerformanceIsCardiopulmonarilyPerfect
+                                                               || feedbackCellData.HintOfImprovement == HintOfImprovement.Good;
                     feedbackView.UpdateCell(feedbackCellData, sessionType, isSessionRunning, isDebugMode);
                }
             }

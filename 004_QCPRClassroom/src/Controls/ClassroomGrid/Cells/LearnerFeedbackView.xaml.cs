@@ -192,18 +192,26 @@ namespace QCPRClassroom.Controls.ClassroomGrid.Cells
             {
                 switch (hint)
                 {
+                    // The scoring library's own hints (the manikin's packets) show the same pictures.
+                    case Hint.IncompleteRelease:
                     case Hint.OptimalRelease:
                         return ReleaseImage(IsSessionRunning);
+                    case Hint.Good:
                     case Hint.OptimalCompressionCombined:
                         return GoodImage(IsSessionRunning);
+                    case Hint.TooHighRate:
                     case Hint.HighRateOfCompression:
                         return HighRateImage(IsSessionRunning);
+                    case Hint.TooLowRate:
                     case Hint.LowRateOfCompression:
                         return LowRateImage(IsSessionRunning);
+                    case Hint.CompressDeeper:
                     case Hint.OptimalCompressionDepth:
                         return DepthImage(IsSessionRunning);
+                    case Hint.VentilationVolume:
                     case Hint.OptimalVentilation:
                         return VentilationImage(IsSessionRunning);
+                    case Hint.HandPosition:
                     case Hint.OptimalHandPosition:
                         return HandPositionImage(IsSessionRunning);
                     default:
