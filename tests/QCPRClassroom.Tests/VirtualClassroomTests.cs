@@ -207,7 +207,7 @@ namespace QCPRClassroom.Tests
         }
 
         /// <summary>The instructor's side of one class: the server's control surface, as curl would call it.</summary>
-        private sealed class Instructor : IDisposable
+        internal sealed class Instructor : IDisposable
         {
             private readonly HttpClient _http;
 
@@ -257,7 +257,7 @@ namespace QCPRClassroom.Tests
                 try
                 {
                     for (int i = 0; i < 10; i++)
-                        phone.Send("tap 2");
+                        phone.Send("tap Learner");
                     phone.Send("tap Local development");
                     phone.Send("type 7 " + url);
                     phone.Send("tap 8");
