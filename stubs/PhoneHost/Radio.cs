@@ -60,6 +60,7 @@ namespace PhoneHost
 				case "on": manikin.IsOn = true; break;
 				case "battery": manikin.Battery = byte.Parse(words[3]); break;
 				case "firmware": manikin.Firmware = Version.Parse(words[3]).ToString(4).Split('.').Select(byte.Parse).ToArray(); break;
+				case "rssi": manikin.Rssi = int.Parse(words[3]); break;
 				default: throw new ArgumentException("unknown manikin command " + words[2]);
 			}
 		}
