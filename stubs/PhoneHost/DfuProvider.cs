@@ -1,5 +1,5 @@
-// Stand-in for the platform head's firmware provider (005's DfuProvider): the firmware package bundled with the app
-// and what the manikins advertise of their own firmware. The transfers themselves are not here yet.
+// Stand-in for the platform head's firmware provider (005's DfuProvider): the firmware packages bundled with the app,
+// what the manikins advertise of their own firmware, and transfers of a package to a simulated manikin (Gatt.cs).
 using System;
 using QCPR.AdvertisedData.Scoring.DataCollection;
 using QCPR.Bluetooth;
@@ -10,10 +10,11 @@ using Zalrevel.PCL.Bluetooth.BLE;
 
 namespace PhoneHost
 {
-	/// <summary>The bundled firmware is 1.4.2.165; a manikin's own version is read from its DeviceInfo packets.</summary>
+	/// <summary>The bundled firmware is 1.4.2.165 (and 1.2.8.0 for a downgrade); a manikin's own version is read from its DeviceInfo packets.</summary>
 	public sealed class DfuProvider : IDfuProvider
 	{
 		private static readonly Version _bundled = new Version(1, 4, 2, 165);
+		private static readonly Version _old = new Version(1, 2, 8, 0);
 		private static readonly Version _lastNotUpdatableVersion = new Version("1.0.50");
 
 		/// <inheritdoc />
@@ -43,9 +44,9 @@ namespace PhoneHost
 		}
 
 		/// <inheritdoc />
-		public INordicDfu GetNordicDfu(IDevice device) => throw new NotSupportedException("firmware transfers are not simulated yet");
+		public INordicDfu GetNordicDfu(IDevice device) => new FirmwareTransfer(device, _bundled);
 
 		/// <inheritdoc />
-		public INordicDfu GetOldNordicDfu(IDevice device) => throw new NotSupportedException("firmware transfers are not simulated yet");
+		public INordicDfu GetOldNordicDfu(IDevice device) => new FirmwareTransfer(device, _old);
 	}
 }

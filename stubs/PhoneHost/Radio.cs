@@ -1,10 +1,9 @@
 // Stand-in for the phone's Bluetooth LE radio and the manikins around it: each simulated manikin advertises the
-// packets that the scoring library reads, derived from what its rescuer does.
+// packets that the scoring library reads, derived from what its rescuer does, and takes GATT connections (Gatt.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using QCPRClassroom.Interfaces;
 using Zalrevel.PCL.Bluetooth.BLE;
@@ -14,18 +13,20 @@ namespace PhoneHost
 	/// <summary>The radio: one adapter the app scans with, and the manikins in range.</summary>
 	public sealed class Radio : IAdapterLocator
 	{
-		private readonly Timer _timer;
+		// A timer of System.Timers, so that the phone's UI loop counts the app's work on each advertisement as background.
+		private readonly System.Timers.Timer _timer = new System.Timers.Timer(100);
 		private readonly SimulatedAdapter _adapter;
 
 		/// <summary>Starts the radio; manikins advertise a new sample every second.</summary>
 		public Radio()
 		{
 			_adapter = new SimulatedAdapter(this);
-			_timer = new Timer(_ => Tick(), null, 100, 100);
+			_timer.Elapsed += (sender, e) => Tick();
+			_timer.Start();
 		}
 
-		/// <summary>Gets the manikins by number.</summary>
-		public Dictionary<string, SimulatedManikin> Manikins { get; } = new Dictionary<string, SimulatedManikin>();
+		/// <summary>Gets the manikins, in the order they were switched on.</summary>
+		public List<SimulatedManikin> Manikins { get; } = new List<SimulatedManikin>();
 
 		/// <summary>Gets the adapters the app scans with.</summary>
 		internal List<SimulatedAdapter> Adapters { get; } = new List<SimulatedAdapter>();
@@ -36,18 +37,22 @@ namespace PhoneHost
 		/// <summary>Switches the radio off.</summary>
 		public void Stop() => _timer.Dispose();
 
-		/// <summary>Gets or switches on a manikin with a two-digit number.</summary>
+		/// <summary>Gets the first manikin that advertises a two-digit number, or switches on a new one with it.</summary>
 		public SimulatedManikin Manikin(string number)
 		{
 			lock (Manikins)
 			{
-				if (!Manikins.TryGetValue(number, out var manikin))
-					Manikins[number] = manikin = new SimulatedManikin(this, number);
+				var manikin = Manikins.FirstOrDefault(m => m.Name == number);
+				if (manikin == null)
+					Manikins.Add(manikin = new SimulatedManikin(this, number));
 				return manikin;
 			}
 		}
 
-		/// <summary>Runs a device command: manikin NN cpr RATE DEPTH_MM | vent N | stop | off | on | battery PERCENT | firmware A.B.C.D.</summary>
+		/// <summary>
+		/// Runs a device command: manikin NN cpr RATE DEPTH_MM | vent N | stop | off | on | battery PERCENT | firmware A.B.C.D
+		/// | rssi DBM | name MM | dfufail.
+		/// </summary>
 		public void Command(string[] words)
 		{
 			var manikin = Manikin(words[1]);
@@ -60,6 +65,9 @@ namespace PhoneHost
 				case "on": manikin.IsOn = true; break;
 				case "battery": manikin.Battery = byte.Parse(words[3]); break;
 				case "firmware": manikin.Firmware = Version.Parse(words[3]).ToString(4).Split('.').Select(byte.Parse).ToArray(); break;
+				case "rssi": manikin.Rssi = int.Parse(words[3]); break;
+				case "name": manikin.Name = words[3]; break;
+				case "dfufail": manikin.FailNextTransfer = true; break;
 				default: throw new ArgumentException("unknown manikin command " + words[2]);
 			}
 		}
@@ -68,7 +76,7 @@ namespace PhoneHost
 		{
 			List<SimulatedManikin> manikins;
 			lock (Manikins)
-				manikins = Manikins.Values.Where(m => m.IsOn).ToList();
+				manikins = Manikins.Where(m => m.IsOn).ToList();
 			foreach (var manikin in manikins)
 			{
 				var record = manikin.NextAdvertisement();
@@ -105,7 +113,20 @@ namespace PhoneHost
 
 		public void StopScanningForDevices() => IsScanning = false;
 
-		public Task ConnectToDeviceAsync(IDevice device) => Task.CompletedTask;
+		/// <summary>Connects and discovers the manikin's GATT services, which fails when it is off.</summary>
+		public async Task ConnectToDeviceAsync(IDevice device)
+		{
+			var advertisement = (Advertisement)device;
+			await Task.Delay(Gatt.Latency);
+			if (!advertisement.Manikin.IsOn)
+				throw new InvalidOperationException("Device " + device.ID + " does not answer");
+			lock (advertisement.Services)
+			{
+				advertisement.Services.Clear();
+				foreach (var service in Gatt.Services(advertisement.Manikin))
+					advertisement.Services.Add(service);
+			}
+		}
 
 		public void Dispose()
 		{
@@ -141,8 +162,15 @@ namespace PhoneHost
 		public string DisplayName => ManufacturerData.DeviceName;
 		public string Address => Manikin.ID.ToString("N").Substring(0, 12);
 		public IList<IService> Services { get; } = new List<IService>();
-		public void Disconnect() => _adapter.Disconnected(this);
-		public Task<IDevice> GetDeviceOnNewAdapterAsync() => Task.FromResult<IDevice>(new Advertisement(new SimulatedAdapter(Manikin.Radio), Manikin, ManufacturerData.ScanRecord));
+		public void Disconnect()
+		{
+			lock (Services)
+				Services.Clear();
+			_adapter.Disconnected(this);
+		}
+
+		public Task<IDevice> GetDeviceOnNewAdapterAsync()
+			=> Task.FromResult<IDevice>(Manikin.IsOn ? new Advertisement(new SimulatedAdapter(Manikin.Radio), Manikin, ManufacturerData.ScanRecord) : null);
 	}
 
 	/// <summary>A manikin with a sensor: counts its rescuer's compressions and ventilations and advertises them.</summary>
@@ -174,6 +202,8 @@ namespace PhoneHost
 		public byte[] Firmware { get; set; } = { 1, 4, 2, 165 };
 		/// <summary>Gets or sets the battery level in percent.</summary>
 		public byte Battery { get; set; } = 80;
+		/// <summary>Gets or sets whether the next firmware transfer to it breaks off halfway.</summary>
+		public bool FailNextTransfer { get; set; }
 
 		/// <summary>The rescuer compresses at a rate per minute and a depth in millimetres (0 stops).</summary>
 		public void Rescue(int rate, int depth)

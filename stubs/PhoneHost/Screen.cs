@@ -52,7 +52,11 @@ namespace PhoneHost
 			{
 				visual.IsPlatformEnabled = true;
 				if (!visual.IsVisible)
+				{
+					// A phone makes renderers for hidden views too, so showing one later doesn't make its children ready anew.
+					EnablePlatform(visual);
 					return;
+				}
 			}
 			if (element is QCPRClassroom.Camera.CameraView cameraView)
 				_camera.Attach(cameraView);
@@ -89,6 +93,14 @@ namespace PhoneHost
 				Walk(child, depth + 1);
 		}
 
+		private static void EnablePlatform(Element element)
+		{
+			if (element is VisualElement visual)
+				visual.IsPlatformEnabled = true;
+			foreach (var child in ((IElementController)element).LogicalChildren.ToList())
+				EnablePlatform(child);
+		}
+
 		private void Add(Element element, ListView list, int row, string text, int depth)
 		{
 			Targets.Add(new Target { Element = element, List = list, Row = row, Text = text });
@@ -118,6 +130,8 @@ namespace PhoneHost
 					return (radio.IsChecked ? "(o) " : "( ) ") + radio.Content;
 				case Image image:
 					return image.Source is FileImageSource file && !string.IsNullOrEmpty(file.File) ? "image: " + file.File : null;
+				case QCPRClassroom.Controls.SettingsUpdateFirmwareProgressBarControl bar:
+					return "progress " + (int)System.Math.Round((double)bar.GetValue(QCPRClassroom.Controls.SettingsUpdateFirmwareProgressBarControl.ProgressProperty) * 100) + "%";
 				case Picker picker:
 					return "picker: " + (picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "(" + picker.Title + ")") + " {" + string.Join(", ", picker.Items) + "}";
 				default:
@@ -131,7 +145,7 @@ namespace PhoneHost
 		{
 			if (element is VisualElement visual && !visual.IsVisible)
 				yield break;
-			if (element is Label label && Describe(label) is string text)
+			if ((element is Label || element is QCPRClassroom.Controls.SettingsUpdateFirmwareProgressBarControl) && Describe(element) is string text)
 				yield return text;
 			foreach (var child in ((IElementController)element).LogicalChildren)
 				foreach (var childText in Texts(child))

@@ -66,12 +66,12 @@ namespace QCPRClassroom.Utils
                     {
                         new ManikinRenameService().RenameManikinAsync(new Manikin(device.Device), newName).ContinueWith(taskStatus =>
                         {
-                            if (taskStatus.IsCompleted)
+                            if (taskStatus.Status == TaskStatus.RanToCompletion)
                             {
                                 _manikin.UpdateDeviceName(newName);
                             }
 
-                            completionTask.SetResult(taskStatus.IsCompleted);
+                            completionTask.SetResult(taskStatus.Status == TaskStatus.RanToCompletion);
                         });
                     }
                 }
