@@ -13,8 +13,10 @@ namespace PhoneHost
 	/// <summary>The radio: one adapter the app scans with, and the manikins in range.</summary>
 	public sealed class Radio : IAdapterLocator
 	{
-		// A timer of System.Timers, so that the phone's UI loop counts the app's work on each advertisement as background.
-		private readonly System.Timers.Timer _timer = new System.Timers.Timer(100);
+		// Every 50 ms, so that a scan hears each manikin more than 50 times within the 4 s the app scans before it picks
+		// the nearest one; a timer of System.Timers, so that the phone's UI loop counts the app's work on each
+		// advertisement as background.
+		private readonly System.Timers.Timer _timer = new System.Timers.Timer(50);
 		private readonly SimulatedAdapter _adapter;
 
 		/// <summary>Starts the radio; manikins advertise a new sample every second.</summary>
@@ -225,12 +227,12 @@ namespace PhoneHost
 			}
 		}
 
-		/// <summary>Every tenth of a second: a new sample every second, each packet of it repeated three times.</summary>
+		/// <summary>Every twentieth of a second: a new sample every second, each packet of it repeated six times.</summary>
 		internal byte[] NextAdvertisement()
 		{
 			lock (_lock)
 			{
-				int slot = _advertisement++ % 10;
+				int slot = _advertisement++ % 20;
 				if (slot == 0)
 				{
 					_timestamp += 1000;
@@ -238,7 +240,7 @@ namespace PhoneHost
 					if (_depth >= 50)
 						_deepCompressions += _rate / 60.0;
 				}
-				var packet = slot < 3 ? DeviceInfo : slot < 6 ? Scoring : slot < 9 ? Statistics : DeviceInfo;
+				var packet = slot < 6 ? DeviceInfo : slot < 12 ? Scoring : slot < 18 ? Statistics : DeviceInfo;
 				return Record(Packet(packet));
 			}
 		}
