@@ -1,6 +1,5 @@
 using QCPRClassroom.Language;
 using Xamarin.Forms;
-using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
 
 namespace QCPRClassroom.Controls

@@ -1,4 +1,3 @@
-using Zalrevel.Accessibility;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;

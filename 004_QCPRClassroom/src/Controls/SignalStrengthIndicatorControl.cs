@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Zalrevel.Accessibility;
 using Zalrevel.PCL.Common;
 using Zalrevel.PCL.Common.Helpers;
 using QCPRClassroom.Styles;

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using QCPR.PCL.GeoLocation;
-using QCPR.PCL.Models;
 
 namespace QCPRClassroom.Interfaces
 {

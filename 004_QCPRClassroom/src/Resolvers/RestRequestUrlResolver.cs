@@ -1,7 +1,6 @@
 using Zalrevel.PCL.Common.Helpers;
 using QCPRClassroom.Constants;
 using QCPRClassroom.Interfaces;
-using Plugin.Connectivity;
 using System;
 using System.Threading.Tasks;
 

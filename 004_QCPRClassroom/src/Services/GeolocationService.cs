@@ -1,6 +1,5 @@
 using Zalrevel.PCL.Common.Helpers;
 using Prism.Services;
-using QCPR.PCL.GeoLocation;
 using QCPR.PCL.Models;
 using QCPRClassroom.Interfaces;
 using QCPRClassroom.Models;

@@ -1,4 +1,3 @@
-using Zalrevel.PCL.Common;
 using Zalrevel.PCL.Common.Helpers;
 using Newtonsoft.Json;
 using QCPRClassroom.Interfaces;

@@ -22,12 +22,15 @@ namespace QCPRClassroom.Utils
                 switch (appType)
                 {
                     case AppType.QCPRApp:
+                    case AppType.ClassroomHs:
                         uri = "QCPRHeartSaver://";
                         break;
                     case AppType.CADERM:
+                    case AppType.ClassroomDareInstructor:
                         uri = "DAREInstructor://";
                         break;
                     case AppType.CaderMInteractive:
+                    case AppType.ClassroomBls:
                         uri = "CADERMInteractive://";
                         break;
                 }

@@ -12,7 +12,6 @@ using Zalrevel.PCL.Common.Helpers;
 using QCPRClassroom.Utils;
 using AppResources = QCPRClassroom.Language;
 using System.Threading.Tasks;
-using Zalrevel.Accessibility.Services;
 using QCPRClassroom.Settings;
 using QCPRClassroom.Language;
 

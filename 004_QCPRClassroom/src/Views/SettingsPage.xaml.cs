@@ -1,4 +1,3 @@
-using Prism.Navigation;
 using QCPRClassroom.Constants;
 using QCPRClassroom.Enums;
 using QCPRClassroom.ViewModels;

@@ -1,4 +1,3 @@
-using Prism.Mvvm;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,3 @@
-using Rg.Plugins.Popup.Services;
 using System;
 using System.Linq;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using Prism.Services;
 using Prism.Mvvm;
 using Xamarin.Forms;
 using QCPRClassroom.Language;

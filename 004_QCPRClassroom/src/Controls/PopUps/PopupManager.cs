@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Zalrevel.PCL.Common.Helpers;
-using Plugin.Settings;
 using QCPRClassroom.Controls.PopUp;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;

@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.SignalR.Client;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Zalrevel.PCL.Common.Helpers;
 using QCPRClassroom.Args;

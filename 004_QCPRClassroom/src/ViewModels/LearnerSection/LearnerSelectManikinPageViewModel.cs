@@ -1,4 +1,3 @@
-using Prism.AppModel;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;

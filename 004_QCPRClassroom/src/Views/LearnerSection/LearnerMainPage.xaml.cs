@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Zalrevel.PCL.Common;
 using Zalrevel.PCL.Common.Helpers;
 using QCPRClassroom.Services;
 using QCPRClassroom.Styles;

@@ -1,4 +1,3 @@
-using QCPR.Bluetooth;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

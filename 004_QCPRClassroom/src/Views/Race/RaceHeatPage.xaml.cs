@@ -1,4 +1,3 @@
-using QCPR.PCL.Forms.Common.ValueConverters;
 using QCPR.Race;
 using QCPR.Race.Results.Podium;
 using QCPRClassroom.Accessability;

@@ -1,4 +1,3 @@
-using FFImageLoading.Cache;
 using Zalrevel.Accessibility;
 using QCPR.AdvertisedData.Scoring.Context;
 using QCPR.AdvertisedData.Scoring.Feedback;

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Zalrevel.Accessibility;
 using static Zalrevel.PCL.Common.Icon;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
