@@ -37,6 +37,8 @@ namespace QCPRClassroom.Tests
 				var error = Crashes.Errors.Skip(errorsBefore).Single();
 				Assert.IsType<SocketException>(error);
 				Assert.Contains("Azure.Messaging.EventHubs", error.StackTrace);
+				// The page's back button closes the hub connection, so the server stops at once.
+				phone.Send("tap back");
 			}
 			finally
 			{
