@@ -77,9 +77,9 @@ namespace QCPRClassroom.ViewModels
                 {
                     SessionTypeLabelResolved = AccessabilityHelper.SessionTypeToHelpText(_sessionType, true);
                     SessionTypeSetEvent?.Invoke(this, EventArgs.Empty);
-                    // Before the first manager exists (the constructor sets the type) this is
-                    // skipped; OnNavigatedTo creates the manager and chooses the feedback then.
-                    _newDataManager?.ChooseLiveFeedback(SessionType, QCPRClassroom.Settings.Settings.ScoreThreshold);
+                    // Throws if no manager has been created yet, so ClearAndStart should run
+                    // before SessionType is set.
+                    _newDataManager.ChooseLiveFeedback(SessionType, QCPRClassroom.Settings.Settings.ScoreThreshold);
                     NotifyUpdateCells();
                 }
             }
