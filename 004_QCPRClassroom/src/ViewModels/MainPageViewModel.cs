@@ -641,6 +641,7 @@ namespace QCPRClassroom.ViewModels
                 if (finalParameters == "ContinueSession" && SelectedGroupService.IsGroupingEnabled)
                 {
                     _selectedGroupService.ToggleSelectedGroup();
+                    UpdateCountOfSessions();
                 }
 
                 if (finalParameters == "RetrySession")
@@ -676,6 +677,7 @@ namespace QCPRClassroom.ViewModels
 
             NotifyPropertyChanged(nameof(SelectedGroupService));
             NotifyPropertyChanged(nameof(SelectedGroup));
+            NotifyPropertyChanged(nameof(GroupText));
             if (SelectedGroupService.IsGroupingEnabled)
             {
                 EnsureGroupSelectedDialogHasBeenShown();
