@@ -99,11 +99,12 @@ namespace PhoneHost
 			return Show();
 		}
 
-		/// <summary>Switches the phone off: the UI thread, the radio and the camera stop.</summary>
+		/// <summary>Switches the phone off: the camera and the radio stop, the shown page disappears (its timers stop), then the UI thread stops.</summary>
 		public void Stop()
 		{
 			Camera.Stop();
 			Radio.Stop();
+			Loop.Invoke(() => _shown?.SendDisappearing());
 			Loop.Stop();
 		}
 
