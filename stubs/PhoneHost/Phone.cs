@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -43,6 +44,8 @@ namespace PhoneHost
 	{
 		private readonly List<object> _dialogs = new List<object>();
 		private Page _shown;
+		private Page _page;
+		private readonly HashSet<NavigationPage> _hooked = new HashSet<NavigationPage>();
 		private Screen _screen;
 
 		/// <summary>Creates the phone.</summary>
@@ -71,9 +74,7 @@ namespace PhoneHost
 			Directory.CreateDirectory(Options.SettingsFolder);
 			Environment.SetEnvironmentVariable("QCPR_SETTINGS_DIR", Options.SettingsFolder);
 			// The phone's documents folder (SpecialFolder.MyDocuments, where the app keeps class results) is in its settings folder.
-			var documents = Directory.CreateDirectory(Path.Combine(Options.SettingsFolder, "Documents")).FullName;
-			File.WriteAllText(Path.Combine(Options.SettingsFolder, "user-dirs.dirs"), "XDG_DOCUMENTS_DIR=\"" + documents + "\"\n");
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.GetFullPath(Options.SettingsFolder));
+			Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Directory.CreateDirectory(Path.Combine(Options.SettingsFolder, "Documents")).FullName);
 			var culture = new CultureInfo(Options.Locale);
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = culture;
 			Loop.Invoke(() =>
@@ -93,6 +94,7 @@ namespace PhoneHost
 				MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => _dialogs.Add(alert));
 				MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, sheet) => _dialogs.Add(sheet));
 				App = new QCPRClassroom.App(new PhoneInitializer(this));
+				App.DescendantRemoved += (sender, e) => PageRemoved(e.Element);
 				Application.Current = App;
 				App.SendStart();
 			});
@@ -102,6 +104,8 @@ namespace PhoneHost
 		/// <summary>Switches the phone off: the camera and the radio stop, the shown page disappears (its timers stop), then the UI thread stops.</summary>
 		public void Stop()
 		{
+			// The page on screen goes away first, so what it started (scanning, timers) stops with the phone.
+			Loop.Invoke(() => _page?.SendDisappearing());
 			Camera.Stop();
 			Radio.Stop();
 			Loop.Invoke(() => _shown?.SendDisappearing());
@@ -128,6 +132,7 @@ namespace PhoneHost
 				case "swipe": Loop.Invoke(() => Gestures.Swipe(_shown, rest)); break;
 				case "manikin": Radio.Command(command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 				case "link": Loop.Invoke(() => App.SendOnAppLinkRequestReceived(new Uri(rest))); break;
+				case "network": Xamarin.Essentials.Connectivity.NetworkAccess = rest == "off" ? Xamarin.Essentials.NetworkAccess.None : Xamarin.Essentials.NetworkAccess.Internet; break;
 				default: throw new ArgumentException("unknown command " + words[0]);
 			}
 			return Show();
@@ -141,16 +146,7 @@ namespace PhoneHost
 			{
 				Loop.WaitIdle();
 				bool changed = false;
-				Loop.Invoke(() =>
-				{
-					var top = TopPage();
-					if (top == _shown)
-						return;
-					changed = true;
-					_shown?.SendDisappearing();
-					_shown = top;
-					top?.SendAppearing();
-				});
+				Loop.Invoke(() => changed = Transition());
 				if (!changed)
 					break;
 			}
@@ -177,10 +173,61 @@ namespace PhoneHost
 			return text;
 		}
 
-		/// <summary>The page on top: popup, then modal, then the navigation page's top.</summary>
-		private Page TopPage()
+		/// <summary>The page that came on top appears, the one it covers disappears; true when they changed.</summary>
+		private bool Transition()
 		{
-			if (PopupNavigation.Instance.PopupStack.Count > 0)
+			var top = TopPage();
+			// A popup lies over the page in a window of its own: the page under it neither disappears nor appears again.
+			var page = TopPage(false);
+			if (top == _shown && page == _page)
+				return false;
+			if (page != _page)
+			{
+				_page?.SendDisappearing();
+				_page = page;
+				page?.SendAppearing();
+			}
+			if (top != _shown)
+			{
+				(_shown as PopupPage)?.SendDisappearing();
+				_shown = top;
+				(top as PopupPage)?.SendAppearing();
+			}
+			// As a renderer does, a push or pop on a navigation page that is shown makes the pages
+			// disappear and appear before the navigation completes.
+			if (page?.Parent is NavigationPage navigation && _hooked.Add(navigation))
+			{
+				navigation.Pushed += (sender, e) => Transition();
+				navigation.Popped += (sender, e) => Transition();
+				navigation.PoppedToRoot += (sender, e) => Transition();
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// As a renderer does, a shown page that is taken off the screen (popped, or its main page replaced)
+		/// disappears then, before navigation goes on to unbind it.
+		/// </summary>
+		private void PageRemoved(Element removed)
+		{
+			for (Element element = _page; element != null; element = element.Parent)
+			{
+				if (element == removed)
+				{
+					var page = _page;
+					_page = null;
+					if (_shown == page)
+						_shown = null;
+					page.SendDisappearing();
+					return;
+				}
+			}
+		}
+
+		/// <summary>The page on top: popup (unless <paramref name="popups"/> is false), then modal, then the navigation page's top.</summary>
+		private Page TopPage(bool popups = true)
+		{
+			if (popups && PopupNavigation.Instance.PopupStack.Count > 0)
 				return PopupNavigation.Instance.PopupStack.Last();
 			var main = Application.Current?.MainPage;
 			if (main == null)
