@@ -101,14 +101,13 @@ namespace PhoneHost
 			return Show();
 		}
 
-		/// <summary>Switches the phone off: the camera and the radio stop, the shown page disappears (its timers stop), then the UI thread stops.</summary>
+		/// <summary>Switches the phone off: the UI thread, the radio and the camera stop.</summary>
 		public void Stop()
 		{
 			// The page on screen goes away first, so what it started (scanning, timers) stops with the phone.
 			Loop.Invoke(() => _page?.SendDisappearing());
 			Camera.Stop();
 			Radio.Stop();
-			Loop.Invoke(() => _shown?.SendDisappearing());
 			Loop.Stop();
 		}
 
