@@ -77,36 +77,18 @@ namespace QCPRClassroom.Tests
 		public async Task WrongClassCodeEventIsHandedToEventHubsWhoseFailureIsTracked()
 		{
 			await using var server = await ClassroomServer.Server.StartAsync(0);
-			var phone = TestPhone.StartPastNotice(out _);
-			var (environment, url) = (AppSettings.VirtualClassroomEnvironments, AppSettings.VirtualClassroomEnvironmentsUrl);
-			try
+			await VirtualClassroomTests.Learner.RunAsync(server, phone =>
 			{
-				// The hidden debug page points the virtual classroom at the local server.
-				for (int i = 0; i < 10; i++)
-					phone.Send("tap 2");
-				phone.Send("tap Local development");
-				phone.Send("type 7 " + server.BaseUrl);
-				phone.Send("tap 8");
-				phone.Send("back");
-
 				var errorsBefore = Crashes.Errors.Count;
 				phone.Send("tap GoToLearner");
-				var screen = phone.Send("type 1 123456");
-				for (int i = 0; i < 50 && Crashes.Errors.Count == errorsBefore; i++)
-					screen = phone.Send("wait 0.2");
+				phone.Send("type 1 123456");
+				VirtualClassroomTests.Learner.Until(phone, "The class code is not valid.");
+				Assert.True(VirtualClassroomTests.Learner.Eventually(() => Crashes.Errors.Count > errorsBefore));
 
-				Assert.Contains("The class code is not valid.", screen);
 				var error = Crashes.Errors.Skip(errorsBefore).Single();
 				Assert.IsType<SocketException>(error);
 				Assert.Contains("Azure.Messaging.EventHubs", error.StackTrace);
-				// The page's back button closes the hub connection, so the server stops at once.
-				phone.Send("tap back");
-			}
-			finally
-			{
-				phone.Stop();
-				(AppSettings.VirtualClassroomEnvironments, AppSettings.VirtualClassroomEnvironmentsUrl) = (environment, url);
-			}
+			});
 		}
 
 		private static string[] Lines(string screen) => screen.Split('\n').Select(l => l.Trim()).ToArray();
