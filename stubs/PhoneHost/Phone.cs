@@ -131,6 +131,7 @@ namespace PhoneHost
 				case "swipe": Loop.Invoke(() => Gestures.Swipe(_shown, rest)); break;
 				case "manikin": Radio.Command(command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)); break;
 				case "link": Loop.Invoke(() => App.SendOnAppLinkRequestReceived(new Uri(rest))); break;
+				case "permission" when words.Length == 3 && words[1] == "camera": Xamarin.Essentials.Permissions.Statuses[typeof(Xamarin.Essentials.Permissions.Camera)] = Enum.Parse<Xamarin.Essentials.PermissionStatus>(words[2], true); break;
 				case "network": Xamarin.Essentials.Connectivity.NetworkAccess = rest == "off" ? Xamarin.Essentials.NetworkAccess.None : Xamarin.Essentials.NetworkAccess.Internet; break;
 				default: throw new ArgumentException("unknown command " + words[0]);
 			}

@@ -20,7 +20,8 @@ namespace QCPR.AdvertisedData.Scoring.Context
         C30 = 10,
         V10 = 11,
         CV32 = 12,
-        ChangeSessionType = 13,
+        // The class's training session (web type 0), the one type the camera learner trains in
+        ChangeSessionType = Training,
         Cpr = 14,
         Test = 15,
         Tpr = 16,

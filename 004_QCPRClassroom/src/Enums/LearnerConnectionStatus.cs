@@ -12,9 +12,9 @@ namespace QCPRClassroom.Enums
         Reconnecting,
         Reconnected,
         Disconnected,
-        // Other names the view models use: OnLine means Connected; good and Idle mean None, the
-        // quiet state the connection banner returns to two seconds after Connected.
-        OnLine = Connected,
+        // Other names the view models use: OnLine, good and Idle mean None, the quiet state the
+        // connection banner returns to two seconds after Connected.
+        OnLine = None,
         good = None,
         Idle = None
     }

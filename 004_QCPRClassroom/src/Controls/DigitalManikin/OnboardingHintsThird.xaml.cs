@@ -48,7 +48,9 @@ namespace QCPRClassroom.Controls.DigitalManikin
                     // The right margin lines the connector up 30 units inside the right edge of
                     // the centred 250-wide hint bubble. The bottom margin is measured from the top
                     // of the reference controls.
-                    ImageConnector.Margin = new Thickness(0, -10, ((_page.Width - 250) / 2) + 30, _page.Height - controllBounds.Top);
+                    // One margin a platform: setting both in turn changed it on every pass, so layout never settled.
+                    if (Device.RuntimePlatform == "Android")
+                        ImageConnector.Margin = new Thickness(0, -10, ((_page.Width - 250) / 2) + 30, _page.Height - controllBounds.Top);
 
                     if (Device.RuntimePlatform != "Android")
                     {
