@@ -121,10 +121,17 @@ namespace PhoneHost
 					return image.Source is FileImageSource file && !string.IsNullOrEmpty(file.File) ? "image: " + file.File : null;
 				case Picker picker:
 					return "picker: " + (picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "(" + picker.Title + ")") + " {" + string.Join(", ", picker.Items) + "}";
+				case Xamarin.Forms.PancakeView.PancakeView pancake when pancake.BorderThickness > 0 && pancake.BorderColor.A > 0:
+					return "border " + ColourName(pancake.BorderColor);
 				default:
 					return null;
 			}
 		}
+
+		/// <summary>A colour's common name, read from its hue.</summary>
+		private static string ColourName(Color colour) =>
+			colour.Saturation < 0.2 ? (colour.Luminosity > 0.8 ? "white" : colour.Luminosity < 0.2 ? "black" : "grey")
+			: colour.Hue * 360 is var hue && hue < 15 ? "red" : hue < 45 ? "orange" : hue < 70 ? "yellow" : hue < 170 ? "green" : hue < 260 ? "blue" : hue < 330 ? "purple" : "red";
 
 		private static string FirstText(Element element) => Texts(element).FirstOrDefault();
 
