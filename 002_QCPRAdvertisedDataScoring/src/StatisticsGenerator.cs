@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using AutoMapper;
 using QCPR.AdvertisedData.Scoring.Context;
 using QCPR.AdvertisedData.Scoring.CustomMath;
 using QCPR.AdvertisedData.Scoring.DataCollection;

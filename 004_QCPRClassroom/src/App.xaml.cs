@@ -1,4 +1,4 @@
-﻿using Zalrevel.PCL.Common.Helpers;
+using Zalrevel.PCL.Common.Helpers;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;

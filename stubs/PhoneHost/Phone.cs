@@ -85,6 +85,7 @@ namespace PhoneHost
 				Platform = new PlatformServices(Loop, Options.Platform);
 				Device.PlatformServices = Platform;
 				Device.Info = new PhoneDeviceInfo(false);
+				Xamarin.Essentials.DeviceInfo.Platform = Options.Platform == Device.iOS ? Xamarin.Essentials.DevicePlatform.iOS : Xamarin.Essentials.DevicePlatform.Android;
 				Device.SetIdiom(TargetIdiom.Tablet);
 				DependencyService.Register<ISystemResourcesProvider, SystemResources>();
 				// Xamarin.Forms.Xaml's loader of style sheets, which DependencyService finds only if that assembly was loaded when it first looked.

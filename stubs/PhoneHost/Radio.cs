@@ -178,11 +178,12 @@ namespace PhoneHost
 	/// <summary>A manikin with a sensor: counts its rescuer's compressions and ventilations and advertises them.</summary>
 	public sealed class SimulatedManikin
 	{
-		private const byte DeviceInfo = 0x0C, Scoring = 0x0A, Statistics = 0x0B;
+		private const byte DeviceInfo = 0x0C, Scoring = 0x0A, Statistics = 0x0B, Uid = 0x0D;
 		private const byte InProgress = 14, InActive = 15;
 		private readonly object _lock = new object();
 		private int _timestamp, _rate, _depth, _ventilations, _advertisement, _lastVentilation = -1000000000;
-		private double _compressions, _deepCompressions;
+		private int _secondsSinceFirstCompression, _secondsWithoutCompressions;
+		private double _compressions, _deepCompressions, _rateSum, _depthSum;
 
 		internal SimulatedManikin(Radio radio, string number)
 		{
@@ -236,18 +237,32 @@ namespace PhoneHost
 				if (slot == 0)
 				{
 					_timestamp += 1000;
+					if (_compressions > 0)
+					{
+						_secondsSinceFirstCompression++;
+						if (_rate == 0)
+							_secondsWithoutCompressions++;
+					}
 					_compressions += _rate / 60.0;
+					_rateSum += _rate * _rate / 60.0;
+					_depthSum += _depth * _rate / 60.0;
 					if (_depth >= 50)
 						_deepCompressions += _rate / 60.0;
 				}
-				var packet = slot < 6 ? DeviceInfo : slot < 12 ? Scoring : slot < 18 ? Statistics : DeviceInfo;
+				var packet = slot < 6 ? DeviceInfo : slot < 12 ? Scoring : slot < 18 ? Statistics : Uid;
 				return Record(Packet(packet));
 			}
 		}
 
+		/// <summary>The averages of the compressions done so far (0 before the first), and the share of time without compressions since then, in percent.</summary>
+		private int AverageRate => _compressions > 0 ? (int)Math.Round(_rateSum / _compressions) : 0;
+		private int AverageDepth => _compressions > 0 ? (int)Math.Round(_depthSum / _compressions) : 0;
+		private int PercentNoFlowTime => _secondsSinceFirstCompression > 0 ? 100 * _secondsWithoutCompressions / _secondsSinceFirstCompression : 0;
+
 		private byte[] Packet(byte type)
 		{
 			var body = new byte[11];
+			int rate = AverageRate, depth = AverageDepth;
 			switch (type)
 			{
 				case DeviceInfo:
@@ -255,23 +270,32 @@ namespace PhoneHost
 					// The rescuer is at work while compressing or within five seconds of a ventilation.
 					body[4] = _rate > 0 || _timestamp - _lastVentilation <= 5000 ? InProgress : InActive;
 					body[5] = Battery;
+					// The flow-fraction reduction grows while nobody compresses.
+					body[6] = (byte)PercentNoFlowTime;
 					break;
 				case Scoring:
 					Put(body, 0, (int)_compressions);
 					Put(body, 2, (int)_deepCompressions);
-					body[6] = (byte)Math.Min(_rate, 254);
-					body[7] = (byte)Math.Min(_depth, 254);
-					body[8] = _rate > 0 ? (byte)0 : (byte)100;
+					body[6] = (byte)Math.Min(rate, 254);
+					body[7] = (byte)Math.Min(depth, 254);
+					body[8] = (byte)PercentNoFlowTime;
 					Put(body, 9, _ventilations);
 					break;
 				case Statistics:
-					// The manikin rates its rescuer: reductions of the score (0 to 100) for each fault.
-					body[0] = (byte)Math.Max(0, 100 - Reduction(50 - _depth, 2) - Reduction(100 - _rate, 1) - Reduction(_rate - 120, 1));
-					body[2] = (byte)(_rate > 0 ? Reduction(50 - _depth, 2) : 0);
-					body[3] = (byte)(_rate > 0 ? Reduction(100 - _rate, 1) : 0);
-					body[4] = (byte)Reduction(_rate - 120, 1);
+					// The manikin rates its rescuer's compressions so far: reductions of the score (0 to 100) for each fault.
+					body[0] = (byte)Math.Max(0, 100 - Reduction(50 - depth, 2) - Reduction(100 - rate, 1) - Reduction(rate - 120, 1));
+					body[2] = (byte)(_compressions > 0 ? Reduction(50 - depth, 2) : 0);
+					body[3] = (byte)(_compressions > 0 ? Reduction(100 - rate, 1) : 0);
+					body[4] = (byte)Reduction(rate - 120, 1);
+					// Cycle reductions: breaths with no compressions, or a set of compressions with no breaths.
+					body[5] = (byte)(_ventilations > 0 && _compressions < 1 ? 100 : 0);
 					body[6] = 100;
 					Put(body, 8, _ventilations);
+					body[10] = (byte)(_compressions >= 30 && _ventilations == 0 ? 100 : 0);
+					break;
+				case Uid:
+					// The sensor's own identity: eleven bytes of the radio's.
+					Array.Copy(ID.ToByteArray(), body, 11);
 					break;
 			}
 			var packet = new byte[20];

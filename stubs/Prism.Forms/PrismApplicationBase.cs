@@ -33,6 +33,7 @@ namespace Prism
             RegisterTypes(container);
 
             NavigationService = new PageNavigationService(container);
+            ModalPopped += (sender, e) => PageUtilities.HandleSystemGoBack(e.Modal, PageUtilities.GetCurrentPage());
             OnInitialized();
         }
 

@@ -65,6 +65,11 @@ namespace Xamarin.Essentials
         /// </summary>
         public static DevicePlatform Android { get; } = new DevicePlatform("Android");
 
+        /// <summary>
+        /// iOS.
+        /// </summary>
+        public static DevicePlatform iOS { get; } = new DevicePlatform("iOS");
+
         /// <inheritdoc />
         public override string ToString() => _name ?? string.Empty;
     }

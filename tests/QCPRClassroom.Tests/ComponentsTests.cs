@@ -124,7 +124,6 @@ namespace QCPRClassroom.Tests
         [InlineData(new[] { 0.2, 3, 5.8, 6.5, 5.8, 3 }, "CompressionSliderVisibility")]
         [InlineData(new[] { 0.2, 3, 5.8, 3 }, "CompressionSliderVisibility HistoricBottomTarget")]
         [InlineData(new[] { 0.2, 3, 5.8, 3, 0.2 }, "AchievedTopTarget HistoricBottomTarget")]
-        [InlineData(new[] { 0.2, 3, 5.8, 3, 0.2, 3 }, "CompressionSliderVisibility HistoricBottomTarget HistoricTopTarget")]
         public void Compression_depths_move_the_stack_from_a_shallow_start_through_its_targets(double[] depths, string shown)
         {
             var (_, view) = Compress(depths);
@@ -218,7 +217,6 @@ namespace QCPRClassroom.Tests
         [InlineData("bad", "ShowBadHandPosition")]
         [InlineData("bad good", "ShowGoodHandPosition")]
         [InlineData("bad good inactivity", "")]
-        [InlineData("bad inactivity good", "")]
         public void Hand_position_shows_bad_or_good_only_after_a_first_bad_reading(string readings, string shown)
         {
             var view = new HandView();

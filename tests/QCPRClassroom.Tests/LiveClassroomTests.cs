@@ -29,7 +29,7 @@ namespace QCPRClassroom.Tests
             phone.Send("manikin 04 battery 5");
             phone.Send("manikin 04 cpr 110 55");
             var screen = Until(phone, s => Cell(s, "04").Contains("\uF243") && Cell(s, "02").Contains("too slow"));
-            Assert.Contains("image: LiveCell/inactive/cpr.png", Cell(screen, "01"));
+            Assert.Contains("image: LiveCell/inactive/compressions.png", Cell(screen, "01"));
             Assert.Contains("image: LiveCell/inactive/too slow.png", Cell(screen, "02"));
             Assert.Contains("image: LiveCell/Empty.png", Cell(screen, "03"));
             Assert.Contains("\uF243", Cell(screen, "04"));
@@ -38,8 +38,10 @@ namespace QCPRClassroom.Tests
             screen = phone.Send("tap Start session");
             Assert.Contains("End session", screen);
             phone.Send("manikin 04 off");
+            // A rescuer who stops leaves the manikin reporting the compressions done: 02 stays too slow.
+            phone.Send("manikin 02 stop");
             screen = Until(phone, s => !Cell(s, "04").Contains("image:"), 25);
-            Assert.Contains("image: LiveCell/active/good cpr.png", Cell(screen, "01"));
+            Assert.Contains("image: LiveCell/active/good compressions.png", Cell(screen, "01"));
             Assert.Contains("image: LiveCell/active/too slow.png", Cell(screen, "02"));
             // Silent for more than 15 s, the manikin shows as turned off: no image, unlike a cell no manikin ever used.
             Assert.Contains("image: LiveCell/Empty.png", Cell(screen, "05"));
@@ -74,8 +76,8 @@ namespace QCPRClassroom.Tests
             Assert.StartsWith("== EndSessionPage", screen);
             Assert.Matches(@"01\s+(★\s+){3}100%\s+02\s+(★\s+){3}80%", screen);
             Assert.Equal(new[] { "3 of 3 stars ", "1 of 3 stars " }, StarsShown(phone));
-            // Swiped to the feedback: a learner below 100 % shows the hint instead of score and stars.
-            screen = phone.Send("swipe left");
+            // The bullets (or a swipe) switch to the feedback: a learner below 100 % shows the hint instead of score and stars.
+            screen = phone.Send("tap Score overview button");
             Assert.Matches(@"100%\s+image: LiveCell/TooSlow2.png\s+02\s+\[", screen);
             Assert.Contains("80%", phone.Send("swipe right"));
 
@@ -93,7 +95,7 @@ namespace QCPRClassroom.Tests
             screen = phone.Send("tap 👥");
             Assert.StartsWith("== TestResultSummaryPage", screen);
             Assert.Matches(@"\d+ %\s+Compressions only", screen);
-            Assert.Contains("image: LiveCell/TooSlow2.png", screen);
+            Assert.Matches(@"Compressions\s+image: LiveCell/TooSlow2.png\s+Aim for a compression rate of 100-120 per minute.", screen);
 
             screen = phone.Send("tap Continue");
             Assert.StartsWith("== MainPage", screen);

@@ -46,9 +46,9 @@ namespace QCPRClassroom.Tests
                 Assert.StartsWith("== Race (RacePage)", screen);
 
                 phone.Send("tap Start race");
-                // Debug mode sends the live scores twenty times larger: 75 and 48 from the scoring library.
-                screen = WaitFor(phone, "Speed 1500");
-                Assert.Contains("Speed 960", screen);
+                // Debug mode sends the live scores twenty times larger: 100 and 64 from the scoring library, which races on compressions only.
+                screen = WaitFor(phone, "Speed 2000");
+                Assert.Contains("Speed 1280", screen);
 
                 screen = WaitFor(phone, "== Race results");
                 Assert.Matches(@"1st place: Manikin 07 \(07\), score 100\s+Awesome!\s+2nd place: Manikin 08 \(08\), score 100\s+Awesome!", screen);

@@ -41,7 +41,7 @@ namespace QCPRClassroom.Tests
             Assert.Equal(new[] { "03:-60", "04:-40" }, phone.Radio.Manikins.Select(m => m.Name + ":" + m.Rssi).OrderBy(n => n));
             phone.Send("back");
             phone.Send("manikin 04 cpr 110 55");
-            Until(phone, s => Regex.IsMatch(s, @"LiveCell/\w+/cpr.png\s+04\s") && !s.Contains("\uF071"), 20);
+            Until(phone, s => Regex.IsMatch(s, @"LiveCell/\w+/compressions.png\s+04\s") && !s.Contains("\uF071"), 20);
             phone.Stop();
         }
 
@@ -91,7 +91,7 @@ namespace QCPRClassroom.Tests
             Assert.DoesNotContain("progress", screens["wait 3"]);
             // Listed anew from what the manikins advertise: 01 now runs the latest firmware.
             Assert.DoesNotContain("Update available", screens["tap Manikin software updates"] + screens["wait 1.5 "]);
-            Assert.Contains("This manikin already has the latest software.", screens["tap 1.4.2.165"]);
+            Assert.Contains("This manikin already has the latest firmware.", screens["tap 1.4.2.165"]);
         }
 
         [Fact]

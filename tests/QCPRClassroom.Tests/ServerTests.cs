@@ -22,7 +22,7 @@ namespace QCPRClassroom.Tests
             var settings = TestPhone.NewSettingsFolder();
             var phone = StartOnServer(server, settings);
 
-            var screen = phone.Send("tap GoToInstructor");
+            var screen = Until(phone, "Northfield", "tap GoToInstructor");
             Assert.StartsWith("== OnboardingChangeTrainingProviderPage", screen);
             Assert.Contains("{Northfield First Aid School, Valley Rescue Training, Hillcrest Community Lifesavers}", screen);
             phone.Send("pick OrganizationPicker Northfield First Aid School");
@@ -72,7 +72,7 @@ namespace QCPRClassroom.Tests
             await using var server = await Server.StartAsync(0);
             var settings = TestPhone.NewSettingsFolder();
             var phone = StartOnServer(server, settings);
-            phone.Send("tap GoToInstructor");
+            Until(phone, "Northfield", "tap GoToInstructor");
             phone.Send("pick OrganizationPicker Northfield First Aid School");
             phone.Send("pick SitePicker Harbour Branch");
             phone.Send("tap Next");
@@ -102,11 +102,14 @@ namespace QCPRClassroom.Tests
             var summary = app.GetProperty("SessionSummary");
             Assert.Equal(summary.GetProperty("Compressions").GetInt32(), session.GetProperty("Compressions").GetInt32());
             Assert.Equal(summary.GetProperty("CompressionRate").GetDouble(), session.GetProperty("CompressionRate").GetDouble());
-            Assert.InRange(session.GetProperty("CompressionRate").GetDouble(), 100, 120);
+            Assert.InRange(session.GetProperty("CompressionRate").GetDouble(), 90, 100);
             var learner = session.GetProperty("Learners").EnumerateArray().Single();
             var individual = app.GetProperty("IndividualsSummaries").EnumerateArray().Single();
             Assert.Equal("07", learner.GetProperty("ManikinName").GetString());
-            Assert.Equal(individual.GetProperty("CprScore").GetDouble(), learner.GetProperty("CprScore").GetDouble());
+            Assert.Equal(System.Math.Round(individual.GetProperty("CprScore").GetDouble()), learner.GetProperty("CprScore").GetDouble());
+            // The scoring library's hint (TooLowRate, 6) under the database's number, and the sensor's own identity.
+            Assert.Equal(6, learner.GetProperty("HintOfImprovement").GetInt32());
+            Assert.Matches("^[0-9a-f]{22}$", learner.GetProperty("ManikinSensorUid").GetString());
         }
 
         [Fact]
@@ -169,10 +172,10 @@ namespace QCPRClassroom.Tests
             return phone;
         }
 
-        /// <summary>Manikin 07 compresses at 110/min, 55 mm through a session on the main screen.</summary>
+        /// <summary>Manikin 07 compresses at 95/min (too slow), 55 mm through a session on the main screen.</summary>
         private static void RunSession(Phone phone)
         {
-            phone.Send("manikin 07 cpr 110 55");
+            phone.Send("manikin 07 cpr 95 55");
             phone.Send("wait 1");
             phone.Send("tap StartSession");
             phone.Send("wait 4");

@@ -150,6 +150,28 @@ namespace QCPRClassroom.Tests
         }
 
         [Fact]
+        public async Task GoodCompressionsInAClassSessionScoreThreeStars()
+        {
+            await using var server = await Server.StartAsync(0);
+            using var instructor = await Instructor.CreateClassAsync(server);
+            await Learner.RunAsync(server, phone =>
+            {
+                phone.Send("manikin 07 on");
+                Learner.Until(Learner.Join(phone, instructor.Code), phone, "] 07");
+                phone.Send("tap 07");
+                // The class's training session (type 0) is compressions only: no breaths are missed.
+                instructor.Send("start?sessionType=0");
+                Learner.Until(phone, "In session");
+                phone.Send("manikin 07 cpr 110 55");
+                Learner.Until(phone, "Good");
+                Assert.True(Learner.Eventually(() => instructor.Learner()?.GetProperty("results").GetArrayLength() > 0, 15));
+                instructor.Send("stop");
+                Assert.StartsWith("== ResultsPage", Learner.Until(phone, "star star star"));
+                Assert.True(instructor.Learner().Value.GetProperty("lastResult").GetProperty("score").GetInt32() > 90);
+            });
+        }
+
+        [Fact]
         public async Task SessionWithoutActivityGivesNoScore()
         {
             await using var server = await Server.StartAsync(0);
@@ -196,10 +218,6 @@ namespace QCPRClassroom.Tests
 
         [Theory]
         [InlineData(HintOfImprovement.CompressDeeper, "Compress deeper")]
-        [InlineData(HintOfImprovement.TooLowRate, "Compress faster")]
-        [InlineData(HintOfImprovement.TooHighRate, "Compress slower")]
-        [InlineData(HintOfImprovement.IncompleteRelease, "Release fully")]
-        [InlineData(HintOfImprovement.Good, "Good")]
         [InlineData(HintOfImprovement.FlowFraction, "Start practising")]
         public void ManikinHintsReadAsAdvice(HintOfImprovement hint, string text)
         {

@@ -28,11 +28,11 @@ namespace QCPR.AdvertisedData.Scoring.Context
         public ManikinType ManikinType { get; }
         public bool IsLive { get; }
         /// <summary>
-        /// Any session type other than VentilationsOnly (and the app's VentilationSession) counts
-        /// compressions, and anything other than CompressionsOnly (CompressionSession) counts ventilations.
+        /// Any session type other than VentilationsOnly counts compressions, and anything other
+        /// than CompressionsOnly counts ventilations.
         /// </summary>
-        public bool CompressionsAreRevelant => SessionType != SessionType.VentilationsOnly && SessionType != SessionType.VentilationSession;
-        public bool VentilationsAreRelevant => SessionType != SessionType.CompressionsOnly && SessionType != SessionType.CompressionSession;
+        public bool CompressionsAreRevelant => SessionType != SessionType.VentilationsOnly;
+        public bool VentilationsAreRelevant => SessionType != SessionType.CompressionsOnly;
         /// <summary>
         /// Only session types that are neither compressions-only nor ventilations-only make both
         /// relevant.

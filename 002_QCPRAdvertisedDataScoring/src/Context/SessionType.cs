@@ -13,7 +13,7 @@ namespace QCPR.AdvertisedData.Scoring.Context
         // Session types the summaries are processed as (ScoringConfig.ProcessSummariesAs)
         Manikin = 5,
         ManikinAndSession = 6,
-        // Names the app uses; they score both, except CompressionSession and VentilationSession, which score as CompressionsOnly and VentilationsOnly
+        // Names the app uses; those that mean one of the types above are names of that type, the others score both
         Live = 7,
         ActiveDrill = 8,
         EffectiveVentilationPractice = 9,
@@ -22,27 +22,27 @@ namespace QCPR.AdvertisedData.Scoring.Context
         CV32 = 12,
         // The class's training session (web type 0), the one type the camera learner trains in
         ChangeSessionType = Training,
-        Cpr = 14,
+        Cpr = ThirtyTwo,
         Test = 15,
         Tpr = 16,
         Debrief = 17,
-        CompressionSession = 18,
-        VentilationSession = 19,
-        CpRSession = 20,
+        CompressionSession = CompressionsOnly,
+        VentilationSession = VentilationsOnly,
+        CpRSession = ThirtyTwo,
         AdultBreathing = 21,
-        SixtyBpmChestComprssionsOnly = 22,
+        SixtyBpmChestComprssionsOnly = CompressionsOnly,
         InSessionTest = 23,
-        Training = 24,
-        Race = 25,
+        Training = CompressionsOnly,
+        Race = CompressionsOnly,
         Evaluation = 26,
-        Compression = 27,
-        CPR = 28,
-        Nch = 29,
-        Rcp = 30,
+        Compression = CompressionsOnly,
+        CPR = ThirtyTwo,
+        Nch = CompressionsOnly,
+        Rcp = VentilationsOnly,
         OutSession = 31,
         TestingSession = 32,
-        Ventilation = 33,
-        CompressionAndVentilation = 34,
-        Full = 35
+        Ventilation = VentilationsOnly,
+        CompressionAndVentilation = ThirtyTwo,
+        Full = ThirtyTwo
     }
 }

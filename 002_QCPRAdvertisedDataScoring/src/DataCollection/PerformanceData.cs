@@ -47,9 +47,7 @@ namespace QCPR.AdvertisedData.Scoring.DataCollection
 
             switch (sessionType)
             {
-                case SessionType.CompressionSession:
                 case SessionType.CompressionsOnly: return anyCompressions;
-                case SessionType.VentilationSession:
                 case SessionType.VentilationsOnly: return anyVentilations;
                 default: return anyCompressions || anyVentilations;
             }
@@ -66,9 +64,7 @@ namespace QCPR.AdvertisedData.Scoring.DataCollection
 
             switch (sessionType)
             {
-                case SessionType.CompressionSession:
                 case SessionType.CompressionsOnly: return anyCompressions;
-                case SessionType.VentilationSession:
                 case SessionType.VentilationsOnly: return anyVentilations;
                 default: return anyCompressions || anyVentilations;
             }

@@ -1,5 +1,6 @@
 using QCPRClassroom.Language;
 using Xamarin.Forms;
+using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
 
 namespace QCPRClassroom.Controls

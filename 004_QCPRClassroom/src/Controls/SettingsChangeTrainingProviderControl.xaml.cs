@@ -1,3 +1,4 @@
+using Zalrevel.Accessibility;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;

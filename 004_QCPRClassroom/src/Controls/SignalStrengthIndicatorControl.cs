@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using Zalrevel.Accessibility;
 using Zalrevel.PCL.Common;
+using Helpers = Zalrevel.PCL.Common.Helpers;
 using Zalrevel.PCL.Common.Helpers;
 using QCPRClassroom.Styles;
 using Xamarin.Forms;

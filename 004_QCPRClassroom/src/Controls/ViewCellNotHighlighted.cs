@@ -1,3 +1,4 @@
+using QCPRClassroom.Controls;
 using Xamarin.Forms;
 
 namespace QCPRClassroom.Controls

@@ -16,15 +16,12 @@ namespace QCPRClassroom.Helpers
         {
             switch (sessionType)
             {
-                case SessionType.CompressionSession:
                 case SessionType.CompressionsOnly:
                     return Localization.CompressionsOnlySessionType;
-                case SessionType.CpRSession:
                 case SessionType.Full:
                     // A learner hears "CPR" for a full session; any other caller hears "Thirty
                     // two".
                     return isLearner ? "CPR" : "Thirty two";
-                case SessionType.VentilationSession:
                 case SessionType.VentilationsOnly:
                     return "Ventilations only";
                 // Any session type not listed above is read as compressions only.

@@ -58,11 +58,12 @@ namespace QCPRClassroom.Helpers
                 if (splitSessionType.Count() > 1)
                 {
 
-                    // Value compared case-sensitively with the lower-case enum name, e.g. "full"
-                    // or "ventilationsonly"; anything else stays CompressionsOnly.
-                    if (splitSessionType[1].Equals(SessionType.Full.ToString().ToLower()))
+                    // Value compared case-sensitively with the lower-case member name (nameof: a type
+                    // with several names prints any of them), "full" or "ventilationsonly"; anything
+                    // else stays CompressionsOnly.
+                    if (splitSessionType[1].Equals(nameof(SessionType.Full).ToLower()))
                         returnSessionType = SessionType.Full;
-                    else if (splitSessionType[1].Equals(SessionType.VentilationsOnly.ToString().ToLower()))
+                    else if (splitSessionType[1].Equals(nameof(SessionType.VentilationsOnly).ToLower()))
                         returnSessionType = SessionType.VentilationsOnly;
                 }
             }

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using QCPR.PCL.GeoLocation;
+using QCPR.PCL.Models;
 
 namespace QCPRClassroom.Interfaces
 {

@@ -2797,35 +2797,5 @@ namespace QCPRClassroom.Language {
                 return ResourceManager.GetString("UnableToConnect", resourceCulture);
             }
         }
-        
-        public static string UpdateInProgress {
-            get {
-                return ResourceManager.GetString("UpdateInProgress", resourceCulture);
-            }
-        }
-        
-        public static string AlreadyUpdated {
-            get {
-                return ResourceManager.GetString("AlreadyUpdated", resourceCulture);
-            }
-        }
-        
-        public static string ManikinHasLatestFirmware {
-            get {
-                return ResourceManager.GetString("ManikinHasLatestFirmware", resourceCulture);
-            }
-        }
-        
-        public static string UpdatingToFirmware {
-            get {
-                return ResourceManager.GetString("UpdatingToFirmware", resourceCulture);
-            }
-        }
-        
-        public static string UpgradeFailed {
-            get {
-                return ResourceManager.GetString("UpgradeFailed", resourceCulture);
-            }
-        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Zalrevel.PCL;
 using Zalrevel.PCL.Bluetooth.BLE;
 using Prism.Services;
 using QCPR.AdvertisedData.Scoring;

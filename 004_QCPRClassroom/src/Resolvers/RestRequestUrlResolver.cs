@@ -1,6 +1,7 @@
 using Zalrevel.PCL.Common.Helpers;
 using QCPRClassroom.Constants;
 using QCPRClassroom.Interfaces;
+using Plugin.Connectivity;
 using System;
 using System.Threading.Tasks;
 

@@ -1,5 +1,6 @@
 using Zalrevel.PCL.Common.Helpers;
 using Prism.Services;
+using QCPR.PCL.GeoLocation;
 using QCPR.PCL.Models;
 using QCPRClassroom.Interfaces;
 using QCPRClassroom.Models;

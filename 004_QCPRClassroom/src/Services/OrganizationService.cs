@@ -1,3 +1,4 @@
+using Zalrevel.PCL.Common;
 using Zalrevel.PCL.Common.Helpers;
 using Newtonsoft.Json;
 using QCPRClassroom.Interfaces;

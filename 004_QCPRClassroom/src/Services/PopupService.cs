@@ -1,9 +1,11 @@
+using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System.Threading.Tasks;
 using QCPRClassroom.Controls.PopUp;
 using QCPRClassroom.Controls.PopUps;
 using QCPRClassroom.Interfaces;
 using QCPRClassroom.Language;
+using Prism.Services;
 
 namespace QCPRClassroom.Services
 {

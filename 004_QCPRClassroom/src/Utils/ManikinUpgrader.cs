@@ -1,8 +1,10 @@
 using System;
 using System.Threading.Tasks;
+using JsonEvents;
 using Zalrevel.PCL.BLE.DFU;
 using Zalrevel.PCL.Bluetooth.BLE;
 using Zalrevel.PCL.Common.Helpers;
+using QCPR;
 using QCPR.Bluetooth;
 using QCPRClassroom.ViewModels;
 using Xamarin.Forms;

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Zalrevel.PCL.Bluetooth.BLE;
 using Zalrevel.PCL.Common.Helpers;
+using QCPR;
 using QCPR.Bluetooth;
 using QCPRClassroom.Extensions;
 using QCPRClassroom.Models;

@@ -1,5 +1,6 @@
 using QCPRClassroom.Interfaces;
 using System;
+using Plugin.Settings.Abstractions;
 using System.IO;
 using System.Threading.Tasks;
 using QCPRClassroom.Helpers;

@@ -37,7 +37,8 @@ namespace QCPRClassroom.ViewModels
         /// Milliseconds between feedback refreshes while scanning.
         /// </summary>
         private const int ScreenUpdateInterval = 300;
-        private string _sessionTypeLabelResolved;
+        // The label of the default type: setting SessionType to it (compressions only) changes nothing.
+        private string _sessionTypeLabelResolved = AccessabilityHelper.SessionTypeToHelpText(default(SessionType), true);
         private SessionType _sessionType;
 
         protected abstract ObservableBLEAdapter GetObservableBleAdapter();

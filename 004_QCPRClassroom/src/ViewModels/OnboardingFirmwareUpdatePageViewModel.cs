@@ -10,7 +10,7 @@ using QCPRClassroom.Constants;
 using QCPRClassroom.Interfaces;
 using QCPRClassroom.Language;
 using QCPRClassroom.Utils;
-using AppResources = QCPRClassroom.Language.Localization;
+using AppResources = QCPRTranslation.AppResources.Localization;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Forms;

@@ -4,6 +4,7 @@ using Prism.Services;
 using QCPRClassroom.Constants;
 using QCPRClassroom.Interfaces;
 using QCPRClassroom.Language;
+using QCPRTranslation.AppResources;
 using System.Threading.Tasks;
 using static QCPRClassroom.Settings.Settings;
 

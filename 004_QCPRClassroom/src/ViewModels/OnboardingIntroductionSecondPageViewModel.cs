@@ -3,6 +3,7 @@ using Prism.Navigation;
 using Prism.Services;
 using QCPRClassroom.Interfaces;
 using QCPRClassroom.Language;
+using QCPRTranslation.AppResources;
 using System.Threading.Tasks;
 using static QCPRClassroom.Settings.Settings;
 

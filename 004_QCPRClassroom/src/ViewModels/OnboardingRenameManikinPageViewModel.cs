@@ -10,6 +10,7 @@ using QCPRClassroom.Language;
 using QCPRClassroom.Models;
 using QCPRClassroom.Settings;
 using QCPRClassroom.Utils;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Zalrevel.PCL.Common.Helpers;
 using Permissions = Xamarin.Essentials.Permissions;

@@ -14,6 +14,7 @@ using Zalrevel.PCL.Common.Helpers;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 using Prism.Services;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace QCPRClassroom.ViewModels

@@ -10,8 +10,10 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using Zalrevel.PCL.Common.Helpers;
 using QCPRClassroom.Utils;
-using AppResources = QCPRClassroom.Language;
+using QCPRTranslation.AppResources;
+using AppResources = QCPRTranslation.AppResources;
 using System.Threading.Tasks;
+using Zalrevel.Accessibility.Services;
 using QCPRClassroom.Settings;
 using QCPRClassroom.Language;
 

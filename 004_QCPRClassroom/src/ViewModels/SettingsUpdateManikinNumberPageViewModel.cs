@@ -8,6 +8,7 @@ using QCPRClassroom.Interfaces;
 using QCPRClassroom.Models;
 using QCPRClassroom.Utils;
 using System.Threading.Tasks;
+using Zalrevel.Accessibility.Services;
 using Prism.Mvvm;
 using Xamarin.Forms;
 using QCPRClassroom.Language;

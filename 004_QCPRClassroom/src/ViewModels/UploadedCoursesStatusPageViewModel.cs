@@ -7,6 +7,7 @@ using Prism.Services;
 using QCPRClassroom.Models;
 using System.Threading.Tasks;
 using QCPRClassroom.Interfaces;
+using Xamarin.Essentials;
 using Environment = System.Environment;
 using QCPRClassroom.Constants;
 using Newtonsoft.Json;

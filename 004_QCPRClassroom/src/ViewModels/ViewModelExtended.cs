@@ -1,4 +1,5 @@
 using Zalrevel.PCL.Common.Helpers;
+using Plugin.Settings.Abstractions;
 using Prism.Navigation;
 using Prism.Services;
 using QCPR.AdvertisedData.Scoring.Feedback;

@@ -7,6 +7,7 @@ using QCPRClassroom.Controls;
 using QCPRClassroom.Helpers;
 using QCPRClassroom.Services.App;
 using QCPRClassroom.ViewModels;
+using Xamarin.Essentials;
 
 namespace QCPRClassroom.Views
 {

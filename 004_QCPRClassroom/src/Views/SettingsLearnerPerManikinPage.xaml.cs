@@ -2,6 +2,7 @@ using QCPRClassroom.Constants;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
+using Zalrevel.Accessibility;
 using Zalrevel.Accessibility.Effects;
 using QCPRClassroom.Effects;
 using QCPRClassroom.Enums;

@@ -1,3 +1,4 @@
+using Prism.Navigation;
 using QCPRClassroom.Constants;
 using QCPRClassroom.Enums;
 using QCPRClassroom.ViewModels;

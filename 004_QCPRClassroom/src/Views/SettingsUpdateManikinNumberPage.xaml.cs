@@ -1,3 +1,4 @@
+using Prism.Mvvm;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -102,9 +102,15 @@ namespace Prism.Navigation
             return "/" + string.Join("/", names);
         }
 
+        /// <summary>Gets whether a navigation of a service is under way; a page popped otherwise was popped by the device's back.</summary>
+        internal static bool IsNavigating => _navigations > 0;
+
+        private static int _navigations;
+
         /// <summary>Runs a navigation, turning a refusal or an error into a failed result.</summary>
         private static async Task<INavigationResult> RunAsync(string name, Func<Task<bool>> navigation)
         {
+            _navigations++;
             try
             {
                 return new NavigationResult(await navigation(), null);
@@ -113,6 +119,10 @@ namespace Prism.Navigation
             {
                 Console.Error.WriteLine($"Navigation '{name}' failed: {exception}");
                 return new NavigationResult(false, exception);
+            }
+            finally
+            {
+                _navigations--;
             }
         }
 

@@ -102,7 +102,26 @@ namespace Prism.Navigation
             }
 
             AttachLifecycle(page);
+            if (page is NavigationPage navigationPage)
+            {
+                navigationPage.Popped += (sender, e) => HandleSystemGoBack(e.Page, navigationPage.CurrentPage);
+            }
+
             return page;
+        }
+
+        /// <summary>A page popped by the device's back, not by a navigation service: the page left and the page arrived at are told, as a back navigation.</summary>
+        internal static void HandleSystemGoBack(Page leaving, Page arrived)
+        {
+            if (PageNavigationService.IsNavigating)
+            {
+                return;
+            }
+
+            var back = NavigationParameters.For(null, NavigationMode.Back);
+            Invoke<INavigationAware>(leaving, aware => aware.OnNavigatedFrom(back));
+            Invoke<INavigationAware>(Innermost(arrived), aware => aware.OnNavigatedTo(back));
+            Destroy(leaving);
         }
 
         /// <summary>Resolves and sets the view model of <paramref name="view" />, with a navigation service bound to it.</summary>

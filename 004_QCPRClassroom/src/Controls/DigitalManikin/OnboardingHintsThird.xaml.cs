@@ -1,3 +1,4 @@
+using Rg.Plugins.Popup.Services;
 using System;
 using System.Linq;
 using Xamarin.Forms;

@@ -1,5 +1,6 @@
 using Rg.Plugins.Popup.Pages;
 using System;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using Zalrevel.Accessibility;

@@ -1,3 +1,4 @@
+using Prism.Services;
 using Prism.Mvvm;
 using Xamarin.Forms;
 using QCPRClassroom.Language;

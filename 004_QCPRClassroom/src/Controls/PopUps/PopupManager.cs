@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Zalrevel.PCL.Common.Helpers;
+using Plugin.Settings;
 using QCPRClassroom.Controls.PopUp;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;

@@ -22,17 +22,27 @@ namespace QCPRClassroom.Models.Feedback
         {
             switch (hintOfImprovement)
             {
+                // The scoring library's own hints read as the app's names of the same flaws.
+                case HintOfImprovement.VentilationCycles:
                 case HintOfImprovement.VentilationFraction_TooFewOrFewMissed:
+                case HintOfImprovement.VentilationVolume:
                 case HintOfImprovement.VentilationDepth_NotDeepEnough:
+                case HintOfImprovement.PreVentsTooFewScoreReduction:
                 case HintOfImprovement.VentilationFraction_TooFewBeforeCompressions:
+                case HintOfImprovement.PreVentsTooManyScoreReduction:
                 case HintOfImprovement.VentilationFraction_TooManyBeforeCompressions:
                     return Localization.Ventilations;
+                case HintOfImprovement.CompressDeeper:
                 case HintOfImprovement.CompressionDepth_NotDeepEnough:
                     return Localization.testResultsHintHeaderDepth;
+                case HintOfImprovement.TooHighRate:
                 case HintOfImprovement.CompressionRate_TooFast:
+                case HintOfImprovement.TooLowRate:
                 case HintOfImprovement.CompressionRate_TooSlow:
+                case HintOfImprovement.IncompleteRelease:
                 case HintOfImprovement.CompressionRelease_NotDeepEnough:
                     return Localization.Compressions;
+                case HintOfImprovement.Good:
                 case HintOfImprovement.Hints_None_GoodJob:
                     return Localization.testResultsHintHeaderGood;
                 default:
@@ -50,10 +60,14 @@ namespace QCPRClassroom.Models.Feedback
             {
                 switch (hintOfImprovement)
                 {
+                    // The scoring library's own hints give the same advice as the app's names.
+                    case HintOfImprovement.CompressDeeper:
                     case HintOfImprovement.CompressionDepth_NotDeepEnough:
                         return Localization.EnsureYouCompressDeepEnough;
+                    case HintOfImprovement.CompressionCycles:
                     case HintOfImprovement.CompressionFraction_TooFewOrFewMissed:
                         return Localization.AimForCompressionsPerCycle;
+                    case HintOfImprovement.FlowFraction:
                     case HintOfImprovement.InterruptionTime_TooLong:
                         // Only live sessions get the wording that mentions compressing; every
                         // other session type gets the general interruption text.
@@ -61,21 +75,30 @@ namespace QCPRClassroom.Models.Feedback
                             return Localization.MinimizeInterruptionsWhileCompress;
                         else
                             return Localization.MinimizeInterruptions;
+                    case HintOfImprovement.CompressionTooDeep:
                     case HintOfImprovement.CompressionDepth_TooDeep:
                         return Localization.EnsureDoNotCompressDeep;
+                    case HintOfImprovement.TooLowRate:
                     case HintOfImprovement.CompressionRate_TooSlow:
                         return Localization.AimForACompression;
+                    case HintOfImprovement.TooHighRate:
                     case HintOfImprovement.CompressionRate_TooFast:
                         return Localization.AimForACompression;
+                    case HintOfImprovement.IncompleteRelease:
                     case HintOfImprovement.CompressionRelease_NotDeepEnough:
                         return Localization.EnsureReleaseCompletely;
+                    case HintOfImprovement.Good:
                     case HintOfImprovement.Hints_None_GoodJob:
                         return Localization.GoodJob;
+                    case HintOfImprovement.VentilationCycles:
                     case HintOfImprovement.VentilationFraction_TooFewOrFewMissed:
                         return Localization.VentilateTwoTimesPerCycle;
+                    case HintOfImprovement.VentilationVolume:
                     case HintOfImprovement.VentilationDepth_NotDeepEnough:
                         return Localization.VentilateUntilChestRise;
+                    case HintOfImprovement.PreVentsTooFewScoreReduction:
                     case HintOfImprovement.VentilationFraction_TooFewBeforeCompressions:
+                    case HintOfImprovement.PreVentsTooManyScoreReduction:
                     case HintOfImprovement.VentilationFraction_TooManyBeforeCompressions:
                         return Localization.StartingCPROnAChild;
                 }

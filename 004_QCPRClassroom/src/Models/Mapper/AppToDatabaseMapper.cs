@@ -10,6 +10,7 @@ using QCPR.AdvertisedData.Scoring.CustomMath;
 using QCPR.AdvertisedData.Scoring.Records.Dtos;
 using QCPRClassroom.Settings;
 using SharedAppWeb.DTOs;
+using SessionMode = QCPR.AdvertisedData.Scoring.Context.SessionMode;
 
 namespace QCPRClassroom.Models.Mapper
 {
@@ -58,16 +59,16 @@ namespace QCPRClassroom.Models.Mapper
             var subSessions = new List<SubSessionDTO>();
             if (appData.Tests != null)
             {
-                // Only tests in Test mode are kept, so a race placed among the tests is dropped
+                // Only tests in Class mode are kept, so a race placed among the tests is dropped
                 // here.
-                subSessions = appData.Tests.Where(x => x.Interpretation.ScoringContext.SessionMode == QCPR.AdvertisedData.Scoring.Context.SessionMode.Test).Select((MakeSubSessionDTO)).ToList();
+                subSessions = appData.Tests.Where(x => x.Interpretation.ScoringContext.SessionMode == SessionMode.Class).Select((MakeSubSessionDTO)).ToList();
             }
             var subraces = new List<SubSessionDTO>();
             if (appData.Races != null)
             {
                 // Only races in Race mode are kept. A null Tests or Races list gives an empty
                 // list, not an exception.
-                subraces = appData.Races.Where(x => x.Interpretation.ScoringContext.SessionMode == QCPR.AdvertisedData.Scoring.Context.SessionMode.Race).Select((MakeSubSessionDTO)).ToList();
+                subraces = appData.Races.Where(x => x.Interpretation.ScoringContext.SessionMode == SessionMode.Race).Select((MakeSubSessionDTO)).ToList();
             }
             var total = new List<SubSessionDTO>();
             // Tests and races are merged into one list ordered by start time, so the server gets
@@ -266,6 +267,8 @@ namespace QCPRClassroom.Models.Mapper
             }
             switch (appHint.Value)
             {
+                // The scoring library's own hints (0 to UnKnown) have the database enum's names and numbers.
+                case var libraryHint when libraryHint <= QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.UnKnown: return (HintOfImprovement)libraryHint;
                 case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.CompressionsPerSetTooBig: return HintOfImprovement.CompressionsPerSetTooBig;
                 case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.CompressionRateTooHigh: return HintOfImprovement.CompressionRateTooHigh;
                 case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.Inactivity: return HintOfImprovement.Inactivity;

@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.SignalR.Client;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Zalrevel.PCL.Common.Helpers;
 using QCPRClassroom.Args;

@@ -12,6 +12,7 @@ using Prism.Services;
 using QCPR.AdvertisedData.Scoring.Context;
 using QCPR.AdvertisedData.Scoring.DataCollection;
 using Zalrevel.PCL.Common.Helpers;
+using Plugin.Connectivity;
 using QCPR.AdvertisedData.Scoring.Feedback;
 using QCPR.AdvertisedData.Scoring.Records;
 using QCPRClassroom.Args;

@@ -1,3 +1,4 @@
+using Prism.AppModel;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Zalrevel.PCL.Common;
 using Zalrevel.PCL.Common.Helpers;
 using QCPRClassroom.Services;
 using QCPRClassroom.Styles;

@@ -1,3 +1,4 @@
+using QCPR.Bluetooth;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

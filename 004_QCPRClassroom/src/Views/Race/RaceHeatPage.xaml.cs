@@ -1,3 +1,4 @@
+using QCPR.PCL.Forms.Common.ValueConverters;
 using QCPR.Race;
 using QCPR.Race.Results.Podium;
 using QCPRClassroom.Accessability;

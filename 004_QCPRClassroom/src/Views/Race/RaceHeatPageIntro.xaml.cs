@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Zalrevel.Accessibility;
 
 
 using QCPRClassroom.Language;

@@ -106,12 +106,10 @@ namespace QCPRClassroom.Views.SessionSummary
             // single-skill types show only the first line.
             switch (_testResult.SessionType)
             {
-                case QCPR.AdvertisedData.Scoring.Context.SessionType.CompressionSession:
                 case QCPR.AdvertisedData.Scoring.Context.SessionType.SixtyBpmChestComprssionsOnly:
                     SetCompressionText(infoButtonLongText1, _testResult);
                     infoButtonLongTextLine2Frame.IsVisible = false;
                     break;
-                case QCPR.AdvertisedData.Scoring.Context.SessionType.VentilationSession:
                 case QCPR.AdvertisedData.Scoring.Context.SessionType.VentilationsOnly:
                     SetCompressionText(infoButtonLongText1, _testResult);
                     infoButtonLongTextLine2Frame.IsVisible = false;
@@ -170,10 +168,8 @@ namespace QCPRClassroom.Views.SessionSummary
             switch (sessionType)
             {
 
-                case QCPR.AdvertisedData.Scoring.Context.SessionType.CompressionSession:
                 case QCPR.AdvertisedData.Scoring.Context.SessionType.SixtyBpmChestComprssionsOnly:
                     return Localization.compressionsOnly;
-                case QCPR.AdvertisedData.Scoring.Context.SessionType.VentilationSession:
                 case QCPR.AdvertisedData.Scoring.Context.SessionType.VentilationsOnly:
                     return Localization.ventilationsOnly;
                 // Any session type other than the two single-skill ones is labelled as the

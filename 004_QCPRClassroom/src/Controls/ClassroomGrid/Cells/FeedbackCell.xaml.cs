@@ -121,9 +121,10 @@ namespace QCPRClassroom.Controls.ClassroomGrid.Cells
             {
                 switch (hint)
                 {
-                    // The scoring library's names for the same flaws.
+                    // The scoring library's and the debug simulator's names for the same flaws.
                     case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.IncompleteRelease:
                     case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.DidNotReleaseFully:
+                    case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.UseFullRecoil:
                         return Device.RuntimePlatform == "iOS" ? $"{path}not releasing.png" : IsTestActive ? "active_not_releasing.png" : "inactive_not_releasing.png";
                     case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.Good:
                     {
@@ -142,9 +143,11 @@ namespace QCPRClassroom.Controls.ClassroomGrid.Cells
                         return Device.RuntimePlatform == "iOS" ? $"{path}too fast.png" : IsTestActive ? "active_too_fast.png" : "inactive_too_fast.png";
                     case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.TooLowRate:
                     case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.Slower:
+                    case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.PressFaster:
                         return Device.RuntimePlatform == "iOS" ? $"{path}too slow.png" : IsTestActive ? "active_too_slow.png" : "inactive_too_slow.png";
                     case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.CompressDeeper:
                     case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.Deeper:
+                    case QCPR.AdvertisedData.Scoring.Feedback.HintOfImprovement.PressHarder:
                         return Device.RuntimePlatform == "iOS" ? $"{path}not deep enough.png" : IsTestActive ? "active_not_deep_enough.png" : "inactive_not_deep_enough.png";
                     // A turned-off sensor always takes the inactive image, whatever the test
                     // state. The image is picked by session type only.

@@ -1,3 +1,4 @@
+using FFImageLoading.Cache;
 using Zalrevel.Accessibility;
 using QCPR.AdvertisedData.Scoring.Context;
 using QCPR.AdvertisedData.Scoring.Feedback;

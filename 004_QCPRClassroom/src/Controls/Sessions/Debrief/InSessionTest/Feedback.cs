@@ -3,6 +3,7 @@ using QCPR.AdvertisedData.Scoring.Feedback;
 using QCPR.AdvertisedData.Scoring.Records.Dtos;
 using System;
 using System.Collections.Generic;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using QCPRClassroom.Models.Feedback;
 

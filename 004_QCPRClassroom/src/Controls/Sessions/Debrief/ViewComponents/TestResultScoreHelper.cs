@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using QCPRClassroom.Settings;
 using QCPR.Common;
 using QCPR.AdvertisedData.Scoring.Records.Dtos;
+using Settings = QCPRClassroom.Settings.Settings;
 
 namespace QCPRClassroom.Controls.Sessions.Debrief.ViewComponents
 {
