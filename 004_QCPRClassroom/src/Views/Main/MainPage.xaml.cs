@@ -163,7 +163,8 @@ namespace QCPRClassroom.Views.Main
 			// main thread.
 			Device.BeginInvokeOnMainThread(() =>
 			{
-				if (this._mainPageViewModel != null)
+				// While the debug simulator fills the grid, the scanned cells leave it alone.
+				if (this._mainPageViewModel != null && !Settings.DebugSettings.RunSimulator)
 				{
 					foreach (ClassroomFeedbackCell cell in this._mainPageViewModel.FeedbackCells)
 					{
