@@ -74,12 +74,7 @@ namespace QCPRClassroom.Tests
             using var instructor = await Instructor.CreateClassAsync(server);
             await Learner.RunAsync(server, phone =>
             {
-                phone.Send("manikin 07 on");
-                Learner.Until(Learner.Join(phone, instructor.Code), phone, "] 07");
-                Assert.Contains("Waiting for the session to start", phone.Send("tap 07"));
-
-                instructor.Send("start?sessionType=0");
-                Learner.Until(phone, "In session");
+                Learner.InSession(phone, instructor);
                 phone.Send("manikin 07 cpr 110 55");
                 Learner.Until(phone, "Good");
                 phone.Send("manikin 07 cpr 90 40");
@@ -156,12 +151,8 @@ namespace QCPRClassroom.Tests
             using var instructor = await Instructor.CreateClassAsync(server);
             await Learner.RunAsync(server, phone =>
             {
-                phone.Send("manikin 07 on");
-                Learner.Until(Learner.Join(phone, instructor.Code), phone, "] 07");
-                phone.Send("tap 07");
                 // The class's training session (type 0) is compressions only: no breaths are missed.
-                instructor.Send("start?sessionType=0");
-                Learner.Until(phone, "In session");
+                Learner.InSession(phone, instructor);
                 phone.Send("manikin 07 cpr 110 55");
                 Learner.Until(phone, "Good");
                 Assert.True(Learner.Eventually(() => instructor.Learner()?.GetProperty("results").GetArrayLength() > 0, 15));
@@ -178,11 +169,7 @@ namespace QCPRClassroom.Tests
             using var instructor = await Instructor.CreateClassAsync(server);
             await Learner.RunAsync(server, phone =>
             {
-                phone.Send("manikin 07 on");
-                Learner.Until(Learner.Join(phone, instructor.Code), phone, "] 07");
-                phone.Send("tap 07");
-                instructor.Send("start?sessionType=0");
-                Learner.Until(phone, "In session");
+                Learner.InSession(phone, instructor);
                 instructor.Send("stop");
                 Learner.Until(phone, "No activity registered");
                 Assert.Equal(0, instructor.Learner().Value.GetProperty("results").GetArrayLength());
@@ -308,6 +295,16 @@ namespace QCPRClassroom.Tests
                 phone.Send("tap GoToLearner");
                 Until(phone.Send("type 1 " + code), phone, "== LearnerNickNamePage");
                 return Until(phone.Send("type 1 Ann"), phone, "== LearnerSelectManikinPage");
+            }
+
+            /// <summary>Joins on manikin 07 and waits for the instructor's training session (type 0) to start.</summary>
+            public static void InSession(Phone phone, Instructor instructor)
+            {
+                phone.Send("manikin 07 on");
+                Until(Join(phone, instructor.Code), phone, "] 07");
+                Assert.Contains("Waiting for the session to start", phone.Send("tap 07"));
+                instructor.Send("start?sessionType=0");
+                Until(phone, "In session");
             }
 
             /// <summary>Lets time pass until the screen shows the text; returns the screen.</summary>
