@@ -213,6 +213,8 @@ namespace PhoneHost
 		{
 			lock (_lock)
 			{
+				if (rate > 0)
+					Wake();
 				_rate = rate;
 				_depth = depth;
 			}
@@ -223,9 +225,27 @@ namespace PhoneHost
 		{
 			lock (_lock)
 			{
+				Wake();
 				_ventilations += count;
 				_lastVentilation = _timestamp;
 			}
+		}
+
+		/// <summary>The rescuer is at work while compressing or within five seconds of a ventilation.</summary>
+		private bool IsActive => _rate > 0 || _timestamp - _lastVentilation <= 5000;
+
+		/// <summary>
+		/// A rescuer who starts while the sensor is inactive wakes it, and a sensor that has counted before starts a new
+		/// count: its timestamp starts again from its first value and its totals, sums and no-flow seconds go back to zero.
+		/// </summary>
+		private void Wake()
+		{
+			if (IsActive || _compressions == 0 && _ventilations == 0)
+				return;
+			_timestamp = _advertisement = 0;
+			_lastVentilation = -1000000000;
+			_ventilations = _secondsSinceFirstCompression = _secondsWithoutCompressions = 0;
+			_compressions = _deepCompressions = _rateSum = _depthSum = 0;
 		}
 
 		/// <summary>Every twentieth of a second: a new sample every second, each packet of it repeated six times.</summary>
@@ -267,8 +287,7 @@ namespace PhoneHost
 			{
 				case DeviceInfo:
 					Array.Copy(Firmware, body, 4);
-					// The rescuer is at work while compressing or within five seconds of a ventilation.
-					body[4] = _rate > 0 || _timestamp - _lastVentilation <= 5000 ? InProgress : InActive;
+					body[4] = IsActive ? InProgress : InActive;
 					body[5] = Battery;
 					// The flow-fraction reduction grows while nobody compresses.
 					body[6] = (byte)PercentNoFlowTime;

@@ -89,9 +89,15 @@ namespace QCPRClassroom.Tests
 
             screen = phone.Send("tap Continue");
             Assert.Contains("Group B", screen);
+            // Group B's rescuers start anew on the stopped manikins: each is scored on its own compressions alone.
+            phone.Send("manikin 01 stop");
+            phone.Send("manikin 02 stop");
+            phone.Send("manikin 01 cpr 80 55");
+            phone.Send("manikin 02 cpr 110 55");
+            Until(phone, s => Cell(s, "01").Contains("too slow") && !Cell(s, "02").Contains("too slow"));
             phone.Send("tap Start session");
             phone.Send("wait 2");
-            phone.Send("tap End session");
+            Assert.Matches(@"01\s+(★\s+){3}80%\s+02\s+(★\s+){3}100%", phone.Send("tap End session"));
             screen = phone.Send("tap 👥");
             Assert.StartsWith("== TestResultSummaryPage", screen);
             Assert.Matches(@"\d+ %\s+Compressions only", screen);
