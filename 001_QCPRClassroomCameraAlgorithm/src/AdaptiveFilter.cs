@@ -280,10 +280,10 @@ namespace QCPRClassroom.CameraAlgorithm
                 }
             }
 
-            // Rates outside 30..70 leave here, so the shared flag below is not updated on this
-            // path.
+            // Rates outside 30..70 leave here, after the shared flag is updated.
             if (displayFrequency > 70 || displayFrequency < 30)
             {
+                GlobalVariables.GlobalIsTrustingLowFrequency = isTrustingLowFrequency;
                 return input;
             }
 
