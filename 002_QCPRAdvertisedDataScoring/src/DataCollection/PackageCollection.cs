@@ -138,7 +138,7 @@ namespace QCPR.AdvertisedData.Scoring.DataCollection
         /// <summary>
         /// Fills a sample from whatever packets exist. With no device info and no
         /// lastKnownFirmwareVersion it returns a sample holding only AggregationLevel.
-        /// lastKnownFirmwareVersion is not passed to the parsers.
+        /// lastKnownFirmwareVersion is used for the scoring parse when no firmware has been read.
         /// </summary>
         public PerformanceData EstimatePerformanceData(Version lastKnownFirmwareVersion = null)
         {
@@ -166,7 +166,7 @@ namespace QCPR.AdvertisedData.Scoring.DataCollection
             if (HasRawScoringDataset)
             {
                 // Re-parsed so it picks up the firmware read from the latest device info.
-                _scoringDataset = new ScoringDataSet(_scoringRaw, _firmwareVersion, _isLittleAnneManikin);
+                _scoringDataset = new ScoringDataSet(_scoringRaw, _firmwareVersion ?? lastKnownFirmwareVersion, _isLittleAnneManikin);
             }
 
             if (HasScoringDataset)
