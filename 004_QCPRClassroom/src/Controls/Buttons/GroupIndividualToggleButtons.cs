@@ -36,7 +36,7 @@ namespace QCPRClassroom.Controls.Buttons
         public static readonly BindableProperty GroupAndIndividualToggleCommandProperty = BindableProperty.Create("Command",
             typeof(ICommand),
             typeof(GroupIndividualToggleButtons),
-            null, BindingMode.OneWayToSource);
+            null, BindingMode.OneWay);
 
         /* COMMANDS */
 
