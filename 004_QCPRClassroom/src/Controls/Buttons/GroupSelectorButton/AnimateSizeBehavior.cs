@@ -29,7 +29,7 @@ namespace QCPRClassroom.Controls.Buttons.GroupSelectorButton
                     {
                         // The width animates from 0 to 150.
                         button.WidthRequest = x;
-                    }, 0, 150, Easing.BounceIn);
+                    }, 0d, 150d, easing: Easing.BounceIn);
                 }
             }
         }
