@@ -35,6 +35,7 @@ namespace QCPRClassroom.Controls.Buttons
                 option.Clicked -= OptionViewTapped;
             }
             _optionViews.Clear();
+            _selectedIndex = -1;
         }
 
         public void SetSelectedOption(int newSelectedIndex)
