@@ -22,11 +22,15 @@ namespace QCPRClassroom.Controls.Buttons
             if (BeforeCommandExecutes != null)
             {
                 var binding = this.GetBinding(Button.CommandProperty);
+                var assignedCommand = base.Command;
                 // Clearing the command here keeps the button from running it on its own before the
                 // awaited step has finished.
                 base.Command = (ICommand)null;
                 await BeforeCommandExecutes();
-                base.SetBinding(Button.CommandProperty, (BindingBase)binding);
+                if (binding != null)
+                    base.SetBinding(Button.CommandProperty, (BindingBase)binding);
+                else
+                    base.Command = assignedCommand;
                 // CanExecute is checked again after the await because the state may have changed
                 // while the step ran.
                 if (base.GetValue(Button.CommandProperty) is ICommand command && command.CanExecute(base.GetValue(Button.CommandParameterProperty)))
