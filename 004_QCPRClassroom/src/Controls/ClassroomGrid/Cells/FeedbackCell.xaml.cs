@@ -50,6 +50,7 @@ namespace QCPRClassroom.Controls.ClassroomGrid.Cells
             // The highlight applies only while a test runs, the sensor is on and the hint is
             // anything but Good. Good cells get their overlay from the XAML MultiTrigger instead.
             var borderHighlight = EnableBorder(data, isTestActive);
+            IsTestActive = isTestActive;
 
             // The XAML bindings are all OneTime, so the cell refreshes by replacing the whole
             // BindingContext. Changing a field of the old object would not reach the view.
@@ -66,7 +67,6 @@ namespace QCPRClassroom.Controls.ClassroomGrid.Cells
             };
 
             FeedbackCellData = data;
-            IsTestActive = isTestActive;
             // The same integer parse as in the constructor. Setting ManikinName also rewrites the
             // Name label text.
             ManikinName = int.Parse(FeedbackCellData.Name.ToString());
