@@ -62,6 +62,12 @@ namespace QCPRClassroom.Controls.ClassroomGrid
                     // Only the first new item is used, so a batch add shows just one view.
                     var newItem = e.NewItems[0];
                     int index = e.NewStartingIndex;
+                    if (index >= 0 && index < Children.Count)
+                    {
+                        // An insert before the end shifts later items, so rebuild every cell.
+                        HandleNewItemsSource();
+                        break;
+                    }
                     View view = GetItemView(newItem);
                     AddView(view, index);
                     break;
