@@ -51,12 +51,13 @@ namespace QCPRClassroom.Controls
                     progressBar.IsVisible = false;
                     connectionTypeImage.Source = "Complete.png";
                     connectionTypeImage.IsVisible = true;
-                    // If another status arrives during this wait, the reset below still fires and
-                    // overwrites it with None.
+                    // If another status arrives during this wait, the reset below is skipped so the
+                    // newer status is kept.
                     await Task.Delay(2000);
                     // Setting None re-enters the property-changed callback, which hides the text,
                     // spinner and icon.
-                    ConnectionStatus = LearnerConnectionStatus.None;
+                    if (ConnectionStatus == status)
+                        ConnectionStatus = LearnerConnectionStatus.None;
                     break;
 
                 case LearnerConnectionStatus.Reconnect:
