@@ -75,10 +75,12 @@ namespace QCPRClassroom.Controls
 			if (width > 0 && height > 0)
 			{
 				_maxVisibleHeight = height - CornerRadius;
-				// On each real layout pass the toast is parked a full height above its slot and
-				// hidden, even if it was showing.
-				TranslationY = -height;
-				IsVisible = false;
+				// On each real layout pass while hidden, the toast is parked a full height above
+				// its slot.
+				if (!IsVisible)
+				{
+					TranslationY = -height;
+				}
 			}
 		}
 
