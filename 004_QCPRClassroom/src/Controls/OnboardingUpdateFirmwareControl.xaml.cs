@@ -48,9 +48,14 @@ namespace QCPRClassroom.Controls
         public async Task<T> RunOnSemaphoreAsync<T>(Func<Task<T>> task, SemaphoreSlim semaphoreSlim)
         {
             await semaphoreSlim.WaitAsync();
-            var taskDone = await task.Invoke();
-            semaphoreSlim.Release();
-            return taskDone;
+            try
+            {
+                return await task.Invoke();
+            }
+            finally
+            {
+                semaphoreSlim.Release();
+            }
         }
     }
 }
