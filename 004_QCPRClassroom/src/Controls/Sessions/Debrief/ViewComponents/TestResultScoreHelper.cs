@@ -50,10 +50,9 @@ namespace QCPRClassroom.Controls.Sessions.Debrief.ViewComponents
         {
             if (calculatedStatisticsIndividual == null) return false;
 
-            // Only the lowest CprScore is checked, so every trainee must pass for the screen to
+            // Every result is checked by the pass measure, so every trainee must pass for the screen to
             // show; null or empty lists show nothing.
-            var test = calculatedStatisticsIndividual.OrderBy(a => a.CprScore).FirstOrDefault();
-            var isToShow = test != null && ShouldHaveGreenBorder(test);
+            var isToShow = calculatedStatisticsIndividual.Any() && calculatedStatisticsIndividual.All(ShouldHaveGreenBorder);
             return isToShow;
         }
     }
