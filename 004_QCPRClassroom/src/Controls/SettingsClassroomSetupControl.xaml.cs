@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using System.Windows.Input;
 using Xamarin.Forms;
 
 namespace QCPRClassroom.Controls {
@@ -19,6 +20,9 @@ namespace QCPRClassroom.Controls {
 			}
 		}
 
+		private ICommand smallCommand, mediumCommand;
+		private EventHandler smallWiggle, mediumWiggle;
+
 		public SettingsClassroomSetupControl() {
 			InitializeComponent();
 		}
@@ -33,12 +37,28 @@ namespace QCPRClassroom.Controls {
 				if (value > 20) {
 					// Clearing the command means a tap no longer selects this size. The Clicked
 					// handler then only shakes the button.
-					view.SmallButton.Command = null;
-					view.SmallButton.Clicked += (s, e) => DoWiggle(view.SmallButton);
+					if (view.smallWiggle == null) {
+						view.smallCommand = view.SmallButton.Command;
+						view.SmallButton.Command = null;
+						view.smallWiggle = (s, e) => DoWiggle(view.SmallButton);
+						view.SmallButton.Clicked += view.smallWiggle;
+					}
+				} else if (view.smallWiggle != null) {
+					view.SmallButton.Clicked -= view.smallWiggle;
+					view.smallWiggle = null;
+					view.SmallButton.Command = view.smallCommand;
 				}
 				if (value > 30) {
-					view.MediumButton.Command = null;
-					view.MediumButton.Clicked += (s, e) => DoWiggle(view.MediumButton);
+					if (view.mediumWiggle == null) {
+						view.mediumCommand = view.MediumButton.Command;
+						view.MediumButton.Command = null;
+						view.mediumWiggle = (s, e) => DoWiggle(view.MediumButton);
+						view.MediumButton.Clicked += view.mediumWiggle;
+					}
+				} else if (view.mediumWiggle != null) {
+					view.MediumButton.Clicked -= view.mediumWiggle;
+					view.mediumWiggle = null;
+					view.MediumButton.Command = view.mediumCommand;
 				}
 			}
 		}
