@@ -49,9 +49,14 @@ namespace QCPRClassroom.Controls
          public async Task<T> RunOnSemaphoreAsync<T>(Func<Task<T>> task, SemaphoreSlim semaphoreSlim)
         {
             await semaphoreSlim.WaitAsync();
-            var t = await task();
-            semaphoreSlim.Release();
-            return t;
+            try
+            {
+                return await task();
+            }
+            finally
+            {
+                semaphoreSlim.Release();
+            }
         }
 
     }
