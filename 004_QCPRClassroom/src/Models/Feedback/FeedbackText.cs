@@ -15,8 +15,7 @@ namespace QCPRClassroom.Models.Feedback
     {
         /// <summary>
         /// Hints without a case fall back to the enum name, so untranslated identifier text can
-        /// reach the UI. For example, CompressionDepth_TooDeep and InterruptionTime_TooLong land
-        /// here.
+        /// reach the UI. For example, CompressionHandPosition_Incorrect lands here.
         /// </summary>
         public static string GetHeader(HintOfImprovement hintOfImprovement)
         {
@@ -34,6 +33,7 @@ namespace QCPRClassroom.Models.Feedback
                     return Localization.Ventilations;
                 case HintOfImprovement.CompressDeeper:
                 case HintOfImprovement.CompressionDepth_NotDeepEnough:
+                case HintOfImprovement.CompressionDepth_TooDeep:
                     return Localization.testResultsHintHeaderDepth;
                 case HintOfImprovement.TooHighRate:
                 case HintOfImprovement.CompressionRate_TooFast:
@@ -41,6 +41,8 @@ namespace QCPRClassroom.Models.Feedback
                 case HintOfImprovement.CompressionRate_TooSlow:
                 case HintOfImprovement.IncompleteRelease:
                 case HintOfImprovement.CompressionRelease_NotDeepEnough:
+                case HintOfImprovement.CompressionFraction_TooFewOrFewMissed:
+                case HintOfImprovement.InterruptionTime_TooLong:
                     return Localization.Compressions;
                 case HintOfImprovement.Good:
                 case HintOfImprovement.Hints_None_GoodJob:
