@@ -94,14 +94,17 @@ namespace QCPRClassroom
 
                                         _newDeviceDiscovered?.Invoke(device.Key);
                                         // Each device's packets are handled on the task pool, so
-                                        // the callbacks and dictionary writes can run on several
-                                        // threads at once.
+                                        // the callbacks can run on several threads at once; the
+                                        // dictionary writes are serialized by a lock.
                                         var dataPackagesPerDevice = device.ObserveOn(TaskPoolScheduler.Default)
                                                                             .Subscribe(deviceEvent =>
                                                                             {
                                                                                 // Stores the most recent device object, so GetDevice
                                                                                 // returns the latest advertisement data.
-                                                                                _knownDevices[deviceEvent.EventArgs.Device.ID] = deviceEvent.EventArgs.Device;
+                                                                                lock (_knownDevices)
+                                                                                {
+                                                                                    _knownDevices[deviceEvent.EventArgs.Device.ID] = deviceEvent.EventArgs.Device;
+                                                                                }
 
                                                                                 _newPackageForDevice?.Invoke(deviceEvent.EventArgs);
                                                                             });
@@ -128,7 +131,10 @@ namespace QCPRClassroom
         /// <summary>Gets the device</summary>
         public IDevice GetDevice(Guid id)
         {
-           return _knownDevices.TryGetValue(id, out var device) ? device : null;
+           lock (_knownDevices)
+           {
+               return _knownDevices.TryGetValue(id, out var device) ? device : null;
+           }
         }
 
         /// <summary>Gets the default</summary>
