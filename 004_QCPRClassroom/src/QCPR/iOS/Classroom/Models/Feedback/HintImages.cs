@@ -25,7 +25,7 @@ namespace QCPR.iOS.Classroom.Models.Feedback
 
                 HintOfImprovement.CompressionsPerSetNotThirty => "ScoreView/score_tips_compression_per_set_not_30_versus_2.png",
 
-                HintOfImprovement.TooFewVentilations => "LiveCell/VentilationTooMuch.png",
+                HintOfImprovement.TooFewVentilations => "ScoreView/score_tips_ventilations_per_set_not_2_versus_30.png",
                 HintOfImprovement.TooManyVentilations => "ScoreView/score_tips_ventilations_per_set_not_2_versus_30.png",
 
                 HintOfImprovement.ProlongPausesBetweenCompressionSets  => "ScoreView/score_tips_flow_fraction_circular.png",
