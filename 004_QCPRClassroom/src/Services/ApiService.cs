@@ -76,10 +76,10 @@ namespace QCPRClassroom.Services
         {
             try
             {
-                // The country code picks the regional backend; .Result blocks this thread until
-                // GPS lookup or locale fallback finishes.
-                var backEndUrl = _restRequestUrlResolver.GetBackendUrlFromCountryCode(_geoLocationService
-                                                .GetCountryCodeFromGpsOrLocale().Result, "coursetypes");
+                // The country code picks the regional backend; the GPS lookup or locale fallback
+                // is awaited before the request is made.
+                var backEndUrl = _restRequestUrlResolver.GetBackendUrlFromCountryCode(await _geoLocationService
+                                                .GetCountryCodeFromGpsOrLocale(), "coursetypes");
                 using (var httpClient = new HttpClient())
                 {
                     var response = await httpClient.GetAsync(backEndUrl);
