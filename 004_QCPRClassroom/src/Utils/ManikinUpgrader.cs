@@ -100,6 +100,11 @@ namespace QCPRClassroom.Utils
                 // gives 20 s for the first progress report and then 240 s for completion.
                 Task.Delay(20000).ContinueWith(task =>
                 {
+                    if (_upgradeHasFinished || _disposedValue)
+                    {
+                        return;
+                    }
+
                     if (!_upgradeHasStarted)
                     {
                         // The manikin was not able to start the upgrade within a reasonable time,
@@ -112,7 +117,7 @@ namespace QCPRClassroom.Utils
                         // If we havn't finished in 240 seconds, it's done for
                         Task.Delay(240000).ContinueWith(task2 =>
                         {
-                            if (!_upgradeHasFinished)
+                            if (!_upgradeHasFinished && !_disposedValue)
                             {
                                 _dfu.Dispose();
                                 _dfu_DfuError(this, new DfuErrorEvent("Did not manage to finish upgrade in 4 minutes...", _dfuDevice, DfuOperationMode.StartDevice));
@@ -141,6 +146,7 @@ namespace QCPRClassroom.Utils
 
         private void _dfu_DfuError(object sender, DfuErrorEvent msg)
         {
+            _upgradeHasFinished             = true;
             _manikinViewmodel.DfuInprogress = false;
             _manikinViewmodel.DfuProgress   = 0;
 
@@ -160,6 +166,7 @@ namespace QCPRClassroom.Utils
                     DfuFinished?.Invoke(this, true);
                     break;
                 case DfuState.DfuAborted:
+                    _upgradeHasFinished             = true;
                     _manikinViewmodel.DfuInprogress = false;
                     _manikinViewmodel.DfuProgress   = 0;
                     DfuFinished?.Invoke(this, false);
