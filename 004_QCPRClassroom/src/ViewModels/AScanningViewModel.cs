@@ -147,12 +147,12 @@ namespace QCPRClassroom.ViewModels
         }
 
         /// <summary>
-        /// System.Timers raises Elapsed on a thread-pool thread, so the refresh and its events do
-        /// not run on the UI thread.
+        /// System.Timers raises Elapsed on a thread-pool thread, so the refresh and its events are
+        /// posted to the UI thread.
         /// </summary>
         private void TimerUpdateElapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
-            NotifyUpdateCells();
+            Device.BeginInvokeOnMainThread(NotifyUpdateCells);
         }
 
         /// <summary>
