@@ -24,7 +24,19 @@ namespace QCPRClassroom.ViewModels
         private ScoringDataSetDto _classroomDataSet;
         public ScoringDataSetDto ClassroomDataSet => _classroomDataSet;
 
-        public int RoundedPercentScore { get; set; }
+        private int _roundedPercentScore;
+        public int RoundedPercentScore
+        {
+            get { return _roundedPercentScore; }
+            set
+            {
+                if (SetProperty(ref _roundedPercentScore, value))
+                {
+                    NotifyPropertyChanged(nameof(RoundedPercentScoreText));
+                    NotifyPropertyChanged(nameof(NumberOfStars));
+                }
+            }
+        }
         public string RoundedPercentScoreText => $"{RoundedPercentScore} %";
 
         public int NumberOfStars => TestResultScoreHelper.NumberOfStars(RoundedPercentScore);
@@ -36,7 +48,12 @@ namespace QCPRClassroom.ViewModels
             set { SetProperty(ref _encouragement, value); }
         }
 
-        public string DateTime { get; set; }
+        private string _dateTime;
+        public string DateTime
+        {
+            get { return _dateTime; }
+            set { SetProperty(ref _dateTime, value); }
+        }
 
         private string _numberOfCompressions;
         public string NumberOfCompressions
@@ -226,8 +243,8 @@ namespace QCPRClassroom.ViewModels
                 // percent; stars and encouragement derive from this value, so it must be set
                 // before Encouragement.
                 RoundedPercentScore = Rounding.RoundToInt(_classroomDataSet.SessionSummary.UnweightedAverageQcprTestScore);
-                // RoundedPercentScore has no change notification, so views bound to it, its text
-                // or NumberOfStars read it only when first bound.
+                // Setting RoundedPercentScore also notifies views bound to its text and
+                // NumberOfStars.
                 Encouragement = FeedbackText.GetSessionEndEncouragement(RoundedPercentScore);
             }
             return Task.CompletedTask;
