@@ -466,6 +466,8 @@ namespace QCPRClassroom.ViewModels.DigitalManikinLearner
                 // Disconnect is not awaited, so this page unbinds and navigates without waiting
                 // for it.
                 _learnerService.Disconnect();
+                _resultTimer.Elapsed -= ResultTimerElapsedAsync;
+                _resultTimer.Stop();
                 StopCommunication();
                 // The class type is reset to the default, so a later class starts as the supported
                 // type.
