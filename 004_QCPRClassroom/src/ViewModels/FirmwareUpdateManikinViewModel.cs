@@ -159,9 +159,9 @@ namespace QCPRClassroom.ViewModels
         public bool HasLatestFirmware => _firmwareVersion == LatestFirmwareVersion && !_dfuInProgress;
 
         /// <summary>
-        /// Unlike IsFirmwareUpgradable this does not null-check Device or ManufacturerData.
+        /// Like IsFirmwareUpgradable this null-checks Device and ManufacturerData.
         /// </summary>
-        public bool UnknownStatus => !_dfuInProgress && Device.ManufacturerData.OperatingMode != (byte)OperatingMode.Bootloader &&
+        public bool UnknownStatus => !_dfuInProgress && Device?.ManufacturerData?.OperatingMode != (byte)OperatingMode.Bootloader &&
                                      (_firmwareVersion == null);
 
         public double DfuProgress
