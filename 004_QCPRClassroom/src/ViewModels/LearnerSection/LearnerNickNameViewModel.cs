@@ -105,7 +105,7 @@ namespace QCPRClassroom.ViewModels.LearnerSection
                 if (NicknameProperty?.Length > 0)
                 {
                     // Disabled during the send so a double tap cannot submit the nickname twice;
-                    // if an exception is thrown, the button stays disabled.
+                    // it is enabled again if an exception is thrown.
                     EnterButtonEnabled = false;
                     await _learnerService.SendLearnerNickname(GetNickNameApiData(NicknameProperty));
                     await GoToSelectManikinPage();
@@ -115,6 +115,7 @@ namespace QCPRClassroom.ViewModels.LearnerSection
             catch (Exception ex)
             {
                 Log.Error("Send Learnear Nick name",ex, "LN002");
+                EnterButtonEnabled = true;
             }
         });
 
