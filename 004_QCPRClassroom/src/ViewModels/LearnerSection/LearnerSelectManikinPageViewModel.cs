@@ -285,10 +285,9 @@ namespace QCPRClassroom.ViewModels.LearnerSection
             var manikinModel = new ManikinModel(device);
             _discoveredDevices.TryAdd(device.ID, manikinModel);
             manikinModel.IsNearestManikin = false;
-            // This can run on the Bluetooth callback thread. The collection was registered for
-            // synchronization in the constructor, so the lock in ObservableCollectionCallback
-            // guards writes made from off the main thread.
-            UpdatedManikins.Add(manikinModel);
+            // This can run on the Bluetooth callback thread, so the add is posted to the main
+            // thread, where the timer also reorders and prunes the bound collection.
+            Device.BeginInvokeOnMainThread(() => UpdatedManikins.Add(manikinModel));
         }
 
 
