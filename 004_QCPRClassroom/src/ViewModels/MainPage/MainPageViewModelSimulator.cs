@@ -16,6 +16,7 @@ namespace QCPRClassroom.ViewModels.MainPage
         private static Random _random;
         public static int UpdateInterval { get; set; } = 1000;
         public bool SimulatorRunning { get; private set; } = false;
+        private int _runId;
 
         /// <summary>
         /// Loops until Stop; the returned task completes only after Stop. A second call while
@@ -27,18 +28,19 @@ namespace QCPRClassroom.ViewModels.MainPage
             }
 
             SimulatorRunning = true;
+            var runId = ++_runId;
 
-            while (SimulatorRunning) {
-                // Exceptions from the callback or the delay are logged and the loop continues, so
+            while (SimulatorRunning && runId == _runId) {
+                // Exceptions from the callback are logged and the loop continues after the delay, so
                 // one failing update does not end the simulation.
                 try {
                     eventCallback?.Invoke(this, new FeedbackCellDataUpdatedArgs(Create(), sessionType));
-
-                    await Task.Delay(UpdateInterval);
                 }
                 catch (Exception exc) {
                     Log.Debug($"Simulator error {exc.Message}", exc);
                 }
+
+                await Task.Delay(UpdateInterval);
             }
         }
 
