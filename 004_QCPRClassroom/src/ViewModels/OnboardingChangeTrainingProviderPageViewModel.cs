@@ -166,11 +166,16 @@ namespace QCPRClassroom.ViewModels
         {
             if (CrossConnectivity.Current.IsConnected)
             {
-                // IsBusy is not reset if the service call throws, so a failed fetch leaves the
-                // page busy.
+                // IsBusy is reset even if the service call throws.
                 IsBusy = true;
-                OrganizationsSource = await _organizationService.GetOrganizationsAsync();
-                IsBusy = false;
+                try
+                {
+                    OrganizationsSource = await _organizationService.GetOrganizationsAsync();
+                }
+                finally
+                {
+                    IsBusy = false;
+                }
             }
             else
             {
