@@ -122,9 +122,9 @@ namespace QCPRClassroom.ViewModels
         } 
 
         /// <summary>
-        /// Null input is ignored. The in-progress and already-updated popups only inform the user:
-        /// they do not return, so execution continues to the cap check and the upgradable check
-        /// below.
+        /// Null input is ignored. The in-progress popup ends the request. The already-updated popup
+        /// only informs the user: it does not return, so execution continues to the cap check and
+        /// the upgradable check below.
         /// </summary>
         public void UpdateFirmware(FirmwareUpdateManikinViewModel manikinViewModel)
         {
@@ -135,6 +135,7 @@ namespace QCPRClassroom.ViewModels
             {
                 _popupService.ShowPopupAsync(AppResources.Yes, AppResources.No,
                     AppResources.UpdatingToFirmware + LatestFirmwareVersion + ".\n\n" + GetDeviceInfo(manikinViewModel), AppResources.UpdateInProgress);
+                return;
             }
             if (manikinViewModel.HasLatestFirmware && !Settings.DebugSettings.IsDebugMode)
             {
