@@ -69,6 +69,21 @@ namespace QCPRClassroom.Tests
         }
 
         [Fact]
+        public void ManikinWhoseNameIsNoNumberIsRenumberedFromThePicker()
+        {
+            var phone = StartOnboardingAt("OnboardingRenameManikinPage");
+            phone.Send("manikin 84 on");
+            phone.Send("manikin 84 name LA");
+            phone.Send("tap OK, got it");
+            phone.Send("tap Connect");
+            Until(phone, s => s.Contains("Current number: LA"));
+            phone.Send("tap 2");
+            Assert.Contains("Manikin 1", phone.Send("tap Save"));
+            Assert.Equal(new[] { "01" }, phone.Radio.Manikins.Select(m => m.Name));
+            phone.Stop();
+        }
+
+        [Fact]
         public void OutdatedFirmwareToastLeadsToAnUpdateThatEndsOnTheLatestVersion()
         {
             // The phone in a process of its own, as the README starts it: the main page that shows the toast is the

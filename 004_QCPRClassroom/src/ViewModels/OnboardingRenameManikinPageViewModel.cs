@@ -262,8 +262,11 @@ namespace QCPRClassroom.ViewModels
             // the manikin's current number and the "+1 after a rename" branch is not reached.
             if (UseCurrentNumberAsDefaultSelectedNumber())
             {
-                // int.Parse throws if the manikin reports a number that is not digits.
-                SelectedManikinNumber = NumberStringToInt(CurrentManikinNumber);
+                // A number that is not digits leaves the picker where it was.
+                if (int.TryParse(CurrentManikinNumber, out var number))
+                {
+                    SelectedManikinNumber = number;
+                }
             }
             else if (NumberOfMankinsRenamed > 0)
             {
@@ -313,9 +316,20 @@ namespace QCPRClassroom.ViewModels
                 catch (Exception ex)
                 {
                     // An exception from the first attempt is logged and the rename is tried once
-                    // more. An exception from this second attempt is not caught here.
+                    // more with a new renamer. An exception from this second attempt counts as a failure.
                     Log.Error(ex.Message, ex, "RENAME_01", null);
-                    renameSuccess = await RenameDevice();
+                    _renamer.DeviceDisconnected -= renamer_DeviceDisconnected;
+                    _renamer = new Renamer(_manikin);
+                    _renamer.DeviceDisconnected += renamer_DeviceDisconnected;
+                    try
+                    {
+                        renameSuccess = await RenameDevice();
+                    }
+                    catch (Exception retryEx)
+                    {
+                        Log.Error(retryEx.Message, retryEx, "RENAME_01", null);
+                        renameSuccess = false;
+                    }
                 }
 
                 if (!renameSuccess)
@@ -355,7 +369,7 @@ namespace QCPRClassroom.ViewModels
                 if (_manikin == null)
                     return Localization.Save;
 
-                return int.Parse(_manikin.Number) == SelectedManikinNumber
+                return int.TryParse(_manikin.Number, out var number) && number == SelectedManikinNumber
                     ? Localization.KeepCurrentNumber
                     : Localization.Save;
             }
@@ -557,7 +571,7 @@ namespace QCPRClassroom.ViewModels
                     return Localization.Save;
 
                 // Throws if the manikin's number is not numeric.
-                return int.Parse(_manikin.Number) == SelectedManikinNumber
+                return int.TryParse(_manikin.Number, out var number) && number == SelectedManikinNumber
                     ? Localization.KeepCurrentNumber
                     : Localization.Save;
             }
