@@ -50,12 +50,12 @@ namespace QCPRClassroom.ViewModels
             // Zero means guest, so the saved choice is restored only when both ids are positive.
             if (Settings.SelectedOrganization > 0 && Settings.SelectedSite > 0)
             {
-                // When there was no connection, OrganizationsSource is still null here and this
-                // call throws. Selecting the organization fills SiteSource, which the next line
+                // When there was no connection, OrganizationsSource is still null here and nothing
+                // is selected. Selecting the organization fills SiteSource, which the next line
                 // searches.
-                SelectedOrganization = OrganizationsSource.FirstOrDefault((x) => x.organizationId == Settings.SelectedOrganization);
+                SelectedOrganization = OrganizationsSource?.FirstOrDefault((x) => x.organizationId == Settings.SelectedOrganization);
 
-                SelectedSite = SiteSource.FirstOrDefault((x) => x.siteId == Settings.SelectedSite);
+                SelectedSite = SiteSource?.FirstOrDefault((x) => x.siteId == Settings.SelectedSite);
             }
         }
 
@@ -125,8 +125,14 @@ namespace QCPRClassroom.ViewModels
             if (CrossConnectivity.Current.IsConnected)
             {
                 IsBusy = true;
-                OrganizationsSource = await _organizationService.GetOrganizationsAsync();
-                IsBusy = false;
+                try
+                {
+                    OrganizationsSource = await _organizationService.GetOrganizationsAsync();
+                }
+                finally
+                {
+                    IsBusy = false;
+                }
             }
             else
             {
