@@ -263,11 +263,14 @@ namespace QCPRClassroom.ViewModels
 
             CurrentManikinNumber = _manikin.Number;
 
-            // Always true, so the selection starts at the manikin's current number. That number
-            // must parse as an int or int.Parse throws.
+            // Always true, so the selection starts at the manikin's current number when that
+            // number is numeric.
             if (UseCurrentNumberAsDefaultSelectedNumber())
             {
-                SelectedManikinNumber = NumberStringToInt(CurrentManikinNumber);
+                if (int.TryParse(CurrentManikinNumber, out n))
+                {
+                    SelectedManikinNumber = n;
+                }
             }
             else if (NumberOfMankinsRenamed > 0)
             {
@@ -312,9 +315,20 @@ namespace QCPRClassroom.ViewModels
                 catch (Exception ex)
                 {
                     Log.Error(ex.Message, ex, "RENAME_02");
-                    // RenameDevice disposes the renamer in its finally block, so this retry runs
-                    // with the renamer already disposed.
-                    renameSuccess = await RenameDevice();
+                    // RenameDevice disposes the renamer in its finally block, so the retry uses a
+                    // new renamer.
+                    _renamer.DeviceDisconnected -= renamer_DeviceDisconnected;
+                    _renamer = new Renamer(_manikin);
+                    _renamer.DeviceDisconnected += renamer_DeviceDisconnected;
+                    try
+                    {
+                        renameSuccess = await RenameDevice();
+                    }
+                    catch (Exception retryEx)
+                    {
+                        Log.Error(retryEx.Message, retryEx, "RENAME_02");
+                        renameSuccess = false;
+                    }
                 }
                 if (!renameSuccess)
                 {
@@ -530,7 +544,8 @@ namespace QCPRClassroom.ViewModels
                     return Localization.Save;
                 }
 
-                if (int.Parse(_manikin.Number) == SelectedManikinNumber)
+                int number;
+                if (int.TryParse(_manikin.Number, out number) && number == SelectedManikinNumber)
                 {
                     return Localization.KeepCurrentNumber;
                 }
