@@ -62,10 +62,10 @@ namespace QCPRClassroom.ViewModels
 
                     string synchronizationinformation = session.IsSynchronized ? QCPRClassroom.Language.Localization.DataIsUploaded : QCPRClassroom.Language.Localization.DataIsNotUploaded;
                     // Drops the text before the first comma of the long date, which in many
-                    // cultures is the weekday. With no comma in the date the date part becomes
-                    // empty.
+                    // cultures is the weekday. With no comma in the date the whole long date is
+                    // used.
                     var splittedDate = session.Date.Date.ToLongDateString().Split(',');
-                    var splittedDateLastPart = splittedDate.Skip(1);
+                    var splittedDateLastPart = splittedDate.Length > 1 ? splittedDate.Skip(1) : splittedDate;
                     session.AccessabilityText =
                         " " + DateText + " " +
                         String.Join("", splittedDateLastPart) + ". "
