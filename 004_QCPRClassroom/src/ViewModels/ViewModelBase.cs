@@ -78,7 +78,12 @@ namespace QCPRClassroom.ViewModels
 
         #region IsActive property
 
-        public bool IsActive { get; set; }
+        private bool _isActive;
+        public bool IsActive
+        {
+            get { return _isActive; }
+            set { SetProperty(ref _isActive, value, OnIsActiveChanged); }
+        }
         public event EventHandler IsActiveChanged;
 
         /// <summary>
