@@ -40,8 +40,8 @@ namespace QCPRClassroom.Views.ClassSummary
 
             if (_sessionSummaryPageViewModel != null)
             {
-                // OnAppearing can run each time the page is shown, and each run adds these
-                // handlers again. CleanUp removes one subscription of each.
+                // OnAppearing can run each time the page is shown. The handlers are removed
+                // before being added, so only one subscription of each is kept.
                 InitializeBottomMenuBar();
 
                 _sessionSummaryPageViewModel.ItemInSummaryTappedCommand = new Command<SubSessionDataSet>(SummaryItemTapped);
@@ -90,6 +90,8 @@ namespace QCPRClassroom.Views.ClassSummary
 
         private void InitializeBottomMenuBar()
         {
+            bottomMenuBar.Dismissed -= DismissButton_Clicked;
+            bottomMenuBar.ActiveModeChanged -= GroupIndividualToggle_ActiveModeChanged;
             bottomMenuBar.Dismissed += DismissButton_Clicked;
             bottomMenuBar.ActiveModeChanged += GroupIndividualToggle_ActiveModeChanged;
         }
