@@ -26,9 +26,22 @@ namespace QCPRClassroom.Views.DigitalManikinLearner
                 UpdateVisualState(DisplayOrientation.Landscape);
             }
             
-            // The handler is never removed here, so the static event keeps this page alive after
-            // it is left.
+            // The handler is removed when the page disappears and added again when it reappears.
             DeviceDisplay.MainDisplayInfoChanged += MainDisplayInfoChanged;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            DeviceDisplay.MainDisplayInfoChanged -= MainDisplayInfoChanged;
+            DeviceDisplay.MainDisplayInfoChanged += MainDisplayInfoChanged;
+            MainDisplayInfoChanged(this, null);
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            DeviceDisplay.MainDisplayInfoChanged -= MainDisplayInfoChanged;
         }
         
         private void MainDisplayInfoChanged(object sender, DisplayInfoChangedEventArgs e)
