@@ -16,9 +16,21 @@ namespace QCPRClassroom.Views
             // Applied once before any display change, so the first layout matches the current
             // orientation.
             UpdateVisualState();
+        }
 
-            // The handler is static and never unsubscribed here, so it keeps this page alive.
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            // The event is static, so the handler is attached only while the page is shown.
             DeviceDisplay.MainDisplayInfoChanged += DeviceDisplay_MainDisplayInfoChanged;
+            UpdateVisualState();
+        }
+
+        protected override void OnDisappearing()
+        {
+            DeviceDisplay.MainDisplayInfoChanged -= DeviceDisplay_MainDisplayInfoChanged;
+            base.OnDisappearing();
         }
 
         void DeviceDisplay_MainDisplayInfoChanged(object sender, DisplayInfoChangedEventArgs e) => UpdateVisualState();
