@@ -211,7 +211,7 @@ namespace QCPRClassroom.Views.Main
 			if (!_raceSwipeShown && !this._mainPageViewModel.IsVoiceOverRunning)
 			{
 				_raceSwipeShown = true;
-				Task.Run(async () =>
+				Device.BeginInvokeOnMainThread(async () =>
 				{
 					this._swipeToRace.RaceSwiperText = Localization.SwipeLeftForRaceMode;
 					// Slides the hint in until 90% of its width shows. With a width of 200, it
