@@ -32,7 +32,6 @@ namespace QCPRClassroom.Views.Race
 
             StartRaceButton.Clicked += StartRaceButton_Clicked;
             HomeButton.Clicked += HomeButton_Clicked;
-            StartRaceButton.Clicked += StartRaceButton_Clicked;
 
             // The swipe command dereferences _viewModel, so a binding context must be set before
             // the first swipe.
