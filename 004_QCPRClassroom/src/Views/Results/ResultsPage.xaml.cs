@@ -35,8 +35,6 @@ namespace QCPRClassroom.Views.Results
                 UpdateVisualState(DisplayOrientation.Portrait);
             }
 
-            DeviceDisplay.MainDisplayInfoChanged += MainDisplayInfoChanged;
-
             _scoreTapGestureRecognizer = new TapGestureRecognizer();
             _scoreTapGestureRecognizer.Command = new Command(() =>
             {
@@ -64,12 +62,20 @@ namespace QCPRClassroom.Views.Results
             // adds exactly one of each and repeated visits never stack duplicate handlers.
             ScoreSelectorLabel.GestureRecognizers.Add(_scoreTapGestureRecognizer);
             HintSelectorLabel.GestureRecognizers.Add(_hintTapGestureRecognizer);
+
+            if (Device.Idiom == TargetIdiom.Tablet)
+            {
+                UpdateVisualState();
+                UpdateFlexLayoutComponents();
+            }
+            DeviceDisplay.MainDisplayInfoChanged += MainDisplayInfoChanged;
         }
 
         protected override void OnDisappearing()
         {
             ScoreSelectorLabel.GestureRecognizers.Remove(_scoreTapGestureRecognizer);
             HintSelectorLabel.GestureRecognizers.Remove(_hintTapGestureRecognizer);
+            DeviceDisplay.MainDisplayInfoChanged -= MainDisplayInfoChanged;
             base.OnDisappearing();
         }
 
