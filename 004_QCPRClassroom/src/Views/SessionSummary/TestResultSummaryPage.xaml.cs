@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using QCPRClassroom.Controls.Buttons;
 using QCPRClassroom.Controls.Sessions.Debrief.InSessionTest;
@@ -21,6 +22,7 @@ namespace QCPRClassroom.Views.SessionSummary
     {
         private TestResult _testResult;
         private TestResultSummaryPageViewModel _testResutlViewModel;
+        private readonly List<View> _hintViews = new List<View>();
 
         public TestResultSummaryPage()
         {
@@ -33,9 +35,6 @@ namespace QCPRClassroom.Views.SessionSummary
             Orientation = Device.Idiom == TargetIdiom.Phone ? PageOrientation.PortraitOnly : PageOrientation.FullScreen;
 
             UpdateVisualState();
-            // This subscription is static and is never removed in the shown code, so it holds a
-            // reference to the page.
-            DeviceDisplay.MainDisplayInfoChanged += DeviceDisplay_MainDisplayInfoChanged;
         }
 
         void DeviceDisplay_MainDisplayInfoChanged(object sender, DisplayInfoChangedEventArgs e)
@@ -83,11 +82,18 @@ namespace QCPRClassroom.Views.SessionSummary
             // the hint list.
             if (_testResult.TotalScore > 0)
             {
-                // Each call appends another card without clearing hintLayout first, so every
-                // OnAppearing adds the feedback again.
+                // Cards added by an earlier call are removed first, so every OnAppearing shows
+                // the feedback once.
+                foreach (var view in _hintViews)
+                {
+                    hintLayout.Children.Remove(view);
+                }
+                _hintViews.Clear();
                 foreach (var hint in _testResult.Feedback)
                 {
-                    hintLayout.Children.Add(GetHintLayout(hint));
+                    var hintView = GetHintLayout(hint);
+                    _hintViews.Add(hintView);
+                    hintLayout.Children.Add(hintView);
                 }
             }
         }
@@ -111,7 +117,7 @@ namespace QCPRClassroom.Views.SessionSummary
                     infoButtonLongTextLine2Frame.IsVisible = false;
                     break;
                 case QCPR.AdvertisedData.Scoring.Context.SessionType.VentilationsOnly:
-                    SetCompressionText(infoButtonLongText1, _testResult);
+                    SetVentilationText(infoButtonLongText1, _testResult);
                     infoButtonLongTextLine2Frame.IsVisible = false;
                     break;
                 default:
@@ -247,6 +253,9 @@ namespace QCPRClassroom.Views.SessionSummary
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // The event is static, so the handler is attached only while the page is shown.
+            DeviceDisplay.MainDisplayInfoChanged += DeviceDisplay_MainDisplayInfoChanged;
+            UpdateVisualState();
 
             // Everything below depends on the view model, which is set in OnBindingContextChanged;
             // without a binding context the page keeps its XAML defaults such as "0 %".
@@ -279,6 +288,7 @@ namespace QCPRClassroom.Views.SessionSummary
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            DeviceDisplay.MainDisplayInfoChanged -= DeviceDisplay_MainDisplayInfoChanged;
             if (bottomMenuBar != null)
             {
                 bottomMenuBar.ActiveModeChanged -= GroupIndividualToggle_ActiveModeChanged;
