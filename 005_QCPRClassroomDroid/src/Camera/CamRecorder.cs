@@ -76,8 +76,8 @@ namespace QCPRClassroom.Droid.Camera
             _videoRecordTextureView = view.FindViewById<AutoFitTextureView>(Resource.Id.video_record_texture_view);
             _videoRecordTextureView.SurfaceTextureListener = this;
 
-            // Maps display rotation to the orientation hint for recording, e.g. Rotation90 gives 0
-            // and Rotation0 gives 90.
+            // Maps display rotation to the orientation hint for a back lens with a 90-degree
+            // sensor, e.g. Rotation90 gives 0 and Rotation0 gives 90.
             ORIENTATIONS.Append((int)SurfaceOrientation.Rotation0, 90);
             ORIENTATIONS.Append((int)SurfaceOrientation.Rotation90, 0);
             ORIENTATIONS.Append((int)SurfaceOrientation.Rotation180, 270);
@@ -124,6 +124,7 @@ namespace QCPRClassroom.Droid.Camera
                 // A device allows one capture session at a time, so the old session is closed
                 // before a new one is built.
                 ClosePreviewSession();
+                _imageReader?.Close();
                 // Two buffers of 640x480 YUV for analysis. OnImageAvailable closes each image it
                 // takes so the reader does not run out of buffers.
                 _imageReader = ImageReader.NewInstance(640, 480, ImageFormatType.Yuv420888, 2);
@@ -179,6 +180,7 @@ namespace QCPRClassroom.Droid.Camera
                 SetUpCaptureRequestBuilder(_previewRequestBuilder);
                 var thread = new HandlerThread("CameraPreview");
                 thread.Start();
+                thread.QuitSafely();
                 // The repeating request keeps feeding the preview and the reader surfaces until
                 // the session closes or a new request replaces it.
                 _captureSession.SetRepeatingRequest(_previewRequestBuilder.Build(), null, _backgroundHandler);
@@ -209,9 +211,18 @@ namespace QCPRClassroom.Droid.Camera
                     throw new RuntimeException("Time out waiting to lock camera opening.");
                 }
 
-                // Lens is chosen by list position: index 0 for back and index 1 for front. A
-                // device with one camera throws here when front is selected.
-                string cameraId = _currentLensFacing == LensFacing.Back ? manager.GetCameraIdList()[0] : manager.GetCameraIdList()[1];
+                // The first camera whose lens faces the selected way is used; if there is none,
+                // the first camera in the list is used.
+                string cameraId = null;
+                foreach (var id in manager.GetCameraIdList())
+                {
+                    if ((int)manager.GetCameraCharacteristics(id).Get(CameraCharacteristics.LensFacing) == (int)_currentLensFacing)
+                    {
+                        cameraId = id;
+                        break;
+                    }
+                }
+                cameraId = cameraId ?? manager.GetCameraIdList()[0];
 
                 var characteristics = manager.GetCameraCharacteristics(cameraId);
 
@@ -256,6 +267,7 @@ namespace QCPRClassroom.Droid.Camera
             }
             catch (CameraAccessException e)
             {
+                _cameraOpenCloseLock.Release();
                 e.PrintStackTrace();
             }
             catch (InterruptedException e)
@@ -318,6 +330,8 @@ namespace QCPRClassroom.Droid.Camera
                 ClosePreviewSession();
                 _cameraDevice?.Close();
                 _cameraDevice = null;
+                _imageReader?.Close();
+                _imageReader = null;
                 _mediaRecorder?.Release();
                 _mediaRecorder = null;
             }
@@ -497,6 +511,7 @@ namespace QCPRClassroom.Droid.Camera
             if (_context == null)
                 return;
             // A new recorder is made on every recording, replacing the one made in OpenCamera.
+            _mediaRecorder?.Release();
             _mediaRecorder = new MediaRecorder();
             _mediaRecorder.SetVideoSource(VideoSource.Surface);
             _mediaRecorder.SetOutputFormat(OutputFormat.Mpeg4);
@@ -514,7 +529,10 @@ namespace QCPRClassroom.Droid.Camera
 
             var _windowManager = _context.GetSystemService(Context.WindowService).JavaCast<IWindowManager>();
             var displayRotation = _windowManager.DefaultDisplay.Rotation;
-            var rotation = ORIENTATIONS.Get((int)displayRotation);
+            // A front lens turns with the display and a back lens against it.
+            var rotation = _currentLensFacing == LensFacing.Front
+                ? (_sensorOrientation + 450 - ORIENTATIONS.Get((int)displayRotation)) % 360
+                : (ORIENTATIONS.Get((int)displayRotation) + _sensorOrientation + 270) % 360;
 
             _mediaRecorder.SetOrientationHint(rotation);
             // Prepare must be the last setup call. It comes after every source, format, encoder
@@ -547,6 +565,8 @@ namespace QCPRClassroom.Droid.Camera
 
         private void StartBackgroundThread()
         {
+            if (_backgroundThread != null)
+                return;
             _backgroundThread = new HandlerThread("CameraBackground");
             _backgroundThread.Start();
             _backgroundHandler = new Handler(_backgroundThread.Looper);
@@ -554,6 +574,8 @@ namespace QCPRClassroom.Droid.Camera
 
         private void StopBackgroundThread()
         {
+            if (_backgroundThread == null)
+                return;
             // QuitSafely lets messages already queued finish. Join then waits for the thread to
             // end.
             _backgroundThread.QuitSafely();
