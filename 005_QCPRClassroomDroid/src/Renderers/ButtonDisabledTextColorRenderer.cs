@@ -13,6 +13,8 @@ namespace QCPRClassroom.Droid.Renderers
     /// </summary>
     public class ButtonDisabledTextColorRenderer : ButtonRenderer
     {
+        private Android.Content.Res.ColorStateList _defaultTextColors;
+
         public ButtonDisabledTextColorRenderer(Context context) : base(context)
         {
         }
@@ -22,6 +24,7 @@ namespace QCPRClassroom.Droid.Renderers
             base.OnElementChanged(e);
 			if (Control != null)
 			{
+				_defaultTextColors = _defaultTextColors ?? Control.TextColors;
 				SetColors();
 			}
         }
@@ -38,6 +41,11 @@ namespace QCPRClassroom.Droid.Renderers
 
         private void SetColors()
         {
+            if (Element.IsEnabled && Element.TextColor.IsDefault && _defaultTextColors != null)
+            {
+                Control.SetTextColor(_defaultTextColors);
+                return;
+            }
             Control.SetTextColor(Element.IsEnabled ? Element.TextColor.ToAndroid() : Android.Graphics.Color.Gray);
         }
     }
