@@ -61,7 +61,7 @@ namespace QCPRClassroom.Droid.Services
                     callback.Invoke(true);
             }
             else
-                callback.Invoke(true);
+                callback.Invoke(false);
         }
     }
 }
