@@ -42,9 +42,9 @@ namespace QCPRClassroom.Droid.Services
                 return false;
             }
 
-            // A device without manufacturer data passes this check, but the next line then
-            // dereferences ManufacturerData, so it must not be null.
-            if (!(device.ManufacturerData?.HasQcprSensor ?? true))
+            // A device without manufacturer data fails this check, so the next line can
+            // dereference ManufacturerData, which is then not null.
+            if (!(device.ManufacturerData?.HasQcprSensor ?? false))
             {
                 return false;
             }
