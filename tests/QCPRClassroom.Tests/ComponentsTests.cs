@@ -103,7 +103,7 @@ namespace QCPRClassroom.Tests
         }
 
         /// <summary>
-        /// Depth in cm: the top band ends at 1.5, the slider runs from 1.5 to 5, the bottom target is 5.5 to 6.
+        /// Depth in cm: the top band ends at 1.5, the slider runs from 1.5 to 4.5, the bottom target is 5.5 to 6.
         /// </summary>
         private static (CompressionStackController, CompressionView) Compress(params double[] depths)
         {

@@ -416,7 +416,7 @@ namespace Zalrevel.ZalsaNex.XamarinQcpr.Components.CompressionStack.View
 
         private bool IsWaveAtSlideAbleArea(double value)
         {
-            return value >= _limits.MinimumValueForEventDetection + TransitionInterval && value < _limits.LowerLimit;
+            return value >= _limits.MinimumValueForEventDetection + TransitionInterval && value < _limits.LowerLimit - TransitionInterval;
         }
 
         private bool IsAtTopTransition(double value)
