@@ -213,11 +213,11 @@ namespace QCPRClassroom.Tests
         }
 
         [Theory]
-        [InlineData("good", "")]
+        [InlineData("good", "ShowGoodHandPosition")]
         [InlineData("bad", "ShowBadHandPosition")]
         [InlineData("bad good", "ShowGoodHandPosition")]
         [InlineData("bad good inactivity", "")]
-        public void Hand_position_shows_bad_or_good_only_after_a_first_bad_reading(string readings, string shown)
+        public void Hand_position_shows_the_latest_reading_until_inactivity(string readings, string shown)
         {
             var view = new HandView();
             var controller = new HandPositionStackController(view);

@@ -25,8 +25,7 @@ namespace Zalrevel.ZalsaNex.XamarinQcpr.Components.HandPosition.View
         /// </summary>
         public void OnInactivityReceived() => _rateFsm.Trigger(HandPositionValueStates.Inactivity);
         /// <summary>
-        /// From Inactive only a bad reading moves the machine; a good reading there changes nothing
-        /// and no icon appears.
+        /// From Inactive either reading moves the machine and shows the matching icon.
         /// </summary>
         public void OnHandPositionReceived(bool value) => _rateFsm.Trigger(value ? HandPositionValueStates.Good : HandPositionValueStates.Bad);
 
@@ -79,6 +78,7 @@ namespace Zalrevel.ZalsaNex.XamarinQcpr.Components.HandPosition.View
                     .OnEnter(_onEnterState)
                     .OnExit(_onExitState)
                     .On(HandPositionValueStates.Bad).JumpTo(HandPositionStackStates.Bad)
+                    .On(HandPositionValueStates.Good).JumpTo(HandPositionStackStates.Good)
                 .State(HandPositionStackStates.Bad)
                     .OnEnter(_onEnterState)
                     .OnExit(_onExitState)
