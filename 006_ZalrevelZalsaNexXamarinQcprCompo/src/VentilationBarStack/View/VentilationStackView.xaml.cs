@@ -150,6 +150,8 @@ namespace Zalrevel.ZalsaNex.XamarinQcpr.Components.VentilationBarStack.View
                 Console.WriteLine($"Ratio: {ratio}");
                 Console.WriteLine($"Stack Ratio: {StackWidthHeightRatio}");
             });
+            if (ratio <= StackWidthHeightRatio)
+                _previousRatio = StackWidthHeightRatio;
         }
 
         public void SetWaveValue(double value)
