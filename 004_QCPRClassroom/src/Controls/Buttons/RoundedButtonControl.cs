@@ -9,8 +9,8 @@ namespace QCPRClassroom.Controls.Buttons
     {
         public RoundedButtonControl()
         {
-            ((Button)this).SizeChanged += RoundedButton_SizeChanged;
-            ((Button)this).Released += RoundedButton_Released;
+            SizeChanged += RoundedButton_SizeChanged;
+            Released += RoundedButton_Released;
         }
         /// <summary>
         /// Only when BeforeCommandExecutes is set: the command binding is removed, the step is
@@ -25,10 +25,10 @@ namespace QCPRClassroom.Controls.Buttons
                 var assignedCommand = base.Command;
                 // Clearing the command here keeps the button from running it on its own before the
                 // awaited step has finished.
-                base.Command = (ICommand)null;
+                base.Command = null;
                 await BeforeCommandExecutes();
                 if (binding != null)
-                    base.SetBinding(Button.CommandProperty, (BindingBase)binding);
+                    base.SetBinding(Button.CommandProperty, binding);
                 else
                     base.Command = assignedCommand;
                 // CanExecute is checked again after the await because the state may have changed
