@@ -11,7 +11,7 @@ namespace QCPRClassroom.Controls
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OnboardingUpdateFirmwareControl
     {
-        private readonly OnboardingFirmwareUpdatePageViewModel _viewModel;
+        private OnboardingFirmwareUpdatePageViewModel          _viewModel;
         private readonly PopupManager                          _popupManager;
         private readonly SemaphoreSlim                         _firmwareUpdateSemaphore;
 
@@ -32,6 +32,12 @@ namespace QCPRClassroom.Controls
                                               // after a tap.
                                               if (sender is ListView lv) lv.SelectedItem = null;
                                           };
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            _viewModel = (OnboardingFirmwareUpdatePageViewModel)BindingContext;
         }
 
         private void OnItemTapped(object sender, ItemTappedEventArgs e)

@@ -10,7 +10,7 @@ namespace QCPRClassroom.Controls
 {
     public partial class SettingsUpdateFirmwareControl : ContentView
     {
-        private readonly SettingsUpdateManikinFirmwarePageViewModel _viewModel;
+        private SettingsUpdateManikinFirmwarePageViewModel _viewModel;
         private PopUps.PopupManager _popupManager;
         private readonly SemaphoreSlim _firmwareUpdateSemaphore;
         private readonly IPopupService _popupService;
@@ -31,6 +31,11 @@ namespace QCPRClassroom.Controls
             };
         }
 
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            _viewModel = (SettingsUpdateManikinFirmwarePageViewModel)BindingContext;
+        }
 
         private void OnItemTapped(object sender, ItemTappedEventArgs e)
         {
