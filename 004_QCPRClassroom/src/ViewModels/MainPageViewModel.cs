@@ -913,7 +913,8 @@ namespace QCPRClassroom.ViewModels
             {
                 // Cleared first so the UI leaves running state even if the steps below throw.
                 IsSessionRunning = false;
-                // The duration is hidden now; its tick starts again with the next session.
+                // The duration is hidden now; it and its tick start again with the next session.
+                _stopWatch.Stop();
                 _timer.Stop();
                 MessagingCenter.Send(this, "SessionEnded");
                 _newDataManager.StopTest(SelectedGroup);
