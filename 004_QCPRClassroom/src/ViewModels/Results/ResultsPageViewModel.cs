@@ -366,10 +366,10 @@ namespace QCPRClassroom.ViewModels.Results
                 {
                     // The scoring library's own hints, by the advice they give.
                     case HintOfImprovement.TooLowRate:
-                    case HintOfImprovement.RATE_TOO_FAST:
+                    case HintOfImprovement.RATE_TOO_SLOW:
                         return Device.RuntimePlatform == Device.iOS ? "ZalsaNex/Active/Rate_too_slow.png" : "zalsanex_active_rate_too_slow.png";
                     case HintOfImprovement.TooHighRate:
-                    case HintOfImprovement.RATE_TOO_SLOW:
+                    case HintOfImprovement.RATE_TOO_FAST:
                         return Device.RuntimePlatform == Device.iOS ? "ZalsaNex/Active/Rate_too_fast.png" : "zalsanex_active_rate_too_fast.png";
                     case HintOfImprovement.TWO_VENTILATIONS_AND_30_COMPRESSIONS:
                     case HintOfImprovement.THIRTY_COMPRESSIONS_INSUFFICIENT_VENTILATIONS:
@@ -406,10 +406,10 @@ namespace QCPRClassroom.ViewModels.Results
                 {
                     // The scoring library's own hints, by the advice they give.
                     case HintOfImprovement.TooLowRate:
-                    case HintOfImprovement.RATE_TOO_FAST:
+                    case HintOfImprovement.RATE_TOO_SLOW:
                         return Localization.CompressFaster;
                     case HintOfImprovement.TooHighRate:
-                    case HintOfImprovement.RATE_TOO_SLOW:
+                    case HintOfImprovement.RATE_TOO_FAST:
                         return Localization.CompressSlower;
                     case HintOfImprovement.TWO_VENTILATIONS_AND_30_COMPRESSIONS:
                         return Localization.TwoVentilationsPerCycle;
